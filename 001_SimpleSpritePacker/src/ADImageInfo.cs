@@ -1,0 +1,21 @@
+using ZStart.Core.Primary;
+using ZStart.Core.Define;
+
+/// <summary>
+/// 广告图片信息
+/// </summary>
+public struct ADImageInfo
+{
+    /// <summary>
+    /// 名称
+    /// </summary>
+    public string name;
+    /// <summary>
+    /// 描述
+    /// </summary>
+    public string desc;
+    /// <summary>
+    /// 路径
+    /// </summary>
+    public string path;
+}

@@ -1,0 +1,13 @@
+using ZStart.Core.Primary;
+using System;
+using ZStart.Core.Define;
+
+/// <summary>
+/// id is 32-bit but npc is 64-bit, so npc may exceed Int32 range.
+/// </summary>
+public struct PlotInfo
+{
+    public Int32 id;
+    public Int64 npc;
+    public String asset;
+}

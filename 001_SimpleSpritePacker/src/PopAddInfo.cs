@@ -1,0 +1,13 @@
+using ZStart.Core.Primary;
+using System;
+using ZStart.Core.Define;
+using ZStart.Core.Enum;
+
+/// <summary>
+/// skill is Int64, so values beyond Int32 range fit here.
+/// </summary>
+public struct PopAddInfo
+{
+    public ActorRaceType race;
+    public Int64 skill;
+}

@@ -371,7 +371,7 @@ public abstract class PopFightPanel : GamePanel
 		ZLog.Log ("Action_HttpState..." + data);
 		ZLoadingController.Instance.loading = false;
 		HttpStateType type = (HttpStateType)(int)data;
-		if (type == HttpStateType.Ok) {
+		if (type == HttpStateType.Success) {
 			return;
 		}
 		AlertTipWindow window = Alert.ShowWindow<AlertTipWindow> ();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SelneRo.IO.Handler;
 using SelneRo.IO.Util;
 using SelneRo.IO.Model;
 using ZStart.Core;

@@ -87,7 +87,7 @@ namespace SelneRo.IO.Messager
         /// <param name="mess">Data.</param>
         private void LoadedComplete(HttpStateType type, string mess)
         {
-            if (type != HttpStateType.Loaded)
+            if (type != HttpStateType.Success)
             {
                 IONotifyManager.SendNotify(IONotifyType.OnHttpState, type);
             }

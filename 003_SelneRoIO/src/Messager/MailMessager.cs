@@ -39,7 +39,7 @@ namespace SelneRo.IO.Messager
 		/// <param name="mess">Messager.</param>
 		private void LoadedComplete (HttpStateType type, string mess) 
 		{ 
-			if (type != HttpStateType.Loaded) 
+			if (type != HttpStateType.Success) 
 			{ 
 				IONotifyManager.SendNotify (IONotifyType.OnHttpState, type); 
 			} 

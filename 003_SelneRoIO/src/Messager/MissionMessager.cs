@@ -34,7 +34,7 @@ namespace SelneRo.IO.Messager
 		/// <param name="mess">Messager.</param>
 		protected void LoadedComplete (HttpStateType type, string mess) 
 		{ 
-			if (type != HttpStateType.Loaded) 
+			if (type != HttpStateType.Success) 
 			{ 
 				IONotifyManager.SendNotify (IONotifyType.OnHttpState, type); 
 			} 

@@ -32,7 +32,7 @@ namespace SelneRo.IO.Messager
         {
             // Transport failures are forwarded as-is and the body is not parsed, so no account
             // field changes on a failed request.
-            if (type != HttpStateType.SUCCESS)
+            if (type != HttpStateType.Success)
             {
                 IONotifyManager.SendNotify(IONotifyType.OnHttpState, type);
                 return;

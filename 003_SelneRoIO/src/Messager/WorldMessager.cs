@@ -25,12 +25,12 @@ namespace SelneRo.IO.Messager
         {
             // One listener serves the whole World module, so the reply code inside the body, not
             // the request, decides which branch runs.
-            ZWWWController.AddListener((int) ModuleCode.World, LoadedComplete);
+            ZWWWController.AddListener((int) HttpServerType.JAVA, LoadedComplete);
         }
 
         protected void LoadedComplete(HttpStateType type, string mess)
         {
-            if (type == HttpStateType.Complete)
+            if (type == HttpStateType.Success)
             {
                 Dictionary<string, object> body;
                 int conde = 0;

@@ -4,7 +4,6 @@ using UnityEngine;
 using SelneRo.IO.Util;
 using SelneRo.IO;
 using ZStart.Core.Enum;
-using ZStart.Core.IO;
 using ZStart.Core.Model;
 using ZStart.Core.Controller;
 

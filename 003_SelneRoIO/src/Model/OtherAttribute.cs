@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZStart.Core;
 using ZStart.Core.Enum;
+using ZStart.Core.Model;
 
 namespace SelneRo.IO.Model
 {

@@ -54,8 +54,6 @@ namespace UnityEngine
             states[layer < 0 ? 0 : layer] = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
         }
 
-        public void Play(string stateName) { Play(stateName, -1); }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             string state;
@@ -89,24 +87,21 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
 
-        /// <summary>The first material (a placeholder is made when the renderer has none).</summary>
+        /// <summary>A placeholder material is made when the renderer has none.</summary>
+        private void EnsureMaterial()
+        {
+            if (materialsValue.Length == 0) materialsValue = new Material[] { new Material((Shader)null) { name = name } };
+        }
+
         public Material material
         {
-            get
-            {
-                if (materialsValue.Length == 0) materialsValue = new Material[] { new Material((Shader)null) { name = name } };
-                return materialsValue[0];
-            }
-            set
-            {
-                if (materialsValue.Length == 0) materialsValue = new Material[1];
-                materialsValue[0] = value;
-            }
+            get { EnsureMaterial(); return materialsValue[0]; }
+            set { EnsureMaterial(); materialsValue[0] = value; }
         }
 
         public Material[] materials
         {
-            get { if (materialsValue.Length == 0) { Material m = material; } return (Material[])materialsValue.Clone(); }
+            get { EnsureMaterial(); return (Material[])materialsValue.Clone(); }
             set { materialsValue = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
 

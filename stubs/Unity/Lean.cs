@@ -7,13 +7,9 @@ namespace Lean
 {
     public class LeanTouch : MonoBehaviour
     {
-        /// <summary>A two-finger pinch, with the scale of this frame's pinch (never raised here).</summary>
+#pragma warning disable 0067
+        /// <summary>A two-finger pinch, with the scale of this frame's pinch (never raised: no touch screen).</summary>
         public static event Action<float> OnPinch;
-
-        /// <summary>Raises a pinch (the Player and the tests stand in for the fingers).</summary>
-        internal static void Pinch(float scale)
-        {
-            if (OnPinch != null) OnPinch(scale);
-        }
+#pragma warning restore 0067
     }
 }

@@ -466,6 +466,13 @@ namespace UnityEngine
             distance = -Vector3.Dot(normal, inPoint);
         }
 
+        /// <summary>The plane of points p with Dot(inNormal, p) + d = 0.</summary>
+        public Plane(Vector3 inNormal, float d)
+        {
+            normal = inNormal.normalized;
+            distance = d;
+        }
+
         public bool Raycast(Ray ray, out float enter)
         {
             float vdot = Vector3.Dot(ray.direction, normal);

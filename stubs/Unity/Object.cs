@@ -132,6 +132,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> list = new List<Object>();

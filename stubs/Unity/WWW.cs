@@ -24,7 +24,7 @@ namespace UnityEngine
         public byte[] data { get { return Encoding.UTF8.GetBytes(fields.ToString()); } }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public partial class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private static readonly List<WWW> pending = new List<WWW>();

@@ -9,12 +9,9 @@ public class WeaponTrail : MonoBehaviour
     /// <summary>How long, in seconds, a trail segment lasts.</summary>
     public float time;
 
-    internal readonly List<KeyValuePair<float, Vector3>> points = new List<KeyValuePair<float, Vector3>>();
+    internal List<KeyValuePair<float, Vector3>> points = new List<KeyValuePair<float, Vector3>>();
 
-    internal override void AfterClone()
-    {
-        typeof(WeaponTrail).GetField("points", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-    }
+    internal override void AfterClone() { points = new List<KeyValuePair<float, Vector3>>(); }
 
     /// <summary>Adds a sample of the object's position, taken at the given time.</summary>
     public void Itterate(float itterateTime)

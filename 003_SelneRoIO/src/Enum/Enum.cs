@@ -446,6 +446,10 @@ namespace SelneRo.IO.Enum
         /// 超时
         /// </summary>
         TimeOut = 6,
+        /// <summary>
+        /// 不连接
+        /// </summary>
+        NoConnect = 7,
     }
     #endregion
 

@@ -14,7 +14,7 @@ namespace SelneRo.IO.Model
         public PageGroupModel<RankInfo> parentPages = new PageGroupModel<RankInfo>();
         public PageGroupModel<RankInfo> childPages = new PageGroupModel<RankInfo>();
         public List<RankInfo> incomeRanks = new List<RankInfo>();
-        public CommissionWeekInfo commissionWeek = null;
+        public CommissionWeekInfo commissionWeek;
         public bool isNew = false;
         private readonly List<PlayerModel> players = new List<PlayerModel>();
 
@@ -78,7 +78,7 @@ namespace SelneRo.IO.Model
             parentPages.Dispose();
             childPages.Dispose();
             incomeRanks.Clear();
-            commissionWeek = null;
+            commissionWeek = new CommissionWeekInfo();
             players.Clear();
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using ZStart.Core.Enum;
 
 namespace ZStart.Core.Controller
@@ -26,7 +27,7 @@ namespace ZStart.Core.Controller
         public static bool IsGZIP = true;
 
         private static ZWWWController _instance;
-        private static readonly Dictionary<int, Action<HttpStateType, string>> listeners = new Dictionary<int, Action<HttpStateType, string>>();
+        private static readonly Dictionary<int, UnityAction<HttpStateType, string>> listeners = new Dictionary<int, UnityAction<HttpStateType, string>>();
         private static readonly List<LoadInfo> queue = new List<LoadInfo>();
         private static readonly List<LoadInfo> failed = new List<LoadInfo>();
         private bool running = false;
@@ -46,12 +47,12 @@ namespace ZStart.Core.Controller
         /// <summary>
         /// The one listener of a channel; a later one replaces it.
         /// </summary>
-        public static void AddListener(int channel, Action<HttpStateType, string> action)
+        public static void AddListener(int channel, UnityAction<HttpStateType, string> action)
         {
             listeners[channel] = action;
         }
 
-        public static void AddListener(WWWType type, Action<HttpStateType, string> action)
+        public static void AddListener(WWWType type, UnityAction<HttpStateType, string> action)
         {
             AddListener((int)type, action);
         }
@@ -100,7 +101,7 @@ namespace ZStart.Core.Controller
                     ZLog.Warning("Request " + info.key + " failed: " + www.error);
                     failed.Add(info);
                 }
-                Action<HttpStateType, string> listener;
+                UnityAction<HttpStateType, string> listener;
                 if (listeners.TryGetValue(info.channel, out listener))
                 {
                     try

@@ -1,36 +1,38 @@
 namespace ZStart.Core.Enum
 {
     /// <summary>
-    /// Kinds of props; the numbers are written in the config data.
+    /// Kinds of props; the numbers are written in the config data. Equipment is 10 to 21, weapons
+    /// 20 to 23 and items 40 to 48 (PropUtil); a name that differs only by case or is another word
+    /// for a kind is the same kind.
     /// </summary>
     public enum PropType
     {
         None = 0,
-        ARMS = 1,
-        Body_Clothes = 2,
-        Box = 3,
-        Discount = 4,
-        Equip = 5,
-        EQUIPMENT = 6,
-        ETCETERA = 7,
-        Foot = 8,
-        Gift = 9,
-        Hand_Left = 10,
-        Hand_Right = 11,
-        Head_Helmet = 12,
-        INCUBATOR = 13,
-        Item = 14,
-        Legs_Pants = 15,
-        Money = 16,
-        Neck = 17,
-        Overcoat = 18,
-        Pet = 19,
-        Promotion = 20,
-        Prop = 21,
-        WEAPON = 22,
-        Weapon_Bow = 23,
-        Weapon_Staff = 24,
-        Weapon_Sword = 25,
-        Wrist = 26,
+        EQUIPMENT = 10,
+        Equip = EQUIPMENT,
+        Head_Helmet = 11,
+        Body_Clothes = 12,
+        Hand_Left = 13,
+        Hand_Right = 14,
+        Foot = 15,
+        Legs_Pants = 16,
+        Wrist = 17,
+        Neck = 18,
+        Overcoat = 19,
+        WEAPON = 20,
+        ARMS = WEAPON,
+        Weapon_Sword = 21,
+        Weapon_Bow = 22,
+        Weapon_Staff = 23,
+        INCUBATOR = 30,
+        Pet = 31,
+        Item = 40,
+        Gift = 41,
+        Box = 42,
+        Prop = 43,
+        Promotion = 44,
+        Discount = 45,
+        Money = 46,
+        ETCETERA = 47,
     }
 }

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Text;
+
+namespace ZStart.Core.Util
+{
+    public static class ListUtil
+    {
+        /// <summary>
+        /// True for a null or empty list.
+        /// </summary>
+        public static bool IsNull<T>(ICollection<T> list)
+        {
+            return list == null || list.Count == 0;
+        }
+
+        public static bool HasElement<T>(T[] array, T value)
+        {
+            if (array == null) return false;
+            foreach (T item in array)
+            {
+                if (EqualityComparer<T>.Default.Equals(item, value)) return true;
+            }
+            return false;
+        }
+
+        public static string ArrayToString<T>(T[] array)
+        {
+            if (array == null) return string.Empty;
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < array.Length; i++)
+            {
+                if (i > 0) sb.Append(',');
+                sb.Append(array[i]);
+            }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,5 +1,3 @@
-using ZStart.Core.Primary;
-using ZStart.Core.Define;
 
 /// <summary>
 /// 广告图片信息

@@ -11,7 +11,6 @@ using UnityEngine;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Enum;
 using ZStart.Core.Manager;
-using ZStart.Core.Utils;
 
 /// <summary>
 /// 账户绑定界面

@@ -1,5 +1,3 @@
-using ZStart.Core.Primary;
-using ZStart.Core.Define;
 
 /// <summary>
 /// A default instance leaves both strings null rather than empty.

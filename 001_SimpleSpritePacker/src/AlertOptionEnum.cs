@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 
 /// <summary>
 /// 警示框选项

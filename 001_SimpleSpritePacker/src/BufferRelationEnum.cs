@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 
 /// <summary>
 /// Buffer相关性

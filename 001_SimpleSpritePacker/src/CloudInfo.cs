@@ -1,5 +1,3 @@
-using ZStart.Core.Primary;
-using ZStart.Core.Define;
 
 /// <summary>
 /// A default instance has a null path and zero for both pre fields.

@@ -1,7 +1,5 @@
-using ZStart.Core.Primary;
 using System;
 using ZStart.Core;
-using ZStart.Core.Define;
 
 /// <summary>
 /// Backed by a byte, so values must stay within 0 to 255. Task and Mission share a description but

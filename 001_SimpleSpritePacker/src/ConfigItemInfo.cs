@@ -1,6 +1,4 @@
-using ZStart.Core.Primary;
 using ZStart.Core;
-using ZStart.Core.Define;
 
 /// <summary>
 /// 配置项信息

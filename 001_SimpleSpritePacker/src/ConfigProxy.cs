@@ -1,17 +1,13 @@
 using System.Collections.Generic;
 using System;
 using ZStart.Core;
-using ZStart.Core.Const;
 using ZStart.Core.Model;
 using ZStart.Core.Manager;
 using ZStart.Core.Common;
 using LitJson;
 using ZStart.Core.Util;
-using ZStart.Core.Asset;
 using SelneRo.IO;
 using SelneRo.IO.Model;
-using SelneRo.IO.IO;
-using SelneRo.IO.IO.XML;
 using SelneRo.Fight.Model;
 
 /// <summary>

@@ -12,7 +12,6 @@ using SelneRo.IO.Enum;
 using SelneRo.IO.Model;
 using ZStart.Core;
 using ZStart.Core.Enum;
-using ZStart.Core.ID;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;
 using ZStart.Core.Util;

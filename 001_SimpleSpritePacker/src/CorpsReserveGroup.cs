@@ -7,10 +7,8 @@ using SelneRo;
 using SelneRo.IO.Enum;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Model;
-using SelneRo.IO.Proxy;
 
 using ZStart.Core.Enum;
-using ZStart.Core.ID;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;
 using ZStart.Core.Util;

@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 
 /// <summary>
 /// 数据平台行为记录

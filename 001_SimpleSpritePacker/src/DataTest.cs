@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using ZStart.Core;
-using ZStart.Core.ConfigContext;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;

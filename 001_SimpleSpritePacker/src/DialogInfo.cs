@@ -1,6 +1,4 @@
-using ZStart.Core.Primary;
 using System;
-using ZStart.Core.Define;
 
 /// <summary>
 /// 对话信息

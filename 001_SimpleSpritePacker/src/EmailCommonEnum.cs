@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 
 /// <summary>
 /// 通用邮件

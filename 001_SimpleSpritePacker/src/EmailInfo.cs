@@ -1,8 +1,6 @@
-using ZStart.Core.Primary;
 using System;
 using System.Collections.Generic;
 using ZStart.Core;
-using ZStart.Core.Define;
 
 /// <summary>
 /// 邮件信息

@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 
 /// <summary>
 /// 邮件类型

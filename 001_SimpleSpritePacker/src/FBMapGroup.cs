@@ -7,9 +7,7 @@ using SelneRo;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Enum;
 using SelneRo.IO.Model;
-using SelneRo.IO.Proxy;
 
-using ZStart.Core.ID;
 using ZStart.Core.Enum;
 using ZStart.Core.Model;
 using ZStart.Core.Util;

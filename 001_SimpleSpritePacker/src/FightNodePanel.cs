@@ -7,12 +7,10 @@ using SelneRo.Fight.Manager;
 using SelneRo.Fight.Model;
 using ZStart.Core.Model;
 using SelneRo.IO.Model;
-using SelneRo.IO.Event;
 using ZStart.Core.Controller;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
 using SelneRo.IO.Enum;
-using SelneRo.IO.Handler;
 using SelneRo.IO.Manager;
 
 /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using ZStart.Core;
 using ZStart.Core.Controller;
-using ZStart.Core.ConfigContext;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;

@@ -1,7 +1,5 @@
-using ZStart.Core.Primary;
 using System;
 using ZStart.Core;
-using ZStart.Core.Define;
 using ZStart.Core.Enum;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SelneRo.Fight;
 using ZStart.Core;
-using SelneRo.Fight.Data;
 using SelneRo.Fight.Enum;
 
 [ExecuteInEditMode]

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 
 using ZStart.Core.Enum;
-using TFActor = ZStart.Core.Model.Actor;
 
 /// <summary>
 /// Shows an icon beside a number or text label, with optional background and secondary "add" label,

@@ -1,7 +1,5 @@
-using ZStart.Core.Primary;
 using ZStart.Core.Enum;
 using System;
-using ZStart.Core.Define;
 
 /// <summary>
 /// Serializable lets Unity serialize this struct when it is a field.

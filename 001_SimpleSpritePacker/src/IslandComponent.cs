@@ -6,8 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
-using TWorldNodeUnit = ZStart.Core.Model.WorldNodeUnit;
-using SelneRo.UI;
 
 /// <summary>
 /// A map island: highlights on select, pops up a flag tip, and switches between owned and raided

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ZStart.Core.Window;
 using ZStart.Core.Enum;
 using ZStart.Core.Util;
 using ZStart.Core.Manager;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SelneRo.UI;
 
 /// <summary>
 /// Produce icon with its amount and a tip.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SelneRo.UI;
 
 /// <summary>
 /// Title and tip text for an island remark.

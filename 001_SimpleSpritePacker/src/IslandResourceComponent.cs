@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using TIAttribute = ZStart.Core.Attribute.IAttribute;
 using TAttributeModel = ZStart.Core.Model.AttributeModel;
 
 /// <summary>

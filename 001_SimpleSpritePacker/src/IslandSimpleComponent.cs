@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SelneRo.UI;
 
 /// <summary>
 /// Icon, produce text and tip for a simpler island view.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZStart.Core.Controller;
-using ZStart.Core.ConfigContext;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;

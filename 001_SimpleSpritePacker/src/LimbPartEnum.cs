@@ -1,5 +1,3 @@
-using ZStart.Core.Primary;
-using ZStart.Core.Define;
 using ZStart.Core.Enum;
 
 /// <summary>

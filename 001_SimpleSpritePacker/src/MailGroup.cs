@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using ZStart.Core.UI;
-using ZStart.Core.Window;
-using ZStart.Core.Communication;
 using ZStart.Core.Manager;
 using ZStart.Core.Util;
 using ZStart.Core.Event;

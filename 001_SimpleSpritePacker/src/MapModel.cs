@@ -108,7 +108,7 @@ public class MapModel : ZDataBase
     }
 
     /// <summary>
-    /// Returns the area's nextLevel, or 0 when no area has that id.
+    /// Returns the area's next, or 0 when no area has that id.
     /// </summary>
     public int GetNextAreaByID(long id)
     {
@@ -117,7 +117,7 @@ public class MapModel : ZDataBase
             var aer = _areas[i];
             if (aer.ID == id)
             {
-                return aer.nextLevel;
+                return aer.next;
             }
         }
 

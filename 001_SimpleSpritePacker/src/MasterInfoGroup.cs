@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using ZStart.Core.Window;
 using ZStart.Core.Manager;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Enum;
-using SelneRo.IO.Retrieve;
 using SelneRo.IO.Model;
 using ZStart.Core.Enum;
 

@@ -1,7 +1,5 @@
-using ZStart.Core.Primary;
 using SelneRo.IO.Enum;
 using System;
-using ZStart.Core.Define;
 
 /// <summary>
 /// 菜单

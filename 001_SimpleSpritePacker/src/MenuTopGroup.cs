@@ -14,7 +14,6 @@ using SelneRo.Fight.Enum;
 using SelneRo.Fight.Manager;
 using SelneRo.Fight;
 using ZStart.Core.Manager;
-using ZStart.Core.Context;
 using ZStart.Core.Enum;
 using ZStart.Core.Model;
 

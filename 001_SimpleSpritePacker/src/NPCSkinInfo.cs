@@ -1,6 +1,4 @@
-using ZStart.Core.Primary;
 using System;
-using ZStart.Core.Define;
 
 /// <summary>
 /// A default instance leaves sprite and asset null and the numbers zero.

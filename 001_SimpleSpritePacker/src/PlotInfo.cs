@@ -1,6 +1,4 @@
-using ZStart.Core.Primary;
 using System;
-using ZStart.Core.Define;
 
 /// <summary>
 /// id is 32-bit but npc is 64-bit, so npc may exceed Int32 range.

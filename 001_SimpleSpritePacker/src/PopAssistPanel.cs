@@ -11,7 +11,6 @@ using ZStart.Core;
 using ZStart.Core.Enum;
 using ZStart.Core.Util;
 using ZStart.Core.Model;
-using SelneRo.Fight.Constant;
 using ZStart.Core.Manager;
 using ZStart.Core.Controller;
 

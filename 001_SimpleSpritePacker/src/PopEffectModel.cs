@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ZStart.Core;
 using ZStart.Core.Enum;
-using ZStart.Core.Language;
-using ZStart.Core.Slot;
 using SelneRo.Fight.Enum;
 
 /// <summary>

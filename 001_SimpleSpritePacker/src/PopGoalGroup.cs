@@ -6,13 +6,11 @@ using DG.Tweening;
 
 using ZStart.Core;
 using ZStart.Core.Util;
-using ZStart.Core.Loader;
 using ZStart.Core.Enum;
 using ZStart.Core.Model;
 using ZStart.Core.Manager;
 using ZStart.Core.Controller;
 using SelneRo.Fight.Enum;
-using SelneRo.Fight.Model.Effect;
 using ZealotLogic.Controller;
 using UnityEngine.UI;
 using SelneRo.Fight.Manager;

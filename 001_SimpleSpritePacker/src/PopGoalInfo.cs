@@ -1,4 +1,3 @@
-using ZStart.Core.Primary;
 using System;
 
 /// <summary>

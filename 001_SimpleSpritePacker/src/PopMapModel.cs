@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Vectrosity;
 using ZStart.Core;
 using ZStart.Core.Enum;
 using SelneRo.IO.Util;

@@ -8,7 +8,6 @@ using System;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Enum;
 using ZStart.Core.Enum;
-using ZStart.Core.View.Component;
 using ZStart.Core;
 using ZStart.Core.Model;
 using ZStart.Core.Controller;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SelneRo.Fight.Enum;
 using ZStart.Core.Enum;
-using ZStart.Core.View.Component;
 using DG.Tweening;
 using System.Collections;
 using ZStart.Core.Model;

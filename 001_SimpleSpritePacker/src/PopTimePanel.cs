@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using SelneRo.IO.Enum;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Model;

@@ -6,7 +6,6 @@ using ZStart.Core.Enum;
 using ZStart.Core.Model;
 using ZStart.Core.Manager;
 using ZStart.Core.Util;
-using ZStart.Core.Loader;
 using SelneRo.IO.Model;
 
 using UnityEngine.UI;

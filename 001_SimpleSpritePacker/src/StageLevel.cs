@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using ZStart.Core;
 using ZStart.Core.Model;
 using ZStart.Core.Enum;
-using ZStart.Core.Menu;
 using ZStart.Core.Manager;
 using ZStart.Core.Controller;
 using SelneRo.Fight.Enum;
@@ -15,9 +14,6 @@ using SelneRo.IO;
 using SelneRo.IO.Enum;
 using SelneRo.IO.Util;
 using SelneRo.IO.Model;
-using SelneRo.IO.Menu;
-using SelneRo.IO.Transformer;
-using SelneRo.IO.UnityWWW;
 using SelneRo.IO.Manager;
 using System.Security.Cryptography;
 

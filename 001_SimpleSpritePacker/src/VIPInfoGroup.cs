@@ -10,9 +10,7 @@ using ZStart.Core.Controller;
 using ZStart.Core.Manager;
 
 using SelneRo.IO;
-using SelneRo.IO.Anim;
 using SelneRo.IO.Util;
-using SelneRo.IO.Control;
 using SelneRo.IO.Model;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Enum;

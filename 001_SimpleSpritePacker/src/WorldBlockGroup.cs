@@ -7,8 +7,6 @@ using ZStart.Core.Util;
 using ZStart.Core.Model;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
-using ZStart.Core.Content;
-using ZStart.Core.Parser;
 using ZStart.Core.Controller;
 
 using SelneRo.IO;

@@ -8,7 +8,6 @@ using SelneRo.IO.Manager;
 using ZStart.Core.Controller;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;
-using ZStart.Core.UI;
 
 /// <summary>
 /// Shows the dungeon map whose config id is in windowInfo, and swaps the map asset only when the

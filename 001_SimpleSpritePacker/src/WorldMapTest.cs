@@ -5,12 +5,10 @@ using SelneRo.IO;
 using SelneRo.IO.Model;
 using SelneRo.IO.Enum;
 using ZStart.Core;
-using ZStart.Core.Enum.Suit;
 using SelneRo.IO.Util;
 using ZStart.Core.Util;
 using DG.Tweening;
 using ZStart.Core.Enum;
-using ZStart.Extension;
 
 /// <summary>
 /// 测试世界地图坐标转换

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using SelneRo.Fight.Model;
 using SelneRo.IO.Manager;
 using SelneRo.IO.Model;
-using ZStart.Core.ConfigContext;
 using ZStart.Core.Controller;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;

@@ -1,13 +1,8 @@
 using UnityEngine;
 using SelneRo.Fight.Enum;
-using SelneRo.Fight.Ctrl;
 using ZStart.Core.Enum;
 using ZStart.Core.Model;
 
-using TTCore.Data;
-using TTFight.Ctrl;
-using TTFight.Tools;
-using TTFight.Skill;
 
 using UnityEngine.UI;
 using System;

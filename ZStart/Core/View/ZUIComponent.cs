@@ -8,5 +8,9 @@ namespace ZStart.Core.View
         public abstract void Show();
 
         public abstract void UnShow();
+
+        public virtual void Clear()
+        {
+        }
     }
 }

@@ -218,7 +218,7 @@ namespace SelneRo.IO.Model
         private List<ActorModel> _actorList = null;
 
         /// <summary>
-        /// Cached after the first lookup: the first actor of type Char becomes the master. If there
+        /// Cached after the first lookup: the first actor of type Role becomes the master. If there
         /// is none, null is returned and the list is scanned again on the next read.
         /// </summary>
         public ActorModel master
@@ -229,7 +229,7 @@ namespace SelneRo.IO.Model
                     return _master;
                 for (int i = 0; i < _actorList.Count; i++)
                 {
-                    if (_actorList[i].roleType == RoleType.Char)
+                    if (_actorList[i].roleType == RoleType.Role)
                     {
                         _master = _actorList[i];
                         break;

@@ -39,17 +39,17 @@ public class AccountBindWindow : GameWindow
     /// </summary>
     public override void Appear() 
     {
-        IONotifyManager.AddListener(IONotifyType.CHECK_PHONE, base.gameObject, Action_CheckPhone);
-        IONotifyManager.AddListener(IONotifyType.UPDATE_PHONECODE, base.gameObject, Action_UpdateCode);
-        IONotifyManager.AddListener(IONotifyType.RESULT_REGISTER,base.gameObject,Action_BindAccount);
+        IONotifyManager.AddListener(IONotifyType.OnCheckPhone, base.gameObject, Action_CheckPhone);
+        IONotifyManager.AddListener(IONotifyType.OnValidateUpdate, base.gameObject, Action_UpdateCode);
+        IONotifyManager.AddListener(IONotifyType.OnBindAccount,base.gameObject,Action_BindAccount);
         base.Appear();
     }
 
     public override void Disappear() 
     {
-        IONotifyManager.RemoveListener(IONotifyType.CHECK_PHONE, base.gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.UPDATE_PHONECODE,base.gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RESULT_REGISTER, base.gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCheckPhone, base.gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnValidateUpdate,base.gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnBindAccount, base.gameObject);
         base.Disappear();
     }
 

@@ -34,7 +34,7 @@ public class ActivityWindow : GameWindow
     public override void Appear()
     {
         // Sends the REPLENISH_NOTIFY notification with false before the ad image is shown.
-        IONotifyManager.SendNotify(IONotifyType.REPLENISH_NOTIFY, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
 
         ADImageInfo info = ConfigContext.Instance.proxy.randomADImage;
 

@@ -27,7 +27,7 @@ public class CollectTipWindow : GameWindow
         info.type = AttributeType.Wood;
         info.isOut = false;
         collection.Add(info);
-        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.RewardSure, collection);
+        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnResourceUpdate, collection);
         Alert.Close();
     }
 

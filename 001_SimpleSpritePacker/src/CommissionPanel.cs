@@ -48,22 +48,22 @@ public class CommissionPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.RoleUpdate, gameObject, Action_UpdateRoleInfo);
-        IONotifyManager.AddListener(IONotifyType.VIPCommission, gameObject, Action_VIPCommission);
-        IONotifyManager.AddListener(IONotifyType.CommissionRanks, gameObject, Action_CommissionRanks);
-        IONotifyManager.AddListener(IONotifyType.RoleUpdateIcon, gameObject, Action_UpdatIcon);
-        IONotifyManager.AddListener(IONotifyType.CommissionWeeks, gameObject, Action_CommissionWeeks);
-        IONotifyManager.AddListener(IONotifyType.VIPUpgrade, gameObject, Action_VIPUpgrade);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateRoleInfo);
+        IONotifyManager.AddListener(IONotifyType.OnVIPCommissionUpdate, gameObject, Action_VIPCommission);
+        IONotifyManager.AddListener(IONotifyType.OnCommissionRanks, gameObject, Action_CommissionRanks);
+        IONotifyManager.AddListener(IONotifyType.OnIconUpdate, gameObject, Action_UpdatIcon);
+        IONotifyManager.AddListener(IONotifyType.OnCommissionWeeks, gameObject, Action_CommissionWeeks);
+        IONotifyManager.AddListener(IONotifyType.OnVIPUpgrade, gameObject, Action_VIPUpgrade);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.RoleUpdate, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.VIPCommission, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.CommissionRanks, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RoleUpdateIcon, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.CommissionWeeks, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.VIPUpgrade, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnVIPCommissionUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCommissionRanks, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCommissionWeeks, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnVIPUpgrade, gameObject);
     }
 
     public override void Appear()
@@ -225,7 +225,7 @@ public class CommissionPanel : GamePanel
             GameSession.Instance.messager.corps.GetVIPCommission(VIP);
         }
 
-        IONotifyManager.SendNotify(IONotifyType.ActivePanelMask, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
         UpdateInfo();
     }
 

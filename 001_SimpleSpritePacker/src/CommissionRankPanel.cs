@@ -25,17 +25,17 @@ public class CommissionRankPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.RoleUpdateIcon, gameObject, Action_UpdatIcon);
+        IONotifyManager.AddListener(IONotifyType.OnIconUpdate, gameObject, Action_UpdatIcon);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.RoleUpdateIcon, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate, gameObject);
     }
 
     public override void Appear()
     {
-        IONotifyManager.SendNotify(IONotifyType.ActivePanelMask, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
         SocityModel model = GameSession.Instance.account.owner.socity;
         int count = model.incomeRanks.Count;
         // Items are created only on the first Appear, sized to the rank count at that time. A

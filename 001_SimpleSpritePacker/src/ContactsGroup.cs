@@ -29,12 +29,12 @@ public class ContactsGroup : GameGroup
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.RoleHead,gameObject,Action_UpdatIcon);
+        IONotifyManager.AddListener(IONotifyType.OnIconUpdate,gameObject,Action_UpdatIcon);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.RoleHead, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate, gameObject);
     }
 
 	/// <summary>

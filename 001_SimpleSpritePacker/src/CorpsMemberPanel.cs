@@ -53,20 +53,20 @@ public class CorpsMemberPanel : GamePanel
 	public override void AddListeners()
 	{
 		//添加监听
-		IONotifyManager.AddListener(IONotifyType.UpdateFighters, gameObject, Action_UpdateFighters);
-		IONotifyManager.AddListener(IONotifyType.RoleUpdate, gameObject, Action_RoleUpdate);
-		IONotifyManager.AddListener(IONotifyType.UpdateMember, gameObject, Action_UpdateMember);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateFighters, gameObject, Action_UpdateFighters);
+		IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_RoleUpdate);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateMember, gameObject, Action_UpdateMember);
 		
-		IONotifyManager.AddListener(IONotifyType.UpdateCommission, gameObject, Action_UpdateCommission);
+		IONotifyManager.AddListener(IONotifyType.OnMemberCommission, gameObject, Action_UpdateCommission);
 	}
 
 	public override void RemoveListeners()
 	{
 		//移除监听
-		IONotifyManager.RemoveListener(IONotifyType.UpdateFighters, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.RoleUpdate, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.UpdateMember, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.UpdateCommission, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsUpdateFighters, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsUpdateMember, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnMemberCommission, gameObject);
 	}
 
 	public override void Appear()

@@ -84,7 +84,7 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 		if(isOpen)
 		{
 			CorpsModel corps = GameSession.Instance.account.owner.corps;
-			corps.SortByType(CorpsModel.SortType.Attack);
+			corps.SortByType(CorpsModel.SortType.Combat);
 
     		var members = corps.reserves.collections;
     		// 16 is the page size passed to the pager; it matches the default

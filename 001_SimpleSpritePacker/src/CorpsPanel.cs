@@ -45,23 +45,23 @@ public class CorpsPanel : GamePanel
 
 	public override void AddListeners()
 	{
-		IONotifyManager.AddListener(IONotifyType.UpdateMineCorps, gameObject, Action_UpdateMineCorps);
-		IONotifyManager.AddListener(IONotifyType.UpdateMember, gameObject, Action_UpdateMember);
-		IONotifyManager.AddListener(IONotifyType.UpdateFighters, gameObject, Action_UpdateFighters);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateMine, gameObject, Action_UpdateMineCorps);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateMember, gameObject, Action_UpdateMember);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateFighters, gameObject, Action_UpdateFighters);
 	}
 
 	public override void RemoveListeners()
 	{
-		IONotifyManager.RemoveListener(IONotifyType.UpdateMineCorps, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.UpdateMember, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.UpdateFighters, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsUpdateMine, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsUpdateMember, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsUpdateFighters, gameObject);
 	}
 
 	public override void Appear()
 	{
 		ShowContent();
-		IONotifyManager.SendNotify(IONotifyType.ShowSmallIcon, new ShowInfo(true, false));
-		IONotifyManager.SendNotify(IONotifyType.OptionIcon, false);
+		IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true, false));
+		IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
 
 		var model = GameSession.Instance.account.owner.corps;
 		var number = Int32.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Page_Count_Max));

@@ -18,16 +18,16 @@ public class CorpsReserveDutyPanel : GamePanel
 	{
 		// Listeners are added in Init and never removed here, so they stay active while the panel
 		// is hidden.
-		IONotifyManager.AddListener(IONotifyType.UpdateMineCorps, gameObject, Action_UpdateMineCorps);
-		IONotifyManager.AddListener(IONotifyType.UpdateMember, gameObject, Action_UpdateMember);
-		IONotifyManager.AddListener(IONotifyType.UpdateFighters, gameObject, Action_UpdateFighters);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateMine, gameObject, Action_UpdateMineCorps);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateMember, gameObject, Action_UpdateMember);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsUpdateFighters, gameObject, Action_UpdateFighters);
 	}
 
 	public override void Appear()
 	{
 		ShowContent();
 		memberGroup.Appear();
-		IONotifyManager.SendNotify(IONotifyType.OptionIcon, false);
+		IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
 	}
 
 	public override void Clear()
@@ -82,7 +82,7 @@ public class CorpsReserveDutyPanel : GamePanel
 		// The change panel is shown only when some attribute actually changed.
 		if (mod.collection.Count > 0)
 		{
-			IONotifyManager.SendNotify(IONotifyType.DisplayAttriChangePanel, mod);
+			IONotifyManager.SendNotify(IONotifyType.OnAttributeUpdate, mod);
 		}
 	}
 

@@ -52,15 +52,15 @@ public class CorpsReserveGroup : GameGroup
 
 	public override void AddListeners()
 	{
-		IONotifyManager.AddListener(IONotifyType.UpdateCorpsIcon,gameObject,ICon_Notify);
-		IONotifyManager.AddListener(IONotifyType.UpdateCorpsMembers,gameObject,UpdateCorps_Notify);
+		IONotifyManager.AddListener(IONotifyType.OnIconUpdate,gameObject,ICon_Notify);
+		IONotifyManager.AddListener(IONotifyType.OnCorpsReserveDuty,gameObject,UpdateCorps_Notify);
 		IONotifyManager.AddListener(IONotifyType.UpdateCorpsSkills,gameObject,UpdateCorps_Notify);
 	}
 
 	public override void RemoveListeners()
 	{
-		IONotifyManager.RemoveListener(IONotifyType.UpdateCorpsIcon,gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.UpdateCorpsMembers,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnCorpsReserveDuty,gameObject);
 		IONotifyManager.RemoveListener(IONotifyType.UpdateCorpsSkills,gameObject);
 	}
 

@@ -40,15 +40,15 @@ public class CreateRolePanel : GamePanel, IPointerDownHandler, IPointerUpHandler
 
 	public override void AddListeners()
 	{
-		IONotifyManager.AddListener(IONotifyType.RoleCreated, gameObject, Action_RoleCreated);
-		IONotifyManager.AddListener(IONotifyType.RoleExited, gameObject, Action_RoleExited);
+		IONotifyManager.AddListener(IONotifyType.OnAccountInit, gameObject, Action_RoleCreated);
+		IONotifyManager.AddListener(IONotifyType.OnRoleExited, gameObject, Action_RoleExited);
 		IONotifyManager.AddListener(IONotifyType.AnimationOver, gameObject, Action_AnimationOver);
 	}
 
 	public override void RemoveListeners()
 	{
-		IONotifyManager.RemoveListener(IONotifyType.RoleCreated, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.RoleExited, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnAccountInit, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnRoleExited, gameObject);
 		IONotifyManager.RemoveListener(IONotifyType.AnimationOver, gameObject);
 	}
 
@@ -60,8 +60,8 @@ public class CreateRolePanel : GamePanel, IPointerDownHandler, IPointerUpHandler
 	public override void Clear()
 	{
 		// Leaves the AnimationOver listener in place, unlike RemoveListeners.
-		IONotifyManager.RemoveListener(IONotifyType.RoleCreated, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.RoleExited, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnAccountInit, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnRoleExited, gameObject);
 	}
 
 	#region ActiodHandle

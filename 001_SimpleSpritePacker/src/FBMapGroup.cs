@@ -96,7 +96,7 @@ public class FBMapGroup : GameGroup {
 		WorldBlockModel world = ConfigContext.Instance.proxy.world.GetBlock(info.grade); //mapblock
 		TerritoryModel territoryModel = GameSession.Instance.account.owner.territory;
 
-		List<WorldNodeModel> nodes = world.GetNodes(WorldNodeType.FB_Node);
+		List<WorldNodeModel> nodes = world.GetNodes(WorldNodeType.FB);
 		// Extra nodes or extra level components beyond the shorter list are left out.
 		int length = Mathf.Min(nodes.Count,levels.Length);
 

@@ -46,12 +46,12 @@ public class FightNodePanel : GamePanel
     {
         // A UseProp notify is treated as the purchase having finished, so the attack is then
         // started with every selected item.
-        IONotifyManager.AddListener(IONotifyType.UseProp, gameObject, Action_UpdateProps);
+        IONotifyManager.AddListener(IONotifyType.OnPropsBuy, gameObject, Action_UpdateProps);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.UseProp, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnPropsBuy, gameObject);
     }
 
     public override void Appear()
@@ -61,8 +61,8 @@ public class FightNodePanel : GamePanel
         // Selections from an earlier stage are dropped each time the panel opens.
         selectedProps.Clear();
         attackButton.interactable = true;
-        IONotifyManager.SendNotify(IONotifyType.ClearSelect, false);
-        IONotifyManager.SendNotify(IONotifyType.OpenMainOperations, new ShowInfo(true));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true));
         UpdateInfo(windowInfo.id);
         ShowContent();
     }
@@ -167,7 +167,7 @@ public class FightNodePanel : GamePanel
             // otherwise the recharge prompt opens and the selection stays unchanged.
             if (role.gem.basic < item.priceNumber)
             {
-                IONotifyManager.SendNotify(IONotifyType.DisplayRecharge, null);
+                IONotifyManager.SendNotify(IONotifyType.OnBuyGem, null);
                 return;
             }
 
@@ -248,7 +248,7 @@ public class FightNodePanel : GamePanel
             isOut = true
         };
         reses.Add(r3);
-        IONotifyManager.SendNotify(IONotifyType.ToggleResourceFlyer, reses);
+        IONotifyManager.SendNotify(IONotifyType.OnResourceUpdate, reses);
 
         float time = float.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Time_Delay_Fly));
         StartCoroutine(AttackDelay(time, props));

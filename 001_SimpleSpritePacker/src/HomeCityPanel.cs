@@ -52,17 +52,17 @@ public class HomeCityPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.UpdateFighterInfo, gameObject, Action_UpdateRoles);
+        IONotifyManager.AddListener(IONotifyType.OnRolesUpdate, gameObject, Action_UpdateRoles);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.UpdateFighterInfo, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRolesUpdate, gameObject);
     }
 
     public override void Appear()
     {
-        IONotifyManager.SendNotify(IONotifyType.ClearSelect, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
 
         RoleModel role = GameSession.Instance.account.owner;
         // The local role reads live territory data; other players are read from the social cache,

@@ -36,10 +36,10 @@ public class InviteBindWindow : GameWindow
     public override void Appear()
     {
         base.Appear();
-        IONotifyManager.AddListener(IONotifyType.Gift, gameObject, Action_BindCode);
-        IONotifyManager.AddListener(IONotifyType.Gifted, gameObject, Action_GiftCode);
-        IONotifyManager.AddListener(IONotifyType.InvitedReward, gameObject, Action_InviteAward);
-        IONotifyManager.AddListener(IONotifyType.GetRoleResource, gameObject, Action_UpdateResource);
+        IONotifyManager.AddListener(IONotifyType.OnBindAward, gameObject, Action_BindCode);
+        IONotifyManager.AddListener(IONotifyType.OnGiftAward, gameObject, Action_GiftCode);
+        IONotifyManager.AddListener(IONotifyType.OnCorpsInviteAward, gameObject, Action_InviteAward);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateResource);
         // Requests fresh role data; the GetRoleResource reply redraws through
         // Action_UpdateResource, while UpdateInfo below shows the cached values at once.
         GameSession.Instance.messager.role.GetRoleInfo();
@@ -49,10 +49,10 @@ public class InviteBindWindow : GameWindow
 
     public override void Clear()
     {
-        IONotifyManager.RemoveListener(IONotifyType.Gift, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.Gifted, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.InvitedReward, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.GetRoleResource, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnBindAward, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnGiftAward, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCorpsInviteAward, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
     }
 
     /// <summary>
@@ -150,12 +150,12 @@ public class InviteBindWindow : GameWindow
         info.type = AttributeType.Gem;
         info.worldPosition = newAwardComp.iconSprite.transform.position;
         collection.Add(info);
-        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.RewardSure, collection);
+        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnResourceUpdate, collection);
     }
 
     private void Action_GiftCode(object data)
     {
-        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.RewardSure, null);
+        IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnResourceUpdate, null);
         Alert.ShowTip(ZLanguageManager.GetPopupwin("Gift.Award.Tip", data));
     }
 
@@ -173,7 +173,7 @@ public class InviteBindWindow : GameWindow
             info.type = AttributeType.Gem;
             info.worldPosition = newAwardComp.iconSprite.transform.position;
             collection.Add(info);
-            IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.RewardSure, collection);
+            IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnResourceUpdate, collection);
             StartCoroutine(BindDelay());
         }
     }

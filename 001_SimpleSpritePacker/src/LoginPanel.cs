@@ -29,29 +29,29 @@ public class LoginPanel : GamePanel
         {
             changeComp.pswInput.text = GameSession.Instance.cookie.password;
         }
-        IONotifyManager.SendNotify(IONotifyType.ClearSelect, false);
-        IONotifyManager.SendNotify(IONotifyType.OpenMainOperations, new ShowInfo(false));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(false));
         PlayMusic();
     }
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.Login, gameObject, Action_Login);
-        IONotifyManager.AddListener(IONotifyType.ShowCreateRole, gameObject, Action_RoleNotExit);
-        IONotifyManager.AddListener(IONotifyType.CheckPhone, gameObject, Action_CheckPhone);
-        IONotifyManager.AddListener(IONotifyType.GetCheckCode, gameObject, Action_UpdateCode);
-        IONotifyManager.AddListener(IONotifyType.RegisterResult, gameObject, Action_BindAccount);
-        IONotifyManager.AddListener(IONotifyType.ResetPassword, gameObject, Action_UpdatePsw);
+        IONotifyManager.AddListener(IONotifyType.OnLogin, gameObject, Action_Login);
+        IONotifyManager.AddListener(IONotifyType.OnRoleNotExit, gameObject, Action_RoleNotExit);
+        IONotifyManager.AddListener(IONotifyType.OnCheckPhone, gameObject, Action_CheckPhone);
+        IONotifyManager.AddListener(IONotifyType.OnValidateUpdate, gameObject, Action_UpdateCode);
+        IONotifyManager.AddListener(IONotifyType.OnBindAccount, gameObject, Action_BindAccount);
+        IONotifyManager.AddListener(IONotifyType.OnPasswordUpdate, gameObject, Action_UpdatePsw);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.Login, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.ShowCreateRole, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.CheckPhone, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.GetCheckCode, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RegisterResult, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.ResetPassword, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnLogin, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleNotExit, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCheckPhone, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnValidateUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnBindAccount, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnPasswordUpdate, gameObject);
     }
 
     public override void Clear()

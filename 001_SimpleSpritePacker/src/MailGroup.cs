@@ -44,16 +44,16 @@ public class MailGroup : GameGroup
 	
 	public override void AddListeners ()
 	{
-		IONotifyManager.AddListener(IONotifyType.Notify_Role_Head, gameObject, Action_UpdatIcon);
-		IONotifyManager.AddListener(IONotifyType.Notify_Mail_Update, gameObject, Action_MailsUpdate);
-		IONotifyManager.AddListener(IONotifyType.Notify_Mail_Accept, gameObject, Action_MailsAccept);
+		IONotifyManager.AddListener(IONotifyType.OnIconUpdate, gameObject, Action_UpdatIcon);
+		IONotifyManager.AddListener(IONotifyType.OnMailsUpdate, gameObject, Action_MailsUpdate);
+		IONotifyManager.AddListener(IONotifyType.OnMailAccept, gameObject, Action_MailsAccept);
 	}
 
 	public override void RemoveListeners ()
 	{
-		IONotifyManager.RemoveListener(IONotifyType.Notify_Role_Head,gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.Notify_Mail_Update,gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.Notify_Mail_Accept,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnMailsUpdate,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnMailAccept,gameObject);
 	}
 	
 	public override void Appear ()

@@ -66,14 +66,14 @@ public class MenuTopGroup : GameGroup
     {
         ActionNotifyManager<string>.AddListener(ActionNoticeType.LoginOK, gameObject, Action_LoginOK);
 
-        IONotifyManager.AddListener(IONotifyType.Update_Role, gameObject, Action_UpdateRole);
-        IONotifyManager.AddListener(IONotifyType.Effect_Role, gameObject, Action_UpdateRole);
-        IONotifyManager.AddListener(IONotifyType.Update_Icon, gameObject, Action_UpdateIcons);
-        IONotifyManager.AddListener(IONotifyType.Update_Menu, gameObject, Action_UpdateMenu);
-        IONotifyManager.AddListener(IONotifyType.Show_Menu, gameObject, Action_ShowTopMenus);
-        IONotifyManager.AddListener(IONotifyType.Show_Resource, gameObject, Action_ShowResource);
-        IONotifyManager.AddListener(IONotifyType.Invaded_Complate, gameObject, Action_NodesInvaded);
-        IONotifyManager.AddListener(IONotifyType.Init_World, gameObject, Action_WorldInit);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateRole);
+        IONotifyManager.AddListener(IONotifyType.OnResourceUpdate, gameObject, Action_UpdateRole);
+        IONotifyManager.AddListener(IONotifyType.OnResourceUpdate, gameObject, Action_UpdateIcons);
+        IONotifyManager.AddListener(IONotifyType.OnMenuUpdate, gameObject, Action_UpdateMenu);
+        IONotifyManager.AddListener(IONotifyType.OnShowMenus, gameObject, Action_ShowTopMenus);
+        IONotifyManager.AddListener(IONotifyType.OnShowResource, gameObject, Action_ShowResource);
+        IONotifyManager.AddListener(IONotifyType.OnWorldInvade, gameObject, Action_NodesInvaded);
+        IONotifyManager.AddListener(IONotifyType.OnWorldInit, gameObject, Action_WorldInit);
 
         gem1Comp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.DimaondBasic));
         power1Comp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.Power));
@@ -285,7 +285,7 @@ public class MenuTopGroup : GameGroup
         if (GameSession.Instance.account.owner.gem.basic < price)
         {
             Alert.Close();
-            IONotifyManager.SendNotify(IONotifyType.Invaded, null);
+            IONotifyManager.SendNotify(IONotifyType.OnBuyGem, null);
             return;
         }
 

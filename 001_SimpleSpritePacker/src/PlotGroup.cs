@@ -72,7 +72,7 @@ public class PlotGroup : GameGroup, IPointerClickHandler
             }
             else
             {
-                IONotifyManager.SendNotify(IONotifyType.Over_Plot, isBegin);
+                IONotifyManager.SendNotify(IONotifyType.OnPlotOver, isBegin);
                 ZAssetController.Instance.DeActivateAsset(mTransform);
             }
             return;
@@ -115,7 +115,7 @@ public class PlotGroup : GameGroup, IPointerClickHandler
 
         if (over)
         {
-            IONotifyManager.SendNotify(IONotifyType.Over_Plot, isBegin);
+            IONotifyManager.SendNotify(IONotifyType.OnPlotOver, isBegin);
             ZAssetController.Instance.DeActivateAsset(mTransform);
         }
     }

@@ -604,7 +604,7 @@ public class PopAssistPanel : PopFightPanel
                 int stageSoldiers = popGroup.GetStageSoldiers();
                 RoleModel owner = GameSession.Instance.account.owner;
                 bool functionItems = owner.funMenus.Contains(
-                    MenuFunctionType.CardCell_Open);
+                    MenuFunctionType.Prop);
                 // With no batches left, items are offered only if soldiers remain on the stage and
                 // the item feature is unlocked; otherwise the result is settled directly.
                 if (stageSoldiers > 0 && functionItems)
@@ -649,7 +649,7 @@ public class PopAssistPanel : PopFightPanel
                 {
                     RoleModel owner = GameSession.Instance.account.owner;
                     bool functionItems = owner.funMenus.Contains(
-                        MenuFunctionType.CardCell_Open);
+                        MenuFunctionType.Prop);
                     if (functionItems)
                     {
                         popNoGroup.UpdateTip(ZLanguageManager.GetPopupwin("PopCell.Prop.Failed"));

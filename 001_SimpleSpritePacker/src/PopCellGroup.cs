@@ -1052,7 +1052,7 @@ public class PopCellGroup : GameGroup
     {
         // None clears every highlight and sends cells back behind the mask. The mask stays visible
         // only if mask is set.
-        if (type == PopItemTypeEnum.None)
+        if (type == PopItemTypeEnum.Unknow)
         {
             for (int i = 0; i < allSlots.Count; i++)
             {
@@ -1084,7 +1084,7 @@ public class PopCellGroup : GameGroup
 
     public List<PopSlotUnit> GetSlots(PopItemTypeEnum item)
     {
-        if (item == PopItemTypeEnum.None)
+        if (item == PopItemTypeEnum.Unknow)
         {
             return null;
         }
@@ -1256,7 +1256,7 @@ public class PopCellGroup : GameGroup
         List<PopSlotUnit> beans = GetActiveRaceSlots();
         // With no shape, start is added and then added again by the loop, because it also matches
         // its own race.
-        if (shape == PopShapeEnum.None)
+        if (shape == PopShapeEnum.Null)
         {
             list.Add(start);
             for (int i = 0; i < beans.Count; i++)

@@ -99,25 +99,25 @@ public abstract class PopFightPanel : GamePanel
 	{
 		ActionNotifyManager<FightSkillModel>.AddListener (ActionNoticeType.Action_TriggerSkill, gameObject, Action_TriggerSkill);
 		ActionNotifyManager<bool>.AddListener (ActionNoticeType.Custom_NotifyHandler, gameObject, CustomNotifyHandler);
-		IONotifyManager.AddListener (IONotifyType.Http_State, gameObject, Action_HttpState);
-		IONotifyManager.AddListener (IONotifyType.Battle_AwardResult, gameObject, Action_AwardResult);
-		IONotifyManager.AddListener (IONotifyType.Battle_AttackIsland, gameObject, Action_AttackIsland);
-		IONotifyManager.AddListener (IONotifyType.Menu_Update, gameObject, Action_MenuUpdate);
-		IONotifyManager.AddListener (IONotifyType.Popup_Guide_Command_Over, gameObject, Action_GuideOver);
-		IONotifyManager.AddListener (IONotifyType.Pack_UsedProp, gameObject, Action_UpdateProps);
-		IONotifyManager.AddListener (IONotifyType.Task_Task_Delta, gameObject, Action_UpdateGoals);
+		IONotifyManager.AddListener (IONotifyType.OnHttpState, gameObject, Action_HttpState);
+		IONotifyManager.AddListener (IONotifyType.OnWorldBattle, gameObject, Action_AwardResult);
+		IONotifyManager.AddListener (IONotifyType.OnWorldNodeAttack, gameObject, Action_AttackIsland);
+		IONotifyManager.AddListener (IONotifyType.OnMenuUpdate, gameObject, Action_MenuUpdate);
+		IONotifyManager.AddListener (IONotifyType.OnGuideOver, gameObject, Action_GuideOver);
+		IONotifyManager.AddListener (IONotifyType.OnPropsBuy, gameObject, Action_UpdateProps);
+		IONotifyManager.AddListener (IONotifyType.OnGoalUpdate, gameObject, Action_UpdateGoals);
 	}
 
 	public override void RemoveListeners ()
 	{
 		ActionNotifyManager<FightSkillModel>.RemoveListener (ActionNoticeType.Action_TriggerSkill, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Http_State, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Battle_AwardResult, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Battle_AttackIsland, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Menu_Update, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Popup_Guide_Command_Over, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Pack_UsedProp, gameObject);
-		IONotifyManager.RemoveListener (IONotifyType.Task_Task_Delta, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnHttpState, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnWorldBattle, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnWorldNodeAttack, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnMenuUpdate, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnGuideOver, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnPropsBuy, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnGoalUpdate, gameObject);
 		ActionNotifyManager<bool>.RemoveListener (ActionNoticeType.Custom_NotifyHandler, gameObject);
 	}
 
@@ -136,8 +136,8 @@ public abstract class PopFightPanel : GamePanel
 		energyComp.id = 0;
 		energyComp.UpdateIcon (null);
 		buyItemGroup.Disappear ();
-		IONotifyManager.SendNotify (IONotifyType.View_Switch_MainCanvas, false);
-		IONotifyManager.SendNotify (IONotifyType.View_Unit_Info, new ShowInfo (false, false));
+		IONotifyManager.SendNotify (IONotifyType.OnShowMenus, false);
+		IONotifyManager.SendNotify (IONotifyType.OnShowResource, new ShowInfo (false, false));
 		buyNumber = 0;
 		energy = 0;
 		isSettlement = false;
@@ -915,8 +915,8 @@ public abstract class PopFightPanel : GamePanel
 			items[i].Clear ();
 		}
 		RoleModel role = GameSession.Instance.account.owner;
-		bool battleIten = role.funMenus.Contains (MenuFunctionType.Battle_Item);
-		if (role.funMenus.Contains (MenuFunctionType.Battle_Energy)) {
+		bool battleIten = role.funMenus.Contains (MenuFunctionType.Prop);
+		if (role.funMenus.Contains (MenuFunctionType.Energy)) {
 			energyComp.Show ();
 		} else {
 			energyComp.UnShow ();

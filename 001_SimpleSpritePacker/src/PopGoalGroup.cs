@@ -11,7 +11,6 @@ using ZStart.Core.Model;
 using ZStart.Core.Manager;
 using ZStart.Core.Controller;
 using SelneRo.Fight.Enum;
-using ZealotLogic.Controller;
 using UnityEngine.UI;
 using SelneRo.Fight.Manager;
 

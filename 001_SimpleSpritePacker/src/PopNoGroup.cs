@@ -80,7 +80,7 @@ public class PopNoGroup : GameGroup
     {
         RoleModel owner = GameSession.Instance.account.owner;
         // Until the Fight_Prop menu is unlocked, every button gets id 0 and the default sprite.
-        bool hadOpen = owner.funMenus.Contains(MenuFunctionType.Fight_Prop);
+        bool hadOpen = owner.funMenus.Contains(MenuFunctionType.Prop);
         if (hadOpen)
         {
             Sprite defaultSprite = ZIconController.Instance.GetAttributeSprite(AttributeType.Shop_Num_1, ZSpriteState.Icon_2);

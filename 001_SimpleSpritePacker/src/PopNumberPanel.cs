@@ -473,7 +473,7 @@ public class PopNumberPanel : PopFightPanel
             if (gem > role.gem.basic)
             {
                 Alert.Close();
-                IONotifyManager.SendNotify(IONotifyType.BUY_GEM, null);
+                IONotifyManager.SendNotify(IONotifyType.OnBuyGem, null);
                 return;
             }
             bool success = TriggerProp(PopItemTypeEnum.AddSoldiers);

@@ -70,14 +70,14 @@ public class PopResultPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.STRONGER_CALLBACK, gameObject, Action_Stronger);
-        IONotifyManager.AddListener(IONotifyType.UPDATE_ROLE, gameObject, Action_UpdateRole);
+        IONotifyManager.AddListener(IONotifyType.OnRoleStronger, gameObject, Action_Stronger);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateRole);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.STRONGER_CALLBACK, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.UPDATE_ROLE, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleStronger, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
     }
 
     private void Action_Stronger(object data)
@@ -202,7 +202,7 @@ public class PopResultPanel : GamePanel
         info.type = AttributeType.Power;
         info.isOut = true;
         list.Add(info);
-        IONotifyManager.SendNotify(IONotifyType.SHOW_RESOURCE, list);
+        IONotifyManager.SendNotify(IONotifyType.OnResourceUpdate, list);
 
         // The attack is delayed so the power icon can finish flying before the level restarts.
         float time = float.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Time_Delay_Fly));
@@ -267,7 +267,7 @@ public class PopResultPanel : GamePanel
         }
         else
         {
-            IONotifyManager.SendNotify(IONotifyType.CORPS_STRONGER, new ShowInfo(true, false));
+            IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true, false));
             failedScore.UpdateLabel(score + "");
             failedScore.UpdateAddLabel(LogicUtil.GetScoreTip(score));
 

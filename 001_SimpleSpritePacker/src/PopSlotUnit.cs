@@ -871,9 +871,9 @@ public class PopSlotUnit : SlotBaseUnit, IComparable<PopSlotUnit>
         if (round == 0)
         {
             if (type == AttributeType.ICE)
-                IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.POP_GOAL, PopGoalTypeEnum.Block_Ice);
+                IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnGoalUpdate, PopGoalTypeEnum.Block_Ice);
             else if (type == AttributeType.SNOW)
-                IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.POP_GOAL, PopGoalTypeEnum.Block_Snow);
+                IONotifyManager.SendNotify(SelneRo.IO.Enum.IONotifyType.OnGoalUpdate, PopGoalTypeEnum.Block_Snow);
             RemoveFixedBlock(type);
 
             PopBlockModel model = fixedBlock;

@@ -395,7 +395,7 @@ public class PopTimePanel : PopFightPanel
             if (price > owner.gem.basic)
             {
                 Alert.Close();
-                IONotifyManager.SendNotify(IONotifyType.AddGem, null);
+                IONotifyManager.SendNotify(IONotifyType.OnBuyGem, null);
             }
             else
             {

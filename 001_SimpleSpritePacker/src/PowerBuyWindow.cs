@@ -27,7 +27,7 @@ public class PowerBuyWindow : GameWindow
     public override void Appear()
     {
         base.Appear();
-        IONotifyManager.AddListener(IONotifyType.GetRoleResource, gameObject, Action_RoleUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_RoleUpdate);
         RoleModel role = GameSession.Instance.account.owner;
         float ration = float.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Power_Gem));
         int max = int.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Power_Max));
@@ -41,7 +41,7 @@ public class PowerBuyWindow : GameWindow
 
     public override void Clear()
     {
-        IONotifyManager.RemoveListener(IONotifyType.GetRoleResource, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
     }
 
     private void Action_RoleUpdate(object data)

@@ -10,7 +10,6 @@ using SelneRo.IO.Model;
 
 using UnityEngine.UI;
 using ZStart.Core.Controller;
-using ZealotLogic.Controller;
 
 /// <summary>
 /// Store list of props of gain type Con_Check_Prop, built once on first open.

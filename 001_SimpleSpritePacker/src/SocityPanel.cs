@@ -36,8 +36,8 @@ public class SocityPanel : GamePanel
     {
         ShowContent();
 
-        IONotifyManager.SendNotify(IONotifyType.UpdateGem, false);
-        IONotifyManager.SendNotify(IONotifyType.UpdateTitle, new ShowInfo(true, false));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true, false));
 
         menuBar.SetSelected(0);
     }

@@ -46,28 +46,28 @@ public class StageLevel : GameBaseLevel
         ActionNotifyManager<ConnectState>.AddListener(ActionNoticeType.GameStop, this.gameObject, Action_GameStop);
         ActionNotifyManager<string>.AddListener(ActionNoticeType.LoginOK, this.gameObject, Action_LoginOK);
 
-        IONotifyManager.AddListener(IONotifyType.HTTP_STATE, this.gameObject, Action_HttpState);
-        IONotifyManager.AddListener(IONotifyType.ACCOUNT_OUT, this.gameObject, Action_LoginOut);
-        IONotifyManager.AddListener(IONotifyType.MESSAGER_EXCEPTION_OPTION, this.gameObject, Action_OptionException);
+        IONotifyManager.AddListener(IONotifyType.OnHttpState, this.gameObject, Action_HttpState);
+        IONotifyManager.AddListener(IONotifyType.OnLogout, this.gameObject, Action_LoginOut);
+        IONotifyManager.AddListener(IONotifyType.OnOptionException, this.gameObject, Action_OptionException);
 
-        IONotifyManager.AddListener(IONotifyType.FUN_DEVELOP, this.gameObject, Action_FunDevelop);
-        IONotifyManager.AddListener(IONotifyType.ACCOUNT_INIT, this.gameObject, Action_AccountInit);
-        IONotifyManager.AddListener(IONotifyType.REQUEST_REFRESH, this.gameObject, Action_RequesRefresh);
-        IONotifyManager.AddListener(IONotifyType.ROLE_INFO, this.gameObject, Action_RoleInfo);
+        IONotifyManager.AddListener(IONotifyType.OnDeveloping, this.gameObject, Action_FunDevelop);
+        IONotifyManager.AddListener(IONotifyType.OnAccountInit, this.gameObject, Action_AccountInit);
+        IONotifyManager.AddListener(IONotifyType.OnRoleRefresh, this.gameObject, Action_RequesRefresh);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, this.gameObject, Action_RoleInfo);
 
 
-        IONotifyManager.AddListener(IONotifyType.ROLE_UPGRADE, this.gameObject, Action_Upgrade);
-        IONotifyManager.AddListener(IONotifyType.BUY_GEM_OK, this.gameObject, Action_BuyGem);
-        IONotifyManager.AddListener(IONotifyType.ATTRIBUTE_UPDATE, this.gameObject, Action_UpdateAttribute);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpgrade, this.gameObject, Action_Upgrade);
+        IONotifyManager.AddListener(IONotifyType.OnBuyGem, this.gameObject, Action_BuyGem);
+        IONotifyManager.AddListener(IONotifyType.OnAttributeUpdate, this.gameObject, Action_UpdateAttribute);
 
-        IONotifyManager.AddListener(IONotifyType.PROP_UPDATED, this.gameObject, Action_PackUpdate);
-        IONotifyManager.AddListener(IONotifyType.PROP_DELETE, this.gameObject, Action_PackUpdate);
-        IONotifyManager.AddListener(IONotifyType.PROP_RESOURCE, this.gameObject, Action_PackUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnPropsUpdate, this.gameObject, Action_PackUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnPropsDestroy, this.gameObject, Action_PackUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnAllPropsUpdate, this.gameObject, Action_PackUpdate);
 
-        IONotifyManager.AddListener(IONotifyType.WORLD_NODES_UPDATE, this.gameObject, Action_WorldUpdate);
-        IONotifyManager.AddListener(IONotifyType.WORLD_INIT, this.gameObject, Action_WorldInit);
+        IONotifyManager.AddListener(IONotifyType.OnWorldUpdate, this.gameObject, Action_WorldUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnWorldInit, this.gameObject, Action_WorldInit);
 
-        IONotifyManager.AddListener(IONotifyType.NODE_UPDATE, this.gameObject, Action_NodeUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeUpdate, this.gameObject, Action_NodeUpdate);
 
 
         // First resource check runs ten minutes (600 s) after start; realtimeSinceStartup ignores
@@ -168,29 +168,29 @@ public class StageLevel : GameBaseLevel
     {
         int stateCode = (int)code;
         ExceptionState state = (ExceptionState)stateCode;
-        if (state == ExceptionState.Succeed)
+        if (state == ExceptionState.Success)
         {
             return;
         }
         string opTitile = ZLanguageManager.GetException("Alert.Option.Title");
         // These three states mean the session can no longer be used, so the only way out is a full
         // relogin.
-        if (state == ExceptionState.Session_Timeout || state == ExceptionState.Role_IdInvalid || state == ExceptionState.Account_OtherPlace)
+        if (state == ExceptionState.Cookies_Error || state == ExceptionState.Role_Not_Found || state == ExceptionState.Account_OtherPlace)
         {
             AlertTipWindow window = Alert.ShowWindow<AlertTipWindow>();
             string tip = ZLanguageManager.GetException("Alert.Option.Relogin");
             window.UpdateInfo(opTitile, tip, ReloginHandle);
         }
-        else if (state == ExceptionState.Building_BuyGem)
+        else if (state == ExceptionState.NotEnough_Gem)
         {
             // Reuses the gem prompt; null is fine because Action_BuyGem ignores its argument.
             this.Action_BuyGem(null);
         }
-        else if (state == ExceptionState.World_NoDominion)
+        else if (state == ExceptionState.Node_NotOpen)
         {
             GuideController.Instance.ShowDialogue(ZLanguageManager.GetPopupwin("World.Explore.Tip"));
         }
-        else if (state == ExceptionState.Fight_Power_Limit)
+        else if (state == ExceptionState.NotEnough_Power)
         {
             Alert.ShowWindow<PowerBuyWindow>();
         }

@@ -33,23 +33,23 @@ public class StorePanel : GamePanel
 
 	public override void AddListeners ()
 	{
-		IONotifyManager.AddListener(IONotifyType.BuyStoreSucceed, gameObject, Action_BuySuccess);
-		IONotifyManager.AddListener (IONotifyType.NotifyBillSuccess, gameObject, Action_UpdateBill);
-		IONotifyManager.AddListener (IONotifyType.DiscountUpdated, gameObject, Action_DiscountUpdate);
-		IONotifyManager.AddListener (IONotifyType.BuyProps, gameObject, Action_BuyProps);
+		IONotifyManager.AddListener(IONotifyType.OnDealUpdate, gameObject, Action_BuySuccess);
+		IONotifyManager.AddListener (IONotifyType.OnBillUpdate, gameObject, Action_UpdateBill);
+		IONotifyManager.AddListener (IONotifyType.OnDiscount, gameObject, Action_DiscountUpdate);
+		IONotifyManager.AddListener (IONotifyType.OnPropsBuy, gameObject, Action_BuyProps);
 	}
 	public override void RemoveListeners ()
 	{
-		IONotifyManager.RemoveListener (IONotifyType.BuyStoreSucceed, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.NotifyBillSuccess, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.DiscountUpdated, gameObject);
-		IONotifyManager.RemoveListener(IONotifyType.BuyProps, gameObject);
+		IONotifyManager.RemoveListener (IONotifyType.OnDealUpdate, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnBillUpdate, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnDiscount, gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnPropsBuy, gameObject);
 	}
     public override void Appear()
     {
-        IONotifyManager.SendNotify(IONotifyType.UpdateGem, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
 
-        IONotifyManager.SendNotify(IONotifyType.UpdateTitle, new ShowInfo(true, false));
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true, false));
 
         ShowContent();
 
@@ -68,7 +68,7 @@ public class StorePanel : GamePanel
 
         if (ZUIController.HasPanelWaken<PopResultPanel>())
         {
-            IONotifyManager.SendNotify(IONotifyType.UpdateTitle, new ShowInfo(true, false));
+            IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true, false));
         }
     }
 
@@ -108,7 +108,7 @@ public class StorePanel : GamePanel
 
 		infos.Add (info);
 
-		IONotifyManager.SendNotify (IONotifyType.FlyResource, infos);
+		IONotifyManager.SendNotify (IONotifyType.OnResourceUpdate, infos);
     }
 
     void ClickMenuHandler(int index)
@@ -143,7 +143,7 @@ public class StorePanel : GamePanel
         {
             if (!ZUIController.HasPanelWaken<PopResultPanel>())
             {
-                IONotifyManager.SendNotify(IONotifyType.UpdateTitle, new ShowInfo(false, false));
+                IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(false, false));
             }
         }
         else

@@ -30,7 +30,7 @@ public class StrongerTipWindow : GameWindow
         shareButton.onClick.AddListener(ShareHandle);
         // Registered in Init and not removed in Clear, so the listener stays for the life of the
         // object.
-        IONotifyManager.AddListener(IONotifyType.GetStrongestRings, gameObject, Action_StrongestCost);
+        IONotifyManager.AddListener(IONotifyType.OnRoleStrongest, gameObject, Action_StrongestCost);
     }
 
     public override void Appear()

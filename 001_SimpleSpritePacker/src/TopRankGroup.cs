@@ -52,14 +52,14 @@ public class TopRankGroup : GameGroup
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.Rank_UpdateIcon, gameObject, Action_UpdatIcon);
-        IONotifyManager.AddListener(IONotifyType.Rank_Update, gameObject, Action_RanksUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnIconUpdate, gameObject, Action_UpdatIcon);
+        IONotifyManager.AddListener(IONotifyType.OnCorpsRanksUpdate, gameObject, Action_RanksUpdate);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.Rank_UpdateIcon, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.Rank_Update, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnIconUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnCorpsRanksUpdate, gameObject);
     }
 
     public override void Appear()

@@ -47,11 +47,11 @@ public class VIPInfoGroup:GameGroup {
 	}
 	
 	public override void AddListeners(){
-		IONotifyManager.AddListener(IONotifyType.VIPUpgrade,gameObject,Action_VIPUpgrade);
+		IONotifyManager.AddListener(IONotifyType.OnVIPUpgrade,gameObject,Action_VIPUpgrade);
 	}
 	
 	public override void RemoveListeners(){
-		IONotifyManager.RemoveListener(IONotifyType.VIPUpgrade,gameObject);
+		IONotifyManager.RemoveListener(IONotifyType.OnVIPUpgrade,gameObject);
 	}
 	
 	public override void Appear(){

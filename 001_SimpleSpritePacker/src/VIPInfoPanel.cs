@@ -32,7 +32,7 @@ public class VIPInfoPanel : GamePanel {
 	public float nextCommssion;
 
 	protected override void Init(){
-		IONotifyManager.AddListener (IONotifyType.VipUpgrade, gameObject, Action_VIPUpgrade);
+		IONotifyManager.AddListener (IONotifyType.OnVIPUpgrade, gameObject, Action_VIPUpgrade);
 
 		Sprite sprite = ZIconController.Instance.GetAttributeSprite (AttributeType.Money);
 		Sprite sprite2 = ZIconController.Instance.GetAttributeSprite (AttributeType.Gem);
@@ -68,7 +68,7 @@ public class VIPInfoPanel : GamePanel {
 
 		infos.Add (info);
 
-		IONotifyManager.SendNotify (IONotifyType.FlyResource, infos);
+		IONotifyManager.SendNotify (IONotifyType.OnResourceUpdate, infos);
 
 		Alert.Close ();
 	}

@@ -89,20 +89,20 @@ public class VIPPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.RES_VIPCommission, gameObject, Action_VIPCommission);
-        IONotifyManager.AddListener(IONotifyType.RES_PurchaseVIP, gameObject, Action_VIPUpgrade);
+        IONotifyManager.AddListener(IONotifyType.OnVIPCommissionUpdate, gameObject, Action_VIPCommission);
+        IONotifyManager.AddListener(IONotifyType.OnVIPUpgrade, gameObject, Action_VIPUpgrade);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.RES_VIPCommission, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RES_PurchaseVIP, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnVIPCommissionUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnVIPUpgrade, gameObject);
     }
 
     public override void Appear()
     {
-        IONotifyManager.SendNotify(IONotifyType.GuanbiJiuGuan, new ShowInfo(true));
-        IONotifyManager.SendNotify(IONotifyType.ShowDiBu, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
         int vip = GameSession.Instance.account.owner.VIP;
         // The commission reply arrives later through Action_VIPCommission; UpdateItems does not
         // wait for it.

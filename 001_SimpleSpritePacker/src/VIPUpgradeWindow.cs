@@ -70,7 +70,7 @@ public class VIPUpgradeWindow : GameWindow
     protected override void Init()
     {
         // Registered on this object, so the upgrade reply refreshes and closes this window.
-        IONotifyManager.AddListener(IONotifyType.VIP_UPGRADE, this.gameObject, Action_VIPUpgrade);
+        IONotifyManager.AddListener(IONotifyType.OnVIPUpgrade, this.gameObject, Action_VIPUpgrade);
 
         //设置图标;
         Sprite moneySprite = ZIconController.Instance.GetAttributeSprite(AttributeType.GOLD);
@@ -140,7 +140,7 @@ public class VIPUpgradeWindow : GameWindow
         ri.worldPosition = upGemComp.iconSprite.transform.position;
         resourceList.Add(ri);
 
-        IONotifyManager.SendNotify(IONotifyType.Add_Resourse_Particle, resourceList);
+        IONotifyManager.SendNotify(IONotifyType.OnResourceUpdate, resourceList);
 
 
         // Closes only after the particle notify is sent, so the icon's position is read while the

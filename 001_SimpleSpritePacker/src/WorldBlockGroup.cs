@@ -274,7 +274,7 @@ public class WorldBlockGroup:GameGroup{
 		int count = 0;
 		for(int i=0;i<temp.nodes.Count;i++){
 			WorldNodeModel node = temp.nodes[i];
-			if( node.type == WorldNodeType.PVE && territory.IsPVEWinNode(node.ID)){
+			if( node.type == WorldNodeType.Freedom && territory.IsPVEWinNode(node.ID)){
 				count += 1;
 			}
 		}

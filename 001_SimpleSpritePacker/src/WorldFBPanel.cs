@@ -25,23 +25,23 @@ public class WorldFBPanel : GamePanel
 
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.RES_AttackNode, gameObject, Action_AttackNode);
-        IONotifyManager.AddListener(IONotifyType.RES_FBAwardChange, gameObject, Action_AwardUpdate);
-        IONotifyManager.AddListener(IONotifyType.RES_UpdateRoleInfo, gameObject, Action_UpdateRole);
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeAttack, gameObject, Action_AttackNode);
+        IONotifyManager.AddListener(IONotifyType.OnWorldFBAwards, gameObject, Action_AwardUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateRole);
     }
 
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.RES_AttackNode, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RES_FBAwardChange, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.RES_UpdateRoleInfo, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeAttack, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldFBAwards, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnRoleUpdate, gameObject);
     }
 
     public override void Appear()
     {
         ShowContent();
-        IONotifyManager.SendNotify(IONotifyType.ShowDiBu, false);
-        IONotifyManager.SendNotify(IONotifyType.GuanbiJiuGuan, new ShowInfo(true));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(true));
 
         MapFBInfo info = ConfigContext.Instance.GetMapFBInfo((int)windowInfo.id);
         // A config node below 1 means there is no map to show, so the panel stays on what it had

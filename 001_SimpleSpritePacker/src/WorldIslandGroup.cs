@@ -66,30 +66,30 @@ public class WorldIslandGroup : GameGroup
     }
     public override void AddListeners()
     {
-        IONotifyManager.AddListener(IONotifyType.World_NodeInvaded,   gameObject, Action_NodesInvaded);    //占领，只更新在屏节点
-        IONotifyManager.AddListener(IONotifyType.World_NodeUpdate,    gameObject, Action_NodeUpdate);
-        IONotifyManager.AddListener(IONotifyType.World_AttackNode,    gameObject, Action_AttackNode);          //进入编队
-        IONotifyManager.AddListener(IONotifyType.World_Update,        gameObject, Action_WorldUpdate);		   //对外刷新
-        IONotifyManager.AddListener(IONotifyType.World_WorldCenter,   gameObject, Action_WorldCenter);
-        IONotifyManager.AddListener(IONotifyType.Function_Update,     gameObject, Action_MenuUpdate);    
-        IONotifyManager.AddListener(IONotifyType.StoryGuideOver,      gameObject, Action_GuideOver);
-        IONotifyManager.AddListener(IONotifyType.World_Plot_Over,     gameObject, Action_PlotOver);      
-        IONotifyManager.AddListener(IONotifyType.Check_WorldResource, gameObject, Action_CheckResource);
-        IONotifyManager.AddListener(IONotifyType.Result_CollectMoney, gameObject, Action_CollectResource);
+        IONotifyManager.AddListener(IONotifyType.OnWorldInvade,   gameObject, Action_NodesInvaded);    //占领，只更新在屏节点
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeUpdate,    gameObject, Action_NodeUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeAttack,    gameObject, Action_AttackNode);          //进入编队
+        IONotifyManager.AddListener(IONotifyType.OnWorldUpdate,        gameObject, Action_WorldUpdate);		   //对外刷新
+        IONotifyManager.AddListener(IONotifyType.OnWorldCenter,   gameObject, Action_WorldCenter);
+        IONotifyManager.AddListener(IONotifyType.OnMenuUpdate,     gameObject, Action_MenuUpdate);    
+        IONotifyManager.AddListener(IONotifyType.OnGuideOver,      gameObject, Action_GuideOver);
+        IONotifyManager.AddListener(IONotifyType.OnPlotOver,     gameObject, Action_PlotOver);      
+        IONotifyManager.AddListener(IONotifyType.OnWorldCheckResource, gameObject, Action_CheckResource);
+        IONotifyManager.AddListener(IONotifyType.OnWorldCollect, gameObject, Action_CollectResource);
         ActionNotifyManager<bool>.AddListener(ActionNoticeType.Action_WorldCloudsOver, gameObject, CustomNotifyHandler);
     }
     public override void RemoveListeners()
     {
-        IONotifyManager.RemoveListener(IONotifyType.World_NodeInvaded,   gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.World_NodeUpdate,    gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.World_AttackNode,    gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.World_Update,        gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.World_WorldCenter,   gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.StoryGuideOver,      gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.World_Plot_Over,     gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.Check_WorldResource, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.Result_CollectMoney, gameObject);
-        IONotifyManager.RemoveListener(IONotifyType.Function_Update,     gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldInvade,   gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeUpdate,    gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeAttack,    gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldUpdate,        gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldCenter,   gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnGuideOver,      gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnPlotOver,     gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldCheckResource, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldCollect, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnMenuUpdate,     gameObject);
         ActionNotifyManager<bool>.RemoveListener(ActionNoticeType.Action_WorldCloudsOver, gameObject);
     }
     public override void Appear()
@@ -148,7 +148,7 @@ public class WorldIslandGroup : GameGroup
     }
     private void Action_WorldCenter(object data)
     {
-        WorldNodeModel model = GameSession.Instance.account.owner.territory.GetNode(WorldNodeType.HomeCity);
+        WorldNodeModel model = GameSession.Instance.account.owner.territory.GetNode(WorldNodeType.Castle);
         MoveToCenter(model.ID);
     }
     private void Action_GuideOver(object data)
@@ -308,7 +308,7 @@ public class WorldIslandGroup : GameGroup
         WorldNodeType type = target.info.type;
         // The home city, the corps reserve, and assault and challenge cities never start a fight
         // from a click. Only normal nodes move the mount.
-        if (type == WorldNodeType.HomeCity)     //国都不出战
+        if (type == WorldNodeType.Castle)     //国都不出战
         {
             target.isSelected = true;
             ShowFightButton(false);
@@ -316,19 +316,19 @@ public class WorldIslandGroup : GameGroup
             ZUIController.DisplayPanel<HomeCityPanel>(new WindowInfo(){id = GameSession.Instance.account.owner.ID, param1 = string.Empty});
             return;
         }
-        if (type == WorldNodeType.CorpseReserve)   //兵营不出战
+        if (type == WorldNodeType.Duty_Reserve)   //兵营不出战
         {
             ShowFightButton(false);
             ZUIController.HidePanel<WorldPanel>();
             ZUIController.DisplayPanel<CorpsReserveDutyPanel>();
             return;
         }
-        if (type == WorldNodeType.AssaultCity ||     //突袭城
-            type == WorldNodeType.ChallengeCity)     //挑战城不出战
+        if (type == WorldNodeType.PVP_One ||     //突袭城
+            type == WorldNodeType.PVP_Group)     //挑战城不出战
         {
             return;
         }
-        if (type == WorldNodeType.NormalNode)       //普通节点
+        if (type == WorldNodeType.Freedom)       //普通节点
         {
             RoleModel role  = GameSession.Instance.account.owner;
             WorldNodeModel model = role.territory.GetNode((target.info).ID);
@@ -354,7 +354,7 @@ public class WorldIslandGroup : GameGroup
             }
             return;
         }
-        if (type == WorldNodeType.EliteFb)           //精英副本
+        if (type == WorldNodeType.FB)           //精英副本
         {
             RoleModel role  = GameSession.Instance.account.owner;
             WorldNodeModel model = role.territory.GetNode((target.info).ID);
@@ -823,8 +823,8 @@ public class WorldIslandGroup : GameGroup
         movingImage.enabled = moving;
         // The two cover notices carry different payloads: a ShowInfo for the main panel and a
         // plain bool for the world panel.
-        IONotifyManager.SendNotify(IONotifyType.PanelCover_Main_Able, new ShowInfo(show, true));
-        IONotifyManager.SendNotify(IONotifyType.PanelCover_World_Able, show);
+        IONotifyManager.SendNotify(IONotifyType.OnShowResource, new ShowInfo(show, true));
+        IONotifyManager.SendNotify(IONotifyType.OnShowMenus, show);
     }
     /// <summary>
     /// 初始化出现座驾
@@ -839,7 +839,7 @@ public class WorldIslandGroup : GameGroup
         RoleModel role           = GameSession.Instance.account.owner;
         PropAttributeModel model = ConfigContext.Instance.GetPropAttribute(role.horseProp);
         horseItem                = ZAssetController.Instance.ActivateAsset<WorldHorseItem>(model.assetPath, slotBox);
-        WorldNodeUnit capital    = GetSlotByType(WorldNodeType.HomeCity);
+        WorldNodeUnit capital    = GetSlotByType(WorldNodeType.Castle);
         horseItem.info           = model;
         // A last attacked node above 0 puts the mount beside that node, on the side stored in
         // leftDirection. Otherwise the mount starts two rows below the home city, facing left.
@@ -881,7 +881,7 @@ public class WorldIslandGroup : GameGroup
             PropAttributeModel model = ConfigContext.Instance.GetPropAttribute(role.carriageProp);
             carriageItem             = ZAssetController.Instance.ActivateAsset<WorldCarriageItem>(model.assetPath, slotBox);
            
-            WorldNodeUnit   capital     = GetSlotByType(WorldNodeType.HomeCity);
+            WorldNodeUnit   capital     = GetSlotByType(WorldNodeType.Castle);
             // The carriage sits two columns left of the home city. It needs the home city slot to
             // be found already, otherwise capital is null.
             SlotInfo         worldSlot   = new SlotInfo(capital.row, capital.column -2);
@@ -985,7 +985,7 @@ public class WorldIslandGroup : GameGroup
             {
                 SpawnNode(model, slot, open);
             }
-            if (model.type == WorldNodeType.EliteFb)
+            if (model.type == WorldNodeType.FB)
             {
                 int stars = role.territory.GetTotalStar(model.grade);
                 MapFBInfo info = ConfigContext.Instance.GetMapFBInfo((int) model.ID);
@@ -993,7 +993,7 @@ public class WorldIslandGroup : GameGroup
                 // Elite stage nodes show total stars over the configured max stars. They are
                 // hidden until the EnterEliteFB menu function is unlocked.
                 slot.view.UpdateTip("", stars + "/"  + safe);
-                if (role.funMenus.Contains(MenuFunctionType.EnterEliteFB))
+                if (role.funMenus.Contains(MenuFunctionType.FB))
                 {
                     slot.view.Show();
                 }
@@ -1003,7 +1003,7 @@ public class WorldIslandGroup : GameGroup
                 }
 
             } 
-            else if (model.type == WorldNodeType.NormalNode)
+            else if (model.type == WorldNodeType.Freedom)
             {
                 UpdateNodeState(slot.view, model);
             }
@@ -1050,19 +1050,19 @@ public class WorldIslandGroup : GameGroup
     {
         // Dead zone nodes get no view and are never added to foundIslands, so they cannot be
         // clicked or found by id.
-        if (model == null || slot == null || model.type == WorldNodeType.DeadZone)
+        if (model == null || slot == null || model.type == WorldNodeType.Empty)
         {
             return;
         }
         IslandComponent comp = null;
         RoleModel role = GameSession.Instance.account.owner;
-        if (model.type == WorldNodeType.HomeCity)
+        if (model.type == WorldNodeType.Castle)
         {
             BuildAttributeModel buildModel = ConfigContext.Instance.proxy.homeCity.GetUpAttributeByGrade(role.grade);
             comp = ZAssetController.Instance.ActivateAsset<IslandComponent>(buildModel.assetPath, slotBox);
             comp.ResetInfo();
         }
-        else if (model.type == WorldNodeType.NormalNode)
+        else if (model.type == WorldNodeType.Freedom)
         {
             comp = ZAssetController.Instance.ActivateAsset<IslandComponent>(model.assetPath, slotBox);
             UpdateNodeState(comp, model);

@@ -143,7 +143,8 @@ public enum UpStateEnum
     Limit_Grade,
     Up_Could,
     Up_Learning,
-    Superior
+    Superior,
+    Unknow
 }
 
 /// <summary>
@@ -193,6 +194,8 @@ public enum PopStateEnum
     /// inserted above would shift them and collide with Prop.
     /// </summary>
     Prop = 6,
+    Normal = Block,
+    None = 7,
 
     Bomb = 99,
 }
@@ -210,7 +213,8 @@ public enum PopShapeEnum
     Diamond,
     Horizontal,
     Vertical,
-    X3
+    X3,
+    Single
 }
 
 /// <summary>

@@ -292,6 +292,8 @@ namespace SelneRo.IO.Enum
         Freedom = 6,
         Empty = 7,
         FB = 8,
+        NPCCASTLE = 9,
+        NewBorn = 10,
     }
     #endregion
 
@@ -402,6 +404,16 @@ namespace SelneRo.IO.Enum
         OnVIPUpgrade=92,
         OnVIPCommissionUpdate = 93,
         OnDiscount=94,
+        // Screen notices that no other part sends or hears.
+        AnimationOver = 95,
+        UpdateCorpsSkills = 96,
+        Tip = 97,
+        Share = 98,
+        ShareGame = 99,
+        Show_HeroGroup = 100,
+        Buy_GemGroup = 101,
+        GetTanbi = 102,
+        UPDATE_TITLE_INFO = 103,
     }
     #endregion
 
@@ -544,6 +556,7 @@ namespace SelneRo.IO.Enum
         Login_ResetPsw_Failed = 9,
         Systerm_Error = 10,
         Cookies_Error = 20,
+        Account_OtherPlace = 21,
 
         /// <summary>
         /// Role, shortage and node codes each occupy their own numeric band.

@@ -23,7 +23,7 @@ public class FightBaseProxy : GameBaseProxy
     /// <summary>
     /// 玩家阵营
     /// </summary>
-    public TeamType team = TeamType.RED;
+    public TeamType team = TeamType.Red;
 
     public bool isFighting
     {

@@ -42,9 +42,9 @@ public class FightProxy : FightBaseProxy
     public FightProxy()
     {
         redPlayer = new FightPlayerModel();
-        redPlayer.team = TeamType.RED;
+        redPlayer.team = TeamType.Red;
         bluePlayer = new FightPlayerModel();
-        bluePlayer.team = TeamType.BLUE;
+        bluePlayer.team = TeamType.Blue;
         readyProps = new List<long>();
     }
 
@@ -86,15 +86,15 @@ public class FightProxy : FightBaseProxy
         RoleModel role = GameSession.Instance.account.owner;
         // The master and the pet are built from the current account's role; a null master or pet
         // gives a null fighter here.
-        redPlayer.master = CreateFighter(role.master, TeamType.RED);
-        redPlayer.AddPet(CreateFighter(role.battlePet, TeamType.RED));
+        redPlayer.master = CreateFighter(role.master, TeamType.Red);
+        redPlayer.AddPet(CreateFighter(role.battlePet, TeamType.Red));
         // The byte counter wraps at 255, so this loop assumes fewer than 256 actors.
         for (byte i = 0; i < role.actors.Count; i++)
         {
             ActorModel actor = role.actors[i];
             if (actor.roleType == RoleType.HERO)
             {
-                redPlayer.AddHero(CreateFighter(actor, TeamType.RED));
+                redPlayer.AddHero(CreateFighter(actor, TeamType.Red));
             }
         }
         //登入结算
@@ -119,11 +119,11 @@ public class FightProxy : FightBaseProxy
             // wins.
             if (node.isBoss)
             {
-                bluePlayer.master = CreateFighter(uid, node.actor, TeamType.BLUE,RoleType.MASTER);
+                bluePlayer.master = CreateFighter(uid, node.actor, TeamType.Blue,RoleType.MASTER);
             }
             else
             {
-                bluePlayer.AddHero(CreateFighter(uid, node.actor, TeamType.BLUE,RoleType.HERO));
+                bluePlayer.AddHero(CreateFighter(uid, node.actor, TeamType.Blue,RoleType.HERO));
             }
         }
         return bluePlayer;
@@ -213,7 +213,7 @@ public class FightProxy : FightBaseProxy
             grade = node.occupant.grade;
         }
 
-        FightActorModel enemy = CreateFighter(uid,grade,cpu,sex, TeamType.BLUE);
+        FightActorModel enemy = CreateFighter(uid,grade,cpu,sex, TeamType.Blue);
         bluePlayer.AddArmy(enemy);
         oppoentArmy = enemy.UID;
 
@@ -249,7 +249,7 @@ public class FightProxy : FightBaseProxy
             }
         }
         // The player's army is built after the enemy, and its head sprite is the master's sprite.
-        FightActorModel actor = CreateFighter(role.army, dic, TeamType.RED, role.master.sprite, items);
+        FightActorModel actor = CreateFighter(role.army, dic, TeamType.Red, role.master.sprite, items);
         redPlayer.AddArmy(actor);
     }
 
@@ -257,14 +257,14 @@ public class FightProxy : FightBaseProxy
     {
         RoleModel role = GameSession.Instance.account.owner;
         redPlayer.ClearHeros();
-        redPlayer.master = CreateFighter(role.master, TeamType.RED);
-        redPlayer.AddPet(CreateFighter(role.battlePet, TeamType.RED));
+        redPlayer.master = CreateFighter(role.master, TeamType.Red);
+        redPlayer.AddPet(CreateFighter(role.battlePet, TeamType.Red));
         for (byte i = 0; i < role.actors.Count; i++)
         {
             ActorModel actor = role.actors[i];
             if (actor.roleType == RoleType.HERO)
             {
-                redPlayer.AddHero(CreateFighter(actor, TeamType.RED));
+                redPlayer.AddHero(CreateFighter(actor, TeamType.Red));
             }
         }
     }

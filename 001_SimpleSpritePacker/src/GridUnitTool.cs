@@ -28,7 +28,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
 
     public GridPriorityEnum priority = GridPriorityEnum.Grade_1;
     public GridTypeEnum type = GridTypeEnum.Monster;
-    public TeamType team = TeamType.Enemy;
+    public TeamType team = TeamType.Blue;
 
 
 
@@ -83,7 +83,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
             return;
         }
 
-        if (team == TeamType.Player)
+        if (team == TeamType.Red)
         {
             if (type == GridTypeEnum.Hero)
             {
@@ -94,7 +94,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
                 Gizmos.color = Color.magenta;
             }
         }
-        else if (team == TeamType.Enemy)
+        else if (team == TeamType.Blue)
         {
             if (type == GridTypeEnum.Hero)
             {

@@ -65,7 +65,7 @@ public class MenuTopGroup : GameGroup
 
     protected override void Init()
     {
-        ActionNotifyManager<string>.AddListener(ActionNoticeType.LoginOK, gameObject, Action_LoginOK);
+        ActionNotifyManager<string>.AddListener(ActionNoticeType.OnLoginComplete, gameObject, Action_LoginOK);
 
         IONotifyManager.AddListener(IONotifyType.Update_Role, gameObject, Action_UpdateRole);
         IONotifyManager.AddListener(IONotifyType.Effect_Role, gameObject, Action_UpdateRole);

@@ -51,7 +51,7 @@ public class PopAssistPanel : PopFightPanel
 
     void FixedUpdate()
     {
-        if (phase == FightPhaseType.Free || phase == FightPhaseType.Fire)
+        if (phase == FightPhaseType.Fighting || phase == FightPhaseType.Attacking)
         {
             caromTime += Time.deltaTime;
             if (!tipPause)
@@ -89,7 +89,7 @@ public class PopAssistPanel : PopFightPanel
         score = 0;
         scoreLabel.UpdateNumber(0);
 
-        if (phase == FightPhaseType.Startup)
+        if (phase == FightPhaseType.Start)
         {
             // Soldier cap is lifted so this mode is limited only by batches, not by soldier count.
             popGroup.maxSoldiers = int.MaxValue;
@@ -155,7 +155,7 @@ public class PopAssistPanel : PopFightPanel
         popNoGroup.Disappear();
         awardComp.UnShow();
         loadingComp.Show();
-        SwitchState(FightPhaseType.Startup);
+        SwitchState(FightPhaseType.Start);
         popGroup.Clear();
         tipCounter = 0;
         if (enemyItem != null)
@@ -196,13 +196,13 @@ public class PopAssistPanel : PopFightPanel
     {
         // Taps are accepted only in free play or while an item is being aimed.
         if (slot == null ||
-            (phase != FightPhaseType.Free && 
-            phase != FightPhaseType.Item)) return;
+            (phase != FightPhaseType.Fighting && 
+            phase != FightPhaseType.UseItem)) return;
         tipCounter = 0;
         if (pressed)
         {
             // Pressing only highlights the group; the action happens on release.
-            if (phase == FightPhaseType.Item || slot.state == FSMStateType.Null) return;
+            if (phase == FightPhaseType.UseItem || slot.state == FSMStateType.None) return;
             List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
             if (similars == null) return;
             for (int i = 0; i < similars.Count; i++)
@@ -214,11 +214,11 @@ public class PopAssistPanel : PopFightPanel
         else
         {
             selectedSlot = slot;
-            if (phase == FightPhaseType.Item && usingProp != null && usingProp.ID > 0)
+            if (phase == FightPhaseType.UseItem && usingProp != null && usingProp.ID > 0)
             {
                 StartCoroutine(InspectorUseItem(slot));
             }
-            else if (slot.state != FSMStateType.Null)
+            else if (slot.state != FSMStateType.None)
             {
                 List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
                 if (similars == null) return;
@@ -239,7 +239,7 @@ public class PopAssistPanel : PopFightPanel
     IEnumerator InspectorFireworks(ActorRaceType race,List<PopSlotUnit> similars)
     {
         blueArmy.UpdateRound(1);
-        SwitchState(FightPhaseType.Fire);
+        SwitchState(FightPhaseType.Attacking);
         long winSkillID = ConfigContext.Instance.proxy.popEffect.winSkill;
 
         AbilityEffectModel model = null;
@@ -306,31 +306,31 @@ public class PopAssistPanel : PopFightPanel
 
         batchComp.Show();
         yield return null;
-        PlayEffect(FightPhaseType.Startup);
+        PlayEffect(FightPhaseType.Start);
         yield return null;
         PlayBatchEffects();
 
         yield return new WaitForSeconds(1.6f);
         if (GameSession.Instance.fightProxy.isFB)
         {
-            SwitchState(FightPhaseType.Free);
+            SwitchState(FightPhaseType.Fighting);
             Action_GuideOver(null);
         }
         else
         {
             GuideController.Instance.CheckGuide();
             yield return new WaitForSeconds(0.1f);
-            SwitchState(FightPhaseType.Free);
+            SwitchState(FightPhaseType.Fighting);
         }
     }
 
     protected override IEnumerator InspectorHappyTime()
     {
-        while (phase == FightPhaseType.Fire)
+        while (phase == FightPhaseType.Attacking)
         {
             yield return null;
         }
-        SwitchState(FightPhaseType.Happy);
+        SwitchState(FightPhaseType.Performance);
         int count = 0;
         int stage = popGroup.activeRow;
         while (count < stage)
@@ -347,9 +347,9 @@ public class PopAssistPanel : PopFightPanel
         }
         yield return new WaitForSeconds(1f);
 
-        PlayEffect(FightPhaseType.Happy);
+        PlayEffect(FightPhaseType.Performance);
 
-        enemyItem.PlayState(FSMStateType.Success);
+        enemyItem.PlayState(FSMStateType.Victory);
         hpComp.UnShow();
         yield return new WaitForSeconds(2.5f);
 
@@ -376,13 +376,13 @@ public class PopAssistPanel : PopFightPanel
 
         yield return new WaitForSeconds(1f);
 
-        SwitchState(FightPhaseType.Free);
+        SwitchState(FightPhaseType.Fighting);
         CheckSlotsState();
     }
 
     IEnumerator InspectorWin()
     {
-        SwitchState(FightPhaseType.Finish);
+        SwitchState(FightPhaseType.Over);
         DestroyItem();
 
         List<PopSlotUnit> slots = popGroup.GetActiveRaceSlots();
@@ -450,7 +450,7 @@ public class PopAssistPanel : PopFightPanel
 
     IEnumerator InspectorFailed()
     {
-        SwitchState(FightPhaseType.Finish);
+        SwitchState(FightPhaseType.Over);
         DestroyItem();
         hpComp.UnShow();
         popGroup.UpdateCellState(false);
@@ -467,8 +467,8 @@ public class PopAssistPanel : PopFightPanel
             yield return null;
         }
         // The battle may have ended while cells were moving; do not return to free play then.
-        if (phase == FightPhaseType.Finish) yield break;
-        SwitchState(FightPhaseType.Free);
+        if (phase == FightPhaseType.Over) yield break;
+        SwitchState(FightPhaseType.Fighting);
         yield return null;
         CheckSlotsState();
     }
@@ -479,7 +479,7 @@ public class PopAssistPanel : PopFightPanel
         bool carom)
     {
         blueArmy.UpdateRound(1);
-        SwitchState(FightPhaseType.Fire);
+        SwitchState(FightPhaseType.Attacking);
         int length = similars.Count;
         SkillAttributeModel defSkill = popGroup.GetCommonSkill(race);
         int tmpIndex = 0;
@@ -555,9 +555,9 @@ public class PopAssistPanel : PopFightPanel
             yield return null;
         }
         // Same guard as after moving: a finished battle must not re-enter free play.
-        if (phase == FightPhaseType.Finish) yield break;
+        if (phase == FightPhaseType.Over) yield break;
         PlayBatchEffects();
-        SwitchState(FightPhaseType.Free);
+        SwitchState(FightPhaseType.Fighting);
         CheckSlotsState();
     }
 
@@ -566,8 +566,8 @@ public class PopAssistPanel : PopFightPanel
         if (slot == null) return;
         if (model != null&& slot.isFilled)
         {
-            long effectID = model.GetEffectByState(FSMStateType.Success);
-            long audioID = model.GetAudioByState(FSMStateType.Success);
+            long effectID = model.GetEffectByState(FSMStateType.Victory);
+            long audioID = model.GetAudioByState(FSMStateType.Victory);
             ZEffectBase effect = GameObjectUtil.PlayEffect(effectID, effectPoint);
             if (effect != null)
             {
@@ -585,7 +585,7 @@ public class PopAssistPanel : PopFightPanel
     protected override void CheckSlotsState()
     {
         // Nothing to do while any group can still be tapped or during the win celebration.
-        if (popGroup.HasSimilarSlots() || phase == FightPhaseType.Happy) return;
+        if (popGroup.HasSimilarSlots() || phase == FightPhaseType.Performance) return;
         // The countdown length is read from config text and parsed with int.Parse, which throws if
         // the entry is not an integer.
         int CD = int.Parse(ConfigContext.Instance.GetConfigItem(

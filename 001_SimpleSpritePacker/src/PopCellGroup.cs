@@ -385,7 +385,7 @@ public class PopCellGroup : GameGroup
             {
                 if (act)
                 {
-                    cell.SwitchCellState(FSMStateType.ZSTATE_IDLE);
+                    cell.SwitchCellState(FSMStateType.Idle);
                 }
                 else
                 {

@@ -97,8 +97,8 @@ public abstract class PopFightPanel : GamePanel
 
 	public override void AddListeners ()
 	{
-		ActionNotifyManager<FightSkillModel>.AddListener (ActionNoticeType.Action_TriggerSkill, gameObject, Action_TriggerSkill);
-		ActionNotifyManager<bool>.AddListener (ActionNoticeType.Custom_NotifyHandler, gameObject, CustomNotifyHandler);
+		ActionNotifyManager<FightSkillModel>.AddListener (ActionNoticeType.OnSkillUse, gameObject, Action_TriggerSkill);
+		ActionNotifyManager<bool>.AddListener (ActionNoticeType.OnCustomEvent, gameObject, CustomNotifyHandler);
 		IONotifyManager.AddListener (IONotifyType.Http_State, gameObject, Action_HttpState);
 		IONotifyManager.AddListener (IONotifyType.Battle_AwardResult, gameObject, Action_AwardResult);
 		IONotifyManager.AddListener (IONotifyType.Battle_AttackIsland, gameObject, Action_AttackIsland);
@@ -110,7 +110,7 @@ public abstract class PopFightPanel : GamePanel
 
 	public override void RemoveListeners ()
 	{
-		ActionNotifyManager<FightSkillModel>.RemoveListener (ActionNoticeType.Action_TriggerSkill, gameObject);
+		ActionNotifyManager<FightSkillModel>.RemoveListener (ActionNoticeType.OnSkillUse, gameObject);
 		IONotifyManager.RemoveListener (IONotifyType.Http_State, gameObject);
 		IONotifyManager.RemoveListener (IONotifyType.Battle_AwardResult, gameObject);
 		IONotifyManager.RemoveListener (IONotifyType.Battle_AttackIsland, gameObject);
@@ -118,7 +118,7 @@ public abstract class PopFightPanel : GamePanel
 		IONotifyManager.RemoveListener (IONotifyType.Popup_Guide_Command_Over, gameObject);
 		IONotifyManager.RemoveListener (IONotifyType.Pack_UsedProp, gameObject);
 		IONotifyManager.RemoveListener (IONotifyType.Task_Task_Delta, gameObject);
-		ActionNotifyManager<bool>.RemoveListener (ActionNoticeType.Custom_NotifyHandler, gameObject);
+		ActionNotifyManager<bool>.RemoveListener (ActionNoticeType.OnCustomEvent, gameObject);
 	}
 
 	public override void Appear ()
@@ -144,8 +144,8 @@ public abstract class PopFightPanel : GamePanel
 		popGroup.Clear ();
 		// A panel reopened after a finished battle goes back to Loading. SwitchState ignores
 		// Loading when it is already the current phase.
-		if (phase == FightPhaseType.GameOver) {
-			SwitchState (FightPhaseType.Loading);
+		if (phase == FightPhaseType.Over) {
+			SwitchState (FightPhaseType.Init);
 		}
 	}
 
@@ -186,7 +186,7 @@ public abstract class PopFightPanel : GamePanel
 		DestroyItem ();
 		TriggerItemAfter ();
 		CheckSlotsState ();
-		SwitchState (FightPhaseType.HideItem);
+		SwitchState (FightPhaseType.Fighting);
 	}
 
 	public virtual void Handler_ExitPop ()
@@ -208,7 +208,7 @@ public abstract class PopFightPanel : GamePanel
 	public void Handler_GoonPop ()
 	{
 		pauseBox.SetActive (false);
-		SwitchState (FightPhaseType.HideItem);
+		SwitchState (FightPhaseType.Fighting);
 		CheckSlotsState ();
 	}
 	
@@ -258,12 +258,12 @@ public abstract class PopFightPanel : GamePanel
 	/// </summary>
 	protected virtual void ClickSlotHandle (PopSlotUnit slot, bool pressed)
 	{
-		if (slot == null || (phase != FightPhaseType.HideItem && phase != FightPhaseType.UsingItem)) {
+		if (slot == null || (phase != FightPhaseType.Fighting && phase != FightPhaseType.UseItem)) {
 			return;
 		}
 		tipCounter = 0;
 		if (pressed) {
-			if (phase == FightPhaseType.UsingItem || slot.state == PopStateEnum.Normal) {
+			if (phase == FightPhaseType.UseItem || slot.state == PopStateEnum.Normal) {
 				return;
 			}
 			List<PopSlotUnit> allSlots = null;
@@ -282,7 +282,7 @@ public abstract class PopFightPanel : GamePanel
 		} else {
 			selectedSlot = slot;
 			// While an item is armed, the release applies the item to this slot instead of firing.
-			if (phase == FightPhaseType.UsingItem && usingProp != null && usingProp.ID > 0) {
+			if (phase == FightPhaseType.UseItem && usingProp != null && usingProp.ID > 0) {
 				StartCoroutine (InspectorUseItem (slot));
 				return;
 			}
@@ -307,12 +307,12 @@ public abstract class PopFightPanel : GamePanel
 	/// </summary>
 	void BulletHitHandle (BulletItem item, PopSlotUnit slot)
 	{
-		if (phase == FightPhaseType.GameOver) {
+		if (phase == FightPhaseType.Over) {
 			if (item.race == ActorRaceType.Normal) {
 				float value = redArmy.data.attribute.GetBasic (AttributeType.Army_Attack);
 				popGroup.SpawnMobileObstacles (value, slot, item.effects, item.skill, false);
 			} else {
-				enemyItem.PlayState (FSMStateType.Damage);
+				enemyItem.PlayState (FSMStateType.Hurt);
 			}
 			return;
 		}
@@ -320,7 +320,7 @@ public abstract class PopFightPanel : GamePanel
 			PopSpecialInfo effectInfo = ConfigContext.Instance.proxy.popEffect.GetInfo (item.race, 1);
 			ChangeToBomb (slot, effectInfo, effectInfo.randomShape, true);
 		} else {
-			if (phase == FightPhaseType.Pause || phase == FightPhaseType.PopSettlement) {
+			if (phase == FightPhaseType.Pause || phase == FightPhaseType.Award) {
 				return;
 			}
 			if (item.race == ActorRaceType.Normal) {
@@ -330,7 +330,7 @@ public abstract class PopFightPanel : GamePanel
 				CheckSlotsState ();
 			} else {
 				if (enemyItem != null && !isSettlement && item.isAudio) {
-					enemyItem.PlayState (FSMStateType.Damage);
+					enemyItem.PlayState (FSMStateType.Hurt);
 				}
 				// A landed race hit resets the combo timer, which keeps the combo alive.
 				caromTime = 0;
@@ -347,17 +347,17 @@ public abstract class PopFightPanel : GamePanel
 	/// </summary>
 	void ClickItemHandler (IconButton button, bool press)
 	{
-		if (!press && phase == FightPhaseType.UsingItem) {
+		if (!press && phase == FightPhaseType.UseItem) {
 			if (usingProp.ID == button.id) {
 				DestroyItem ();
 				CheckSlotsState ();
-				SwitchState (FightPhaseType.HideItem);
+				SwitchState (FightPhaseType.Fighting);
 			} else {
 				SelectProp (button.id);
 			}
 			return;
 		}
-		if (phase != FightPhaseType.HideItem && phase != FightPhaseType.PopSettlement) {
+		if (phase != FightPhaseType.Fighting && phase != FightPhaseType.Award) {
 			return;
 		}
 		if (press || button.id < 1 || isEnergy) {
@@ -416,9 +416,9 @@ public abstract class PopFightPanel : GamePanel
 		BattleAwardDetail detail = (BattleAwardDetail)data;
 		StopMusic ();
 		if (detail.star > 0) {
-			PlayEffect (FightPhaseType.Victory);
+			PlayEffect (FightPhaseType.Win);
 		} else {
-			PlayEffect (FightPhaseType.Defeated);
+			PlayEffect (FightPhaseType.Failed);
 		}
 		maskBox.SetActive (false);
 		propBox.gameObject.SetActive (false);
@@ -458,7 +458,7 @@ public abstract class PopFightPanel : GamePanel
 	/// </summary>
 	void Action_UpdateProps (object data)
 	{
-		if (phase != FightPhaseType.UsingItem) {
+		if (phase != FightPhaseType.UseItem) {
 			return;
 		}
 		RoleModel owner = GameSession.Instance.account.owner;
@@ -473,13 +473,13 @@ public abstract class PopFightPanel : GamePanel
 			UpdateProps ();
 		} else {
 			UpdateProps ();
-			SwitchState (FightPhaseType.HideItem);
+			SwitchState (FightPhaseType.Fighting);
 		}
 	}
 	
 	void Action_TriggerSkill (FightSkillModel skill)
 	{
-		if (skill == null || phase != FightPhaseType.HideItem) {
+		if (skill == null || phase != FightPhaseType.Fighting) {
 			return;
 		}
 		defender.DOFade (1f, 0.5f);
@@ -508,7 +508,7 @@ public abstract class PopFightPanel : GamePanel
 		yield return null;
 		popGroup.BindSlots ();
 		yield return null;
-		SwitchState (FightPhaseType.Loading);
+		SwitchState (FightPhaseType.Init);
 		Appear ();
 	}
 	
@@ -542,7 +542,7 @@ public abstract class PopFightPanel : GamePanel
 		popGroup.SwitchParents (false);
 		yield return null;
 		DestroyItem ();
-		SwitchState (FightPhaseType.HideItem);
+		SwitchState (FightPhaseType.Fighting);
 		TriggerItemAfter ();
 		CheckSlotsState ();
 	}
@@ -693,8 +693,8 @@ public abstract class PopFightPanel : GamePanel
 		while (phase == FightPhaseType.UsingAssistant) {
 			yield return null;
 		}
-		PlayEffect (FightPhaseType.HappyTime);
-		SwitchState (FightPhaseType.HappyTime);
+		PlayEffect (FightPhaseType.Performance);
+		SwitchState (FightPhaseType.Performance);
 		yield return new WaitForSeconds (1.5f);
 		CheckPerformance ();
 	}
@@ -706,7 +706,7 @@ public abstract class PopFightPanel : GamePanel
 	/// </summary>
 	protected virtual IEnumerator InspectorFire (ActorRaceType race, List<PopSlotUnit> similars,bool carom)
 	{
-		if (phase != FightPhaseType.HappyTime) {
+		if (phase != FightPhaseType.Performance) {
 			SwitchState (FightPhaseType.UsingAssistant);
 		}
 		int length = similars.Count;
@@ -772,7 +772,7 @@ public abstract class PopFightPanel : GamePanel
 	{
 		PopItemTypeEnum type = (PopItemTypeEnum)(int)usingProp.attribute.GetBasic (AttributeType.PopItem_TriggerType);
 		AbilityEffectModel effectModel = ConfigContext.Instance.GetAbilityEffect (usingProp.effects);
-		ZEffectBase effect = GameObjectUtil.PlayEffect (effectModel.GetEffectByState (FSMStateType.Born), effectPoint);
+		ZEffectBase effect = GameObjectUtil.PlayEffect (effectModel.GetEffectByState (FSMStateType.Spawn), effectPoint);
 		if (effect != null) {
 			effect.mTransform.position = slot.worldPosition;
 		}
@@ -797,7 +797,7 @@ public abstract class PopFightPanel : GamePanel
 			PopSpecialInfo speInfo = ConfigContext.Instance.proxy.popEffect.GetInfo (slot.race, 1);
 			ChangeToBomb (slot, speInfo, speInfo.randomShape, false);
 			DestroyItem ();
-			SwitchState (FightPhaseType.HideItem);
+			SwitchState (FightPhaseType.Fighting);
 		} else if (type == PopItemTypeEnum.Assimilate) {
 			List<PopSlotUnit> list = popGroup.GetSlots (slot, PopShapeEnum.X3);
 			ActorRaceType race = slot.race;
@@ -807,7 +807,7 @@ public abstract class PopFightPanel : GamePanel
 				}
 			}
 			DestroyItem ();
-			SwitchState (FightPhaseType.HideItem);
+			SwitchState (FightPhaseType.Fighting);
 		} else if (type == PopItemTypeEnum.Bomb) {
 			ActorRaceType race = slot.race;
 			List<PopSlotUnit> list = popGroup.GetSlots (race);
@@ -827,7 +827,7 @@ public abstract class PopFightPanel : GamePanel
 			raceBox.DOLocalMoveY (-150, 0.2f);
 			slot.ChangeRace (race);
 			DestroyItem ();
-			SwitchState (FightPhaseType.HideItem);
+			SwitchState (FightPhaseType.Fighting);
 
 		}
 		TriggerItemAfter ();
@@ -839,10 +839,10 @@ public abstract class PopFightPanel : GamePanel
 		while (popGroup.isTweening) {
 			yield return null;
 		}
-		if (phase == FightPhaseType.HappyTime) {
+		if (phase == FightPhaseType.Performance) {
 			CheckPerformance ();
-		} else if (phase != FightPhaseType.GameOver) {
-			SwitchState (FightPhaseType.HideItem);
+		} else if (phase != FightPhaseType.Over) {
+			SwitchState (FightPhaseType.Fighting);
 			if (GuideController.Instance.isComplete) {
 				CheckSlotsState ();
 			}
@@ -871,13 +871,13 @@ public abstract class PopFightPanel : GamePanel
 			return;
 		}
 		phase = state;
-		if (phase == FightPhaseType.Loading) {
+		if (phase == FightPhaseType.Init) {
 			pauseButton.SetActive (false);
 			maskBox.SetActive (false);
 			isSettlement = false;
 			nodeID = 0;
 			tipPause = true;
-		} else if (phase == FightPhaseType.HideItem) {
+		} else if (phase == FightPhaseType.Fighting) {
 			tipPause = false;
 			blueArmy.Play ();
 			maskBox.SetActive (false);
@@ -888,16 +888,16 @@ public abstract class PopFightPanel : GamePanel
 			tipPause = true;
 			blueArmy.Pause ();
 			maskBox.SetActive (true);
-		} else if (phase == FightPhaseType.GameOver) {
+		} else if (phase == FightPhaseType.Over) {
 			tipPause = true;
 			pauseButton.SetActive (false);
-		} else if (phase == FightPhaseType.HappyTime) {
+		} else if (phase == FightPhaseType.Performance) {
 			tipPause = true;
 			pauseButton.SetActive (false);
-		} else if (phase == FightPhaseType.PopSettlement) {
+		} else if (phase == FightPhaseType.Award) {
 			pauseButton.SetActive (false);
 			tipPause = true;
-		} else if (phase == FightPhaseType.UsingItem) {
+		} else if (phase == FightPhaseType.UseItem) {
 			pauseButton.SetActive (false);
 			tipPause = true;
 			tipCounter = 0;
@@ -969,7 +969,7 @@ public abstract class PopFightPanel : GamePanel
 			buyItemGroup.Appear ();
 			buyItemGroup.UpdateInfo (item.id);
 			usingProp = ConfigContext.Instance.GetPropAttribute (item.id);
-			SwitchState (FightPhaseType.UsingItem);
+			SwitchState (FightPhaseType.UseItem);
 			return;
 		}
 		buyItemGroup.Disappear ();
@@ -989,7 +989,7 @@ public abstract class PopFightPanel : GamePanel
 		if (type == PopItemTypeEnum.Unknow) {
 			return false;
 		}
-		SwitchState (FightPhaseType.UsingItem);
+		SwitchState (FightPhaseType.UseItem);
 		PopItemDetail item = GetPopItem (type);
 		PropAttributeModel usedProp = null;
 		AbilityEffectModel effectModel = null;
@@ -997,7 +997,7 @@ public abstract class PopFightPanel : GamePanel
 		long propId = 0;
 		if (type == PopItemTypeEnum.AddTime || type == PopItemTypeEnum.AddSoldiers) {
 			blueArmy.Play ();
-			PlayEffect (FightPhaseType.HideItem);
+			PlayEffect (FightPhaseType.Fighting);
 			popGroup.UpdateCellState (true);
 			StoreItemInfo buyInfo = new StoreItemInfo ();
 			if (type == PopItemTypeEnum.AddTime) {
@@ -1028,7 +1028,7 @@ public abstract class PopFightPanel : GamePanel
 			}
 			DestroyItem ();
 			TriggerItemAfter ();
-			SwitchState (FightPhaseType.HideItem);
+			SwitchState (FightPhaseType.Fighting);
 			return true;
 		} else if (type == PopItemTypeEnum.Hammer || type == PopItemTypeEnum.MagicStick || 
 			type == PopItemTypeEnum.Filling || type == PopItemTypeEnum.Assimilate ||
@@ -1226,7 +1226,7 @@ public abstract class PopFightPanel : GamePanel
 	public float PlayEffect (FightPhaseType state)
 	{
 		PopPhaseInfo phaseInfo = ConfigContext.Instance.proxy.popEffect.GetPhaseInfo (state);
-		if (state == FightPhaseType.Loading) {
+		if (state == FightPhaseType.Init) {
 			PlayMusic ();
 		}
 		if (phaseInfo.effect > 0) {

@@ -42,7 +42,7 @@ public class PopNumberPanel : PopFightPanel
     {
         // Combo and hint timers only run while the board waits for input or refills; in every
         // other phase they stay frozen.
-        if (phase == FightPhaseType.WAITE || phase == FightPhaseType.REPLENISH)
+        if (phase == FightPhaseType.Wait || phase == FightPhaseType.Refresh)
         {
             caromTime += Time.deltaTime;
             if (!tipPause)
@@ -76,7 +76,7 @@ public class PopNumberPanel : PopFightPanel
         // Soldier cap and goal text are only set on a fresh start, so re-showing the panel after a
         // pause keeps the bought soldiers. The cap is the level number plus the PropPopnum bonus
         // of each prop chosen before the battle.
-        if (phase == FightPhaseType.START)
+        if (phase == FightPhaseType.Start)
         {
             goalComp.UpdateLabel(ZLanguageManager.GetPopupwin("PopCell.Win.Condition"));
             popGroup.maxSoldiers = GameSession.Instance.fightProxy.popLevel.number;
@@ -97,7 +97,7 @@ public class PopNumberPanel : PopFightPanel
     {
         // Reopens the buy window only while paused, which is the state ShowBuyWindow leaves
         // behind.
-        if (phase == FightPhaseType.PAUSE)
+        if (phase == FightPhaseType.Pause)
         {
             ShowBuyWindow();
         }
@@ -106,7 +106,7 @@ public class PopNumberPanel : PopFightPanel
     protected override IEnumerator InspectorReady()
     {
         UpdateSoldiers();
-        PlayEffect(FightPhaseType.READY);
+        PlayEffect(FightPhaseType.Ready);
         maskBox.SetActive(true);
         goalComp.Show();
         // The goal banner opens from a flat Y scale over 0.2s, stays for a second, then folds back
@@ -127,11 +127,11 @@ public class PopNumberPanel : PopFightPanel
 
         yield return null;
 
-        PlayEffect(FightPhaseType.START);
+        PlayEffect(FightPhaseType.Start);
         yield return new WaitForSeconds(0.05f);
 
         // The player gets control only after the start effect has played.
-        SwitchState(FightPhaseType.WAITE);
+        SwitchState(FightPhaseType.Wait);
 
         GuideController.Instance.CheckGuide(true);
     }
@@ -140,9 +140,9 @@ public class PopNumberPanel : PopFightPanel
     {
         // Waits for a running refill or bomb to finish, so END is never overwritten by a later
         // state change.
-        while (phase == FightPhaseType.REPLENISH)
+        while (phase == FightPhaseType.Refresh)
             yield return null;
-        SwitchState(FightPhaseType.END);
+        SwitchState(FightPhaseType.Over);
         hpComp.UnShow();
         popGroup.UpdateCellState(false);
         yield return null;
@@ -157,9 +157,9 @@ public class PopNumberPanel : PopFightPanel
     IEnumerator InspectorWin()
     {
         // Same wait as on failure: settlement starts only after a refill is done.
-        while (phase == FightPhaseType.REPLENISH)
+        while (phase == FightPhaseType.Refresh)
             yield return null;
-        SwitchState(FightPhaseType.END);
+        SwitchState(FightPhaseType.Over);
         hpComp.UnShow();
         List<PopSlotUnit> units = popGroup.GetRandomSlots();
         int count = 0;
@@ -289,9 +289,9 @@ public class PopNumberPanel : PopFightPanel
     {
         // A prop-triggered bomb keeps the PROP phase; any other bomb blocks input by entering
         // REPLENISH.
-        if (phase != FightPhaseType.PROP)
+        if (phase != FightPhaseType.UseItem)
         {
-            SwitchState(FightPhaseType.REPLENISH);
+            SwitchState(FightPhaseType.Refresh);
         }
         List<PopSlotUnit> slots = popGroup.GetSlots(bomb);
         PopSpecialInfo specInfo = ConfigContext.Instance.proxy.popEffect.GetInfo(bomb.view.skill);
@@ -384,7 +384,7 @@ public class PopNumberPanel : PopFightPanel
     public override void Clear()
     {
         // Goes back to START so the next Appear sets the soldier cap again.
-        SwitchState(FightPhaseType.START);
+        SwitchState(FightPhaseType.Start);
         popGroup.Clear();
         tipCounter = 0;
         ZAssetController.Instance.RecoverEffect();
@@ -459,7 +459,7 @@ public class PopNumberPanel : PopFightPanel
         buyWindow.UpdateInfo(gem, (int)prop.attribute.GetBasic(AttributeType.PropPopnum), BuySoldierHandler, PopItemTypeEnum.AddSoldiers);
         DestroyItem();
         // Pausing last lets CustomNotifyHandler reopen this window while the state is PAUSE.
-        SwitchState(FightPhaseType.PAUSE);
+        SwitchState(FightPhaseType.Pause);
     }
 
     private void BuySoldierHandler(bool sure)

@@ -409,7 +409,7 @@ public class PopResultPanel : GamePanel
     private void ScaleComplete(Image target)
     {
         target.color = Color.white;
-        PopPhaseInfo info = ConfigContext.Instance.proxy.popEffect.GetPhaseInfo(FightPhaseType.END);
+        PopPhaseInfo info = ConfigContext.Instance.proxy.popEffect.GetPhaseInfo(FightPhaseType.Over);
         ZEffectBase effect = GameObjectUtil.PlayEffect(info.effect, effectPoint, false);
         if (effect != null)
         {

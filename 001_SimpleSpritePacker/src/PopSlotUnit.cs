@@ -214,7 +214,7 @@ public class PopSlotUnit : SlotBaseUnit, IComparable<PopSlotUnit>
         }
         else 
         {
-            view.SwitchState(FSMStateType.NORMAL);
+            view.SwitchState(FSMStateType.Idle);
         }
 
         return;

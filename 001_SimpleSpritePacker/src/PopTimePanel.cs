@@ -90,7 +90,7 @@ public class PopTimePanel : PopFightPanel
     {
         // Counters only advance while unpaused and in a create phase, so the Pause phase set by
         // ShowBuyWindow stops the countdown.
-        if (!timePause && (phase == FightPhaseType.Create || phase == FightPhaseType.CreateEx))
+        if (!timePause && (phase == FightPhaseType.Fighting || phase == FightPhaseType.CreateEx))
         {
             caromTime += Time.deltaTime;
             if (!tipPause)
@@ -186,7 +186,7 @@ public class PopTimePanel : PopFightPanel
 
         yield return new WaitForSeconds(0.05f);
 
-        SwitchState(FightPhaseType.Create);
+        SwitchState(FightPhaseType.Fighting);
 
 		// Guide checking comes only after the state is Create. Control is then handed to the
 		// guide, whose end unpauses the timer.
@@ -202,7 +202,7 @@ public class PopTimePanel : PopFightPanel
             yield return null;
         }
 
-        SwitchState(FightPhaseType.FightOver);
+        SwitchState(FightPhaseType.Over);
 
         hpComp.UnShow();
 
@@ -221,7 +221,7 @@ public class PopTimePanel : PopFightPanel
             yield return null;
         }
 
-        SwitchState(FightPhaseType.FightOver);
+        SwitchState(FightPhaseType.Over);
 
         hpComp.UnShow();
 
@@ -425,7 +425,7 @@ public class PopTimePanel : PopFightPanel
         timeHUDTool.Add("+" + number, 0, Vector3.zero);
         timeComp.UpdateLabel(surplusTime + "s");
 
-        SwitchState(FightPhaseType.Create);
+        SwitchState(FightPhaseType.Fighting);
     }
 
     void ShowBuyWindow()

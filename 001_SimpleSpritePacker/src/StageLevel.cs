@@ -46,9 +46,9 @@ public class StageLevel : GameBaseLevel
         }
 
 
-        ActionNotifyManager<object>.AddListener(ActionNoticeType.GameStart, this.gameObject, Action_GameStart);
-        ActionNotifyManager<ConnectState>.AddListener(ActionNoticeType.GameStop, this.gameObject, Action_GameStop);
-        ActionNotifyManager<string>.AddListener(ActionNoticeType.LoginOK, this.gameObject, Action_LoginOK);
+        ActionNotifyManager<object>.AddListener(ActionNoticeType.OnGameStart, this.gameObject, Action_GameStart);
+        ActionNotifyManager<ConnectState>.AddListener(ActionNoticeType.OnGameStop, this.gameObject, Action_GameStop);
+        ActionNotifyManager<string>.AddListener(ActionNoticeType.OnLoginComplete, this.gameObject, Action_LoginOK);
 
         IONotifyManager.AddListener(IONotifyType.HTTP_STATE, this.gameObject, Action_HttpState);
         IONotifyManager.AddListener(IONotifyType.ACCOUNT_OUT, this.gameObject, Action_LoginOut);
@@ -443,7 +443,7 @@ public class StageLevel : GameBaseLevel
         GameSession.Instance.messager.corps.GetActiveDutyMembers();
 
         // LoginOK waits for the world nodes, so WorldPanel opens with the map already filled in.
-        ActionNotifyManager<string>.ExcuteNotify(ActionNoticeType.LoginOK, "world init");
+        ActionNotifyManager<string>.ExcuteNotify(ActionNoticeType.OnLoginComplete, "world init");
     }
 
     private void Action_NodeUpdate(object data)

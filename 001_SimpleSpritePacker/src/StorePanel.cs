@@ -152,7 +152,7 @@ public class StorePanel : GamePanel
         }
 
 		ZUIController.HidePanel<StorePanel>();
-		ActionNotifyManager<bool>.ExcuteNotify (ActionNoticeType.MapPause, true);
+		ActionNotifyManager<bool>.ExcuteNotify (ActionNoticeType.OnCustomEvent, true);
     }
 
 	void UpdateInfo(){

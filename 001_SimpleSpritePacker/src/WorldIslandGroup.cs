@@ -76,7 +76,7 @@ public class WorldIslandGroup : GameGroup
         IONotifyManager.AddListener(IONotifyType.World_Plot_Over,     gameObject, Action_PlotOver);      
         IONotifyManager.AddListener(IONotifyType.Check_WorldResource, gameObject, Action_CheckResource);
         IONotifyManager.AddListener(IONotifyType.Result_CollectMoney, gameObject, Action_CollectResource);
-        ActionNotifyManager<bool>.AddListener(ActionNoticeType.Action_WorldCloudsOver, gameObject, CustomNotifyHandler);
+        ActionNotifyManager<bool>.AddListener(ActionNoticeType.OnCustomEvent, gameObject, CustomNotifyHandler);
     }
     public override void RemoveListeners()
     {
@@ -90,7 +90,7 @@ public class WorldIslandGroup : GameGroup
         IONotifyManager.RemoveListener(IONotifyType.Check_WorldResource, gameObject);
         IONotifyManager.RemoveListener(IONotifyType.Result_CollectMoney, gameObject);
         IONotifyManager.RemoveListener(IONotifyType.Function_Update,     gameObject);
-        ActionNotifyManager<bool>.RemoveListener(ActionNoticeType.Action_WorldCloudsOver, gameObject);
+        ActionNotifyManager<bool>.RemoveListener(ActionNoticeType.OnCustomEvent, gameObject);
     }
     public override void Appear()
     {

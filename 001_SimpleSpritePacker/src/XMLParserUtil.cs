@@ -1479,11 +1479,11 @@ public class XMLParserUtil
 			
 			// An effect is registered for each of the five fixed states, taking the raw attribute
 			// text even when it is empty.
-			model.AddEffect (FSMStateType.SLEEP, node.GetAttribute ("sleep"));
-			model.AddEffect (FSMStateType.WAKEUP, node.GetAttribute ("wakeup"));
-			model.AddEffect (FSMStateType.HURT, node.GetAttribute ("hurt"));
-			model.AddEffect (FSMStateType.DEAD, node.GetAttribute ("dead"));
-			model.AddEffect (FSMStateType.ESCAPE, node.GetAttribute ("escape"));
+			model.AddEffect (FSMStateType.Sleep, node.GetAttribute ("sleep"));
+			model.AddEffect (FSMStateType.Waken, node.GetAttribute ("wakeup"));
+			model.AddEffect (FSMStateType.Hurt, node.GetAttribute ("hurt"));
+			model.AddEffect (FSMStateType.Dead, node.GetAttribute ("dead"));
+			model.AddEffect (FSMStateType.Escape, node.GetAttribute ("escape"));
 			
 			list.Add (model);
 		}
@@ -1515,7 +1515,7 @@ public class XMLParserUtil
 			model.abilityType = ((AbilityType)(byte)(int.Parse (node.GetAttribute ("abi_type"))));
 			model.abilityState = ((BufferStateType)(int.Parse (node.GetAttribute ("abi_state"))));
 			
-			model.AddAction (FSMStateType.ACT_HANDS, int.Parse (node.GetAttribute ("act_hands")));
+			model.AddAction (FSMStateType.Hands, int.Parse (node.GetAttribute ("act_hands")));
 
 			XMLNode effectNodes = reader.GetNode (node, "effects");
 

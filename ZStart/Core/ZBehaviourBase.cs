@@ -32,5 +32,19 @@ namespace ZStart.Core
         {
             _isStartEnd = true;
         }
+
+        /// <summary>
+        /// Releases the behaviour: the base destroys its game object; a pooled object overrides
+        /// Dispose(bool) to go back to its pool instead.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing) Destroy(gameObject);
+        }
     }
 }

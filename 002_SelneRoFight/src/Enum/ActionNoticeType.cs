@@ -257,5 +257,15 @@ namespace SelneRo.Fight.Enum
 		/// 使用兵种技能
 		/// </summary>
 		OnUseArmySkill = 48,
+
+		/// <summary>
+		/// 编辑器行为
+		/// </summary>
+		EditorBehaviour = 49,
+
+		/// <summary>
+		/// 进入场景
+		/// </summary>
+		EnterScene = 50,
 	}
 }

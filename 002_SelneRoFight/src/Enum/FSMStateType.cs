@@ -31,5 +31,14 @@ namespace SelneRo.Fight.Enum
 
 		Catch = 20, // 投掷 ( 非强制 )
 		Escape = 21, // 逃跑 ( 强制 )
+
+		Idle02 = 22, // 闲置2
+		Lifting = 23, // 升起
+		Prepare = 24, // 准备
+		Rising = 25, // 上升
+		Select = 26, // 选中
+		TISP = 27, // 提示
+		ZSTATE_FALL = 28, // 下落
+		ZSTATE_POP_MERGER = 29, // 合并
 	}
 }

@@ -68,5 +68,26 @@ namespace SelneRo.Fight.Enum
 		
 		// 刷新
 		Refresh,
+
+		// 无状态
+		None,
+
+		// 引导
+		Guide,
+
+		// 取消
+		Cancel,
+
+		// 使用助手
+		UsingAssistant,
+
+		// 选择道具
+		PropSelite,
+
+		// 收集目标
+		Pop_Collect_Goal,
+
+		// 追加创建 (a time fight lets it finish before the fight ends)
+		CreateEx,
 	}
 }

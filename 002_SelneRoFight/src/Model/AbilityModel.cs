@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ZStart.Core;
-using ZStart.Core.CD;
 using ZStart.Core.Enum;
 using ZStart.Core.Manager;
 using ZStart.Core.Model;

@@ -1,7 +1,5 @@
 using ZStart.Core;
 using ZStart.Core.Model;
-using ZStart.Core.Data;
-using ZStart.Core.Enum.Config;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -60,6 +60,14 @@ namespace SelneRo.Fight.Model
         }
 
         /// <summary>
+        /// 被动buffers: the buffers that the equipped skill passes on to its attacks.
+        /// </summary>
+        public BufferAttributeModel[] GetPassiveBuffers()
+        {
+            return buffers.ToArray();
+        }
+
+        /// <summary>
         /// 根据类型获得buffer列表
         /// </summary>
         /// <param name="type"></param>

@@ -2,21 +2,16 @@ using UnityEngine;
 using System;
 using SelneRo.Fight.Model;
 using ZStart.Core;
-using ZStart.Core.Config;
-using ZStart.Core.Utility;
 using ZStart.Core.Enum;
 using SelneRo.Fight.Util;
 using SelneRo.Fight.Enum;
 using SelneRo.Fight.Controller;
 using System.Collections.Generic;
 using SelneRo.Fight.Common;
-using ZStart.Core.Data;
 using ZStart.Core.Model;
 using ZStart;
-using ZStart.Core.ThirdParty;
 using SelneRo.Fight.Ability;
 using SelneRo.Fight.Manager;
-using ZStart.Core.Enum.Config;
 
 namespace SelneRo.Fight.State
 {

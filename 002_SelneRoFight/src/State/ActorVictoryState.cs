@@ -3,8 +3,6 @@ using SelneRo.Fight.Enum;
 using SelneRo.Fight.Model;
 using ZStart;
 using ZStart.Core;
-using ZStart.Core.Mathf;
-using ZStart.Core.Utility;
 using SelneRo.Fight.Controller;
 using SelneRo.IO;
 using SelneRo.Fight.Common;

@@ -8,15 +8,15 @@ namespace ZStart.Core.Util
         /// <summary>
         /// True for a null or empty list.
         /// </summary>
-        public static bool IsNull<T>(ICollection<T> list)
+        public static bool IsNull<T>(this ICollection<T> list)
         {
             return list == null || list.Count == 0;
         }
 
-        public static bool HasElement<T>(T[] array, T value)
+        public static bool HasElement<T>(this ICollection<T> list, T value)
         {
-            if (array == null) return false;
-            foreach (T item in array)
+            if (list == null) return false;
+            foreach (T item in list)
             {
                 if (EqualityComparer<T>.Default.Equals(item, value)) return true;
             }

@@ -27,7 +27,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
 
     public GridPriorityEnum priority = GridPriorityEnum.Grade_1;
     public GridTypeEnum type = GridTypeEnum.Monster;
-    public TeamType team = TeamType.Enemy;
+    public TeamType team = TeamType.Blue;
 
 
 
@@ -82,7 +82,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
             return;
         }
 
-        if (team == TeamType.Player)
+        if (team == TeamType.Red)
         {
             if (type == GridTypeEnum.Hero)
             {
@@ -93,7 +93,7 @@ public class GridUnitTool : ZBehaviourBase, IPathNode<GridUnitTool>
                 Gizmos.color = Color.magenta;
             }
         }
-        else if (team == TeamType.Enemy)
+        else if (team == TeamType.Blue)
         {
             if (type == GridTypeEnum.Hero)
             {

@@ -64,7 +64,7 @@ public class MenuTopGroup : GameGroup
 
     protected override void Init()
     {
-        ActionNotifyManager<string>.AddListener(ActionNoticeType.LoginOK, gameObject, Action_LoginOK);
+        ActionNotifyManager<string>.AddListener(ActionNoticeType.OnLoginComplete, gameObject, Action_LoginOK);
 
         IONotifyManager.AddListener(IONotifyType.OnRoleUpdate, gameObject, Action_UpdateRole);
         IONotifyManager.AddListener(IONotifyType.OnResourceUpdate, gameObject, Action_UpdateRole);

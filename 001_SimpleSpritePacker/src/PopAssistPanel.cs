@@ -50,7 +50,7 @@ public class PopAssistPanel : PopFightPanel
 
     void FixedUpdate()
     {
-        if (phase == FightPhaseType.Free || phase == FightPhaseType.Fire)
+        if (phase == FightPhaseType.Fighting || phase == FightPhaseType.Attacking)
         {
             caromTime += Time.deltaTime;
             if (!tipPause)
@@ -88,7 +88,7 @@ public class PopAssistPanel : PopFightPanel
         score = 0;
         scoreLabel.UpdateNumber(0);
 
-        if (phase == FightPhaseType.Startup)
+        if (phase == FightPhaseType.Start)
         {
             // Soldier cap is lifted so this mode is limited only by batches, not by soldier count.
             popGroup.maxSoldiers = int.MaxValue;
@@ -154,7 +154,7 @@ public class PopAssistPanel : PopFightPanel
         popNoGroup.Disappear();
         awardComp.UnShow();
         loadingComp.Show();
-        SwitchState(FightPhaseType.Startup);
+        SwitchState(FightPhaseType.Start);
         popGroup.Clear();
         tipCounter = 0;
         if (enemyItem != null)
@@ -195,13 +195,13 @@ public class PopAssistPanel : PopFightPanel
     {
         // Taps are accepted only in free play or while an item is being aimed.
         if (slot == null ||
-            (phase != FightPhaseType.Free && 
-            phase != FightPhaseType.Item)) return;
+            (phase != FightPhaseType.Fighting && 
+            phase != FightPhaseType.UseItem)) return;
         tipCounter = 0;
         if (pressed)
         {
             // Pressing only highlights the group; the action happens on release.
-            if (phase == FightPhaseType.Item || slot.state == FSMStateType.Null) return;
+            if (phase == FightPhaseType.UseItem || slot.state == FSMStateType.None) return;
             List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
             if (similars == null) return;
             for (int i = 0; i < similars.Count; i++)
@@ -213,11 +213,11 @@ public class PopAssistPanel : PopFightPanel
         else
         {
             selectedSlot = slot;
-            if (phase == FightPhaseType.Item && usingProp != null && usingProp.ID > 0)
+            if (phase == FightPhaseType.UseItem && usingProp != null && usingProp.ID > 0)
             {
                 StartCoroutine(InspectorUseItem(slot));
             }
-            else if (slot.state != FSMStateType.Null)
+            else if (slot.state != FSMStateType.None)
             {
                 List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
                 if (similars == null) return;
@@ -238,7 +238,7 @@ public class PopAssistPanel : PopFightPanel
     IEnumerator InspectorFireworks(ActorRaceType race,List<PopSlotUnit> similars)
     {
         blueArmy.UpdateRound(1);
-        SwitchState(FightPhaseType.Fire);
+        SwitchState(FightPhaseType.Attacking);
         long winSkillID = ConfigContext.Instance.proxy.popEffect.winSkill;
 
         AbilityEffectModel model = null;
@@ -305,31 +305,31 @@ public class PopAssistPanel : PopFightPanel
 
         batchComp.Show();
         yield return null;
-        PlayEffect(FightPhaseType.Startup);
+        PlayEffect(FightPhaseType.Start);
         yield return null;
         PlayBatchEffects();
 
         yield return new WaitForSeconds(1.6f);
         if (GameSession.Instance.fightProxy.isFB)
         {
-            SwitchState(FightPhaseType.Free);
+            SwitchState(FightPhaseType.Fighting);
             Action_GuideOver(null);
         }
         else
         {
             GuideController.Instance.CheckGuide();
             yield return new WaitForSeconds(0.1f);
-            SwitchState(FightPhaseType.Free);
+            SwitchState(FightPhaseType.Fighting);
         }
     }
 
     protected override IEnumerator InspectorHappyTime()
     {
-        while (phase == FightPhaseType.Fire)
+        while (phase == FightPhaseType.Attacking)
         {
             yield return null;
         }
-        SwitchState(FightPhaseType.Happy);
+        SwitchState(FightPhaseType.Performance);
         int count = 0;
         int stage = popGroup.activeRow;
         while (count < stage)
@@ -346,9 +346,9 @@ public class PopAssistPanel : PopFightPanel
         }
         yield return new WaitForSeconds(1f);
 
-        PlayEffect(FightPhaseType.Happy);
+        PlayEffect(FightPhaseType.Performance);
 
-        enemyItem.PlayState(FSMStateType.Success);
+        enemyItem.PlayState(FSMStateType.Victory);
         hpComp.UnShow();
         yield return new WaitForSeconds(2.5f);
 
@@ -375,13 +375,13 @@ public class PopAssistPanel : PopFightPanel
 
         yield return new WaitForSeconds(1f);
 
-        SwitchState(FightPhaseType.Free);
+        SwitchState(FightPhaseType.Fighting);
         CheckSlotsState();
     }
 
     IEnumerator InspectorWin()
     {
-        SwitchState(FightPhaseType.Finish);
+        SwitchState(FightPhaseType.Over);
         DestroyItem();
 
         List<PopSlotUnit> slots = popGroup.GetActiveRaceSlots();
@@ -449,7 +449,7 @@ public class PopAssistPanel : PopFightPanel
 
     IEnumerator InspectorFailed()
     {
-        SwitchState(FightPhaseType.Finish);
+        SwitchState(FightPhaseType.Over);
         DestroyItem();
         hpComp.UnShow();
         popGroup.UpdateCellState(false);
@@ -466,8 +466,8 @@ public class PopAssistPanel : PopFightPanel
             yield return null;
         }
         // The battle may have ended while cells were moving; do not return to free play then.
-        if (phase == FightPhaseType.Finish) yield break;
-        SwitchState(FightPhaseType.Free);
+        if (phase == FightPhaseType.Over) yield break;
+        SwitchState(FightPhaseType.Fighting);
         yield return null;
         CheckSlotsState();
     }
@@ -478,7 +478,7 @@ public class PopAssistPanel : PopFightPanel
         bool carom)
     {
         blueArmy.UpdateRound(1);
-        SwitchState(FightPhaseType.Fire);
+        SwitchState(FightPhaseType.Attacking);
         int length = similars.Count;
         SkillAttributeModel defSkill = popGroup.GetCommonSkill(race);
         int tmpIndex = 0;
@@ -554,9 +554,9 @@ public class PopAssistPanel : PopFightPanel
             yield return null;
         }
         // Same guard as after moving: a finished battle must not re-enter free play.
-        if (phase == FightPhaseType.Finish) yield break;
+        if (phase == FightPhaseType.Over) yield break;
         PlayBatchEffects();
-        SwitchState(FightPhaseType.Free);
+        SwitchState(FightPhaseType.Fighting);
         CheckSlotsState();
     }
 
@@ -565,8 +565,8 @@ public class PopAssistPanel : PopFightPanel
         if (slot == null) return;
         if (model != null&& slot.isFilled)
         {
-            long effectID = model.GetEffectByState(FSMStateType.Success);
-            long audioID = model.GetAudioByState(FSMStateType.Success);
+            long effectID = model.GetEffectByState(FSMStateType.Victory);
+            long audioID = model.GetAudioByState(FSMStateType.Victory);
             ZEffectBase effect = GameObjectUtil.PlayEffect(effectID, effectPoint);
             if (effect != null)
             {
@@ -584,7 +584,7 @@ public class PopAssistPanel : PopFightPanel
     protected override void CheckSlotsState()
     {
         // Nothing to do while any group can still be tapped or during the win celebration.
-        if (popGroup.HasSimilarSlots() || phase == FightPhaseType.Happy) return;
+        if (popGroup.HasSimilarSlots() || phase == FightPhaseType.Performance) return;
         // The countdown length is read from config text and parsed with int.Parse, which throws if
         // the entry is not an integer.
         int CD = int.Parse(ConfigContext.Instance.GetConfigItem(

@@ -76,7 +76,7 @@ public class WorldIslandGroup : GameGroup
         IONotifyManager.AddListener(IONotifyType.OnPlotOver,     gameObject, Action_PlotOver);      
         IONotifyManager.AddListener(IONotifyType.OnWorldCheckResource, gameObject, Action_CheckResource);
         IONotifyManager.AddListener(IONotifyType.OnWorldCollect, gameObject, Action_CollectResource);
-        ActionNotifyManager<bool>.AddListener(ActionNoticeType.Action_WorldCloudsOver, gameObject, CustomNotifyHandler);
+        ActionNotifyManager<bool>.AddListener(ActionNoticeType.OnCustomEvent, gameObject, CustomNotifyHandler);
     }
     public override void RemoveListeners()
     {
@@ -90,7 +90,7 @@ public class WorldIslandGroup : GameGroup
         IONotifyManager.RemoveListener(IONotifyType.OnWorldCheckResource, gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnWorldCollect, gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnMenuUpdate,     gameObject);
-        ActionNotifyManager<bool>.RemoveListener(ActionNoticeType.Action_WorldCloudsOver, gameObject);
+        ActionNotifyManager<bool>.RemoveListener(ActionNoticeType.OnCustomEvent, gameObject);
     }
     public override void Appear()
     {

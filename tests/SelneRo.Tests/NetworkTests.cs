@@ -22,7 +22,6 @@ namespace SelneRo.Tests
     /// The network layer: the request a messager builds (read back by a listener of the test's own
     /// on loopback) and what its handler makes of a reply that succeeds, fails or does not parse.
     /// </summary>
-    [Collection("FrameLoop")]
     public class NetworkTests : IDisposable
     {
         private readonly HttpListener http = new HttpListener();

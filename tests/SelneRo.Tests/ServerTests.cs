@@ -11,7 +11,6 @@ using Xunit;
 namespace SelneRo.Tests
 {
     /// <summary>The real messagers against the GameServer stand-in on loopback.</summary>
-    [Collection("FrameLoop")]
     public class ServerTests : IDisposable
     {
         private readonly GameServer.Server server = new GameServer.Server(Application.dataPath);

@@ -3,6 +3,9 @@ using SimpleSpritePacker;
 using UnityEngine;
 using Xunit;
 
+// The frame loop and the game's notices are static: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SelneRo.Tests
 {
     public class SpriteInfoTests

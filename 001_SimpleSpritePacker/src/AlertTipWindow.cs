@@ -88,7 +88,7 @@ public class AlertTipWindow : GameWindow
         param = data;
     }
 
-    public void UpdateInfo(string title, string desc, UnityAction<object> sureback, UnityAction<object> closeback, object data)
+    public void UpdateInfo(string title, string desc, UnityAction<object> sureback, UnityAction<object> closeback = null, object data = null)
     {
         costComp.UnShow();
         titleLabel.text = title;

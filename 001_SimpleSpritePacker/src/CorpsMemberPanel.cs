@@ -345,7 +345,7 @@ public class CorpsMemberPanel : GamePanel
 	void UpdateGradeImages(List<Sprite> sprites, Transform bar)
 	{
 		//init
-		var comps = bar.GetComponentsInChildren<IconComponent>();
+		var comps = bar.GetComponentsInChildren<IconLabelComponent>();
 		for (int i = 0; i < comps.Length; i++)
 		{
 			ZAssetController.Instance.DeActivateAsset(comps[i].mTransform);
@@ -353,7 +353,7 @@ public class CorpsMemberPanel : GamePanel
 
 		for (int i = 0; i < sprites.Count; i++)
 		{
-			var comp = ZAssetController.Instance.ActivateAsset<IconComponent>(bar);
+			var comp = ZAssetController.Instance.ActivateAsset<IconLabelComponent>(bar);
 			if(comp != null)
 			{
 				comp.UpdateIcon(sprites[i]);

@@ -6,6 +6,8 @@ using System;
 [Serializable]
 public class GameUnit
 {
+    public string name = string.Empty;
+
     public virtual void Clear()
     {
     }

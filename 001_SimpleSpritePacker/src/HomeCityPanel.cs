@@ -97,7 +97,7 @@ public class HomeCityPanel : GamePanel
             }
             else
             {
-                GameSession.Instance.messager.role.GetOtherRole(windowInfo.id);
+                GameSession.Instance.messager.role.GetOtherRole(new long[] { windowInfo.id });
             }
         }
     }

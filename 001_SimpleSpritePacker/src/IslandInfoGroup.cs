@@ -209,7 +209,7 @@ public struct ShowInfo{
 	public bool show;
 	public bool head;
 	
-	public ShowInfo(bool s,bool h){
+	public ShowInfo(bool s,bool h = false){
 		show = s;
 		head = h;
 	}

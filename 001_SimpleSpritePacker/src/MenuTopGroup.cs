@@ -591,7 +591,7 @@ public class MenuTopGroup : GameGroup
             }
         }
 
-        IconComponent comp = ZAssetController.Instance.ActivateAsset<IconComponent>(contentBox);
+        IconLabelComponent comp = ZAssetController.Instance.ActivateAsset<IconLabelComponent>(contentBox);
 
         if (comp == null)
         {
@@ -618,7 +618,7 @@ public class MenuTopGroup : GameGroup
         comp.mTransform.DOMove(from, time).OnComplete(() => { FlyComplete(type, comp); });
     }
 
-    void FlyComplete(AttributeType type, IconComponent comp)
+    void FlyComplete(AttributeType type, IconLabelComponent comp)
     {
         int effect = int.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Effect_Resource_Update));
 
@@ -631,10 +631,10 @@ public class MenuTopGroup : GameGroup
 
         // After the arrival effect, the icon fades over 0.2 s. The counter is bumped only when the
         // fade ends, and then the icon goes back to the pool.
-        comp.iconImage.DOFade(0, 0.2f).OnComplete(() => { FadeComplete(type, comp); });
+        comp.iconSprite.DOFade(0, 0.2f).OnComplete(() => { FadeComplete(type, comp); });
     }
 
-    void FadeComplete(AttributeType type, IconComponent comp)
+    void FadeComplete(AttributeType type, IconLabelComponent comp)
     {
         RoleModel role = GameSession.Instance.account.owner;
 

@@ -154,7 +154,7 @@ public class PopGoalGroup : GameGroup
     /// </summary>
     private void FlyToTarget(IconLabelComponent fromComp, IconLabelComponent toComp, float time)
     {
-        IconComponent comp = ZAssetController.Instance.ActivateAsset<IconComponent>(mTransform);
+        IconLabelComponent comp = ZAssetController.Instance.ActivateAsset<IconLabelComponent>(mTransform);
         if (comp == null)
         {
             return;
@@ -209,7 +209,7 @@ public class PopGoalGroup : GameGroup
     /// </summary>
     /// <param name="star">当前对应的星级组件</param>
     /// <param name="comp">当前icon组件</param>
-    private void FlyComplete(IconComponent comp, IconLabelComponent star)
+    private void FlyComplete(IconLabelComponent comp, IconLabelComponent star)
     {
         int id = int.Parse(ConfigContext.Instance.GetConfigItem(GameConfigEnum.Effect_Resource_Update));
         ZEffectBase effect = GameObjectUtil.PlayEffect(id, effectBox);

@@ -1,4 +1,4 @@
-using DG.Tweening;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,6 +11,7 @@ public class SliderLabelComponent : GameComponent
     public Image barImage;
     public Text label;
     public Text tipLabel;
+    public float moveTime = 0.3f;
 
     public void UpdateInfo(string text, float amount)
     {
@@ -23,10 +24,23 @@ public class SliderLabelComponent : GameComponent
         barImage.fillAmount = Mathf.Clamp01(amount);
     }
 
+    /// <summary>
+    /// Moves the bar to the amount in moveTime seconds.
+    /// </summary>
     public void AnimationAmout(float amount)
     {
-        float from = barImage.fillAmount;
-        DOTween.To(() => from, value => { from = value; barImage.fillAmount = value; }, Mathf.Clamp01(amount), 0.3f);
+        StopAllCoroutines();
+        StartCoroutine(MoveInspector(barImage.fillAmount, Mathf.Clamp01(amount)));
+    }
+
+    IEnumerator MoveInspector(float from, float to)
+    {
+        for (float passed = 0f; passed < moveTime; passed += Time.deltaTime)
+        {
+            barImage.fillAmount = Mathf.Lerp(from, to, passed / moveTime);
+            yield return null;
+        }
+        barImage.fillAmount = to;
     }
 
     public void UpdateTip(string tip)

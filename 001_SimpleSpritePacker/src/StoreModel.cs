@@ -30,8 +30,11 @@ public class StoreModel : ZDataBase
         return items.Find(item => item.gainType == type);
     }
 
-    public List<StoreItemInfo> GetPropsByPriceType(AttributeType type)
+    /// <summary>
+    /// The items of a prop sold for that price type.
+    /// </summary>
+    public List<StoreItemInfo> GetPropsByPriceType(AttributeType type, long prop)
     {
-        return items.FindAll(item => item.priceType == type);
+        return items.FindAll(item => item.priceType == type && item.prop == prop);
     }
 }

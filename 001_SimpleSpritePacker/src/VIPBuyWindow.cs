@@ -33,7 +33,7 @@ public class VIPBuyWindow : GameWindow
         Alert.Close();
     }
 
-    public void UpdateInfo(string time, string desc, int cost, UnityEngine.Events.UnityAction<bool> sureback, bool dis)
+    public void UpdateInfo(string time, string desc, int cost, UnityEngine.Events.UnityAction<bool> sureback, bool dis = false)
     {
         this.timeLabel.text = time;
         this.descLabel.text = desc;

@@ -27,26 +27,26 @@ public class WorldHorseItem : GameComponent
 
     public void PlayIdle()
     {
-        animator.Play("Idle");
+        animator.Play("BaseLayer.Idle", 0);
     }
 
     public void PlayRun()
     {
-        animator.Play("Run");
+        animator.Play("BaseLayer.Run", 0);
     }
 
     public void PlayAttack()
     {
-        animator.Play("Attack");
+        animator.Play("BaseLayer.Attack", 0);
     }
 
     public void PlayWin()
     {
-        animator.Play("Win");
+        animator.Play("BaseLayer.Win", 0);
     }
 
     public void PlayFailed()
     {
-        animator.Play("Failed");
+        animator.Play("BaseLayer.Failed", 0);
     }
 }

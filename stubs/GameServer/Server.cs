@@ -55,6 +55,10 @@ namespace GameServer
             try { l.Stop(); l.Close(); } catch (ObjectDisposedException) { }
         }
 
+        /// <summary>The time income and power grow with: the real clock by default; a host whose game time is
+        /// simulated hands in its own clock.</summary>
+        public Func<DateTime> Clock { set { lock (game) game.Clock = value; } }
+
         /// <summary>TEST-ONLY: marks the account's real-money payments as paid and credits its balance (Game.PaidCredit).</summary>
         public void SetPaid(string account, bool paid) { lock (game) game.SetPaid(account, paid); }
 

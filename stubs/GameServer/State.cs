@@ -74,7 +74,9 @@ namespace GameServer
 
         public Game(Config config) { cfg = config; }
 
-        private static DateTime Now { get { return DateTime.Now; } }
+        /// <summary>The host's time: the real clock, or the game's clock that the host hands in.</summary>
+        public Func<DateTime> Clock = () => DateTime.Now;
+        private DateTime Now { get { return Clock(); } }
         private static long Unix(DateTime t) { return new DateTimeOffset(t).ToUnixTimeSeconds(); }
         private static string Time(DateTime t) { return t.ToString("yyyy-MM-dd HH:mm:ss"); }
         private static Dictionary<string, object> Body() { return new Dictionary<string, object>(); }

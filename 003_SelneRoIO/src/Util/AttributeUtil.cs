@@ -11,7 +11,7 @@ namespace SelneRo.IO.Util{
 		/// <summary>
 		/// Linear scan over a small fixed set; a new array is built on every call.
 		/// </summary>
-		public static bool IsFightAttribute(AttributeType type){
+		public static bool IsFightAttribute(this AttributeType type){
 			AttributeType[] all = new AttributeType[]{
 				AttributeType.Health,
 				AttributeType.Critical,

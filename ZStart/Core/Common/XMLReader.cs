@@ -65,6 +65,24 @@ namespace ZStart.Core.Common
         }
 
         /// <summary>
+        /// The first element with the tag anywhere in the text, or null.
+        /// </summary>
+        public XMLNode GetNode(string tag)
+        {
+            List<XMLNode> list = GetNodeList(tag);
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        /// <summary>
+        /// The first child element of a node with the tag, or null.
+        /// </summary>
+        public XMLNode GetNode(XMLNode node, string tag)
+        {
+            List<XMLNode> list = GetNodeList(node, tag);
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        /// <summary>
         /// The child elements of a node with the tag, in document order.
         /// </summary>
         public List<XMLNode> GetNodeList(XMLNode node, string tag)

@@ -46,6 +46,14 @@ namespace ZStart.Core.Controller
             return Icon("Attribute/" + type + "_" + state);
         }
 
+        /// <summary>
+        /// The icon of an attribute of a race.
+        /// </summary>
+        public Sprite GetAttributeSprite(ActorRaceType race, AttributeType type)
+        {
+            return Icon("Attribute/" + race + "_" + type);
+        }
+
         public Sprite GetRaceSprite(ActorRaceType race)
         {
             return GetRaceSprite(race, ZSpriteState.Normal);

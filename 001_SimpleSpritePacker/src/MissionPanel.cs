@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UnityEngine;
+using SelneRo.IO.Enum;
+using SelneRo.IO.Manager;
+using ZStart.Core.Controller;
+using ZStart.Core.Manager;
+
+/// <summary>
+/// The missions of the mission config, each with whether its award is claimed; the award of a
+/// finished mission is claimed with Handler_Award.
+/// </summary>
+public class MissionPanel : GamePanel
+{
+    public RectTransform itemParent;
+
+    private readonly List<IconLabelComponent> items = new List<IconLabelComponent>();
+
+    public override void AddListeners()
+    {
+        IONotifyManager.AddListener(IONotifyType.OnMissionsUpdate, gameObject, Action_UpdateMissions);
+        IONotifyManager.AddListener(IONotifyType.OnMissionAward, gameObject, Action_UpdateMissions);
+    }
+
+    public override void RemoveListeners()
+    {
+        IONotifyManager.RemoveListener(IONotifyType.OnMissionsUpdate, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnMissionAward, gameObject);
+    }
+
+    public override void Appear()
+    {
+        ShowContent();
+        UpdateInfo();
+        GameSession.Instance.messager.mission.GetAllMissions();
+    }
+
+    private void Action_UpdateMissions(object data)
+    {
+        UpdateInfo();
+    }
+
+    private void UpdateInfo()
+    {
+        List<MissionInfo> missions = ConfigContext.Instance.proxy.mission.missions;
+        List<int> claimed = GameSession.Instance.account.owner.endMissions;
+        for (int i = 0; i < missions.Count; i++)
+        {
+            MissionInfo info = missions[i];
+            if (i >= items.Count) items.Add(ZAssetController.Instance.ActivateAsset<IconLabelComponent>(itemParent));
+            items[i].UpdateIcon(ZAssetController.Instance.GetSprite(info.spritePath));
+            string key = claimed.Contains(info.id) ? "Mission.Item.Claimed" : "Mission.Item";
+            items[i].UpdateLabel(ZLanguageManager.GetPopupwin(key, info.id, info.name, info.description));
+            items[i].Show();
+        }
+    }
+
+    public void Handler_Award(int id)
+    {
+        GameSession.Instance.messager.mission.GetAward(id);
+    }
+
+    public void Handler_Close()
+    {
+        ZUIController.HidePanel<MissionPanel>();
+        ZUIController.DisplayPanel<WorldPanel>();
+    }
+}

@@ -201,7 +201,7 @@ public class PopAssistPanel : PopFightPanel
         if (pressed)
         {
             // Pressing only highlights the group; the action happens on release.
-            if (phase == FightPhaseType.UseItem || slot.state == FSMStateType.None) return;
+            if (phase == FightPhaseType.UseItem || slot.state == PopStateEnum.Normal) return;
             List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
             if (similars == null) return;
             for (int i = 0; i < similars.Count; i++)
@@ -217,7 +217,7 @@ public class PopAssistPanel : PopFightPanel
             {
                 StartCoroutine(InspectorUseItem(slot));
             }
-            else if (slot.state != FSMStateType.None)
+            else if (slot.state != PopStateEnum.Normal)
             {
                 List<PopSlotUnit> similars = popGroup.GetSimilarSlots(slot);
                 if (similars == null) return;

@@ -192,11 +192,11 @@ public class PopNumberPanel : PopFightPanel
                     PopSlotUnit slot = units[0];
                     // Filled slots jump to the top and are kept for the second flight; empty slots
                     // just deactivate.
-                    if (slot.state != CellStateType.Empty)
+                    if (slot.state != PopStateEnum.Normal)
                     {
                         Vector3 topPos = popGroup.GetPosition(popGroup.jumpTopRect);
                         slot.SwitchParent(popGroup.frontBox);
-                        slot.JumpOff(topPos, false);
+                        slot.JumpOff(topPos, false, false);
                         flyUnits.Add(slot);
                     }
                     else
@@ -338,7 +338,7 @@ public class PopNumberPanel : PopFightPanel
             damage = CalculateDamage(info.skill, null, 1, index + 1, race);
             // Empty slots break an obstacle instead of dealing damage, yet still count as a dead
             // soldier and still pass their damage to UpdateDamage.
-            if (info.slot.state == CellStateType.Empty)
+            if (info.slot.state == PopStateEnum.Normal)
             {
                 info.slot.PopObstacle();
             }

@@ -90,7 +90,7 @@ public class PopResultPanel : GamePanel
         SelneRo.IO.Model.StrongerModel stronger = (SelneRo.IO.Model.StrongerModel)data;
         bool isStrongest = false;
         horseItem.PlayWin();
-        if (stronger.reason == StrongerReasonType.FightStronger)
+        if (stronger.reason == ExceptionState.Role_Strongest)
         {
             isStrongest = true;
         }

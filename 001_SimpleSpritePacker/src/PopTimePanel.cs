@@ -255,7 +255,7 @@ public class PopTimePanel : PopFightPanel
                 {
                     PopSlotUnit slot = units[0];
 
-                    if (slot.state != SlotStateType.Idle)
+                    if (slot.state != PopStateEnum.Normal)
                     {
                         Vector3 topPos = popGroup.GetPosition(popGroup.jumpTopRect);
                         slot.SwitchParent(popGroup.frontBox);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): assets and Instantiate. Text assets load from the
 // Data folder; missing art (sprites, textures, audio, fonts, materials) is a blank placeholder named
-// after its key; a prefab for a component type T is a placeholder object named T holding T, whose
+// after its key; a prefab for a component type T is a placeholder object named T holding T (and what
+// T requires), whose
 // serialized references are filled with child objects named after the fields (this stands in for the
 // prefab the editor saved). Written from the game's calls, not Unity's code.
 using System;
@@ -247,6 +248,10 @@ namespace UnityEngine
         private static Component AddRaw(GameObject go, Type type)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
+            foreach (Type required in RequireComponent.Of(type))
+            {
+                if (go.GetComponent(required) == null) AddRaw(go, required);
+            }
             Component component = (Component)Activator.CreateInstance(type, true);
             go.AttachComponent(component);
             return component;

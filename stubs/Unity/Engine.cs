@@ -190,10 +190,27 @@ namespace UnityEngine
         public AddComponentMenu(string menuName, int order) { }
     }
 
+    /// <summary>
+    /// A component that another needs on its object: adding the component (in the editor or by
+    /// AddComponent) adds the required one first, unless the object has it.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type requiredComponent) { }
+        private readonly Type required;
+
+        public RequireComponent(Type requiredComponent) { required = requiredComponent; }
+
+        /// <summary>The concrete component types that the type requires, its bases' included.</summary>
+        internal static List<Type> Of(Type type)
+        {
+            List<Type> list = new List<Type>();
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (r.required != null && !r.required.IsAbstract) list.Add(r.required);
+            }
+            return list;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -231,6 +231,10 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transformValue;
+            foreach (Type required in RequireComponent.Of(type))
+            {
+                if (GetComponent(required) == null) AddComponent(required);
+            }
             Component component = (Component)Activator.CreateInstance(type, true);
             AttachComponent(component);
             Lifecycle.Added(component);

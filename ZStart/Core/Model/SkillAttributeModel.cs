@@ -5,24 +5,20 @@ using ZStart.Core.Enum;
 namespace ZStart.Core.Model
 {
     /// <summary>
-    /// A skill at one level: what it needs, what it does when used, what it gives while held, and
-    /// its buffers.
+    /// A skill at one level: what it needs and what it does when used (as a buffer has), what it
+    /// gives while held, and its buffers.
     /// </summary>
     [Serializable]
-    public class SkillAttributeModel : ZDataBase
+    public class SkillAttributeModel : BufferAttributeModel
     {
         public int templet = 0;
-        public SkillType type = SkillType.NormalAttack;
-        public int grade = 0;
         public string description = string.Empty;
         public string spritePath = string.Empty;
         public string assetPath = string.Empty;
         public PropColorType color = PropColorType.WHITE;
-        public bool affectSelf = false;
         public AbilityRangeType rangeType = AbilityRangeType.None;
         public AbilityOwnType ownType = AbilityOwnType.None;
         public AbilityTriggerType trigger = AbilityTriggerType.Normal;
-        public long effects = 0;
         public int priority = 0;
         public int fireCounter = 0;
         public int fireSegments = 0;
@@ -30,8 +26,6 @@ namespace ZStart.Core.Model
         public int upExp = 0;
         public int score = 0;
         public bool isUsed = false;
-        public AttributeModel relyAttribute = new AttributeModel();
-        public AttributeModel actAttribute = new AttributeModel();
         public AttributeModel passAttribute = new AttributeModel();
         public List<BufferAttributeModel> buffers = new List<BufferAttributeModel>();
 
@@ -54,17 +48,13 @@ namespace ZStart.Core.Model
             if (model == null) return;
             base.Copy(model);
             templet = model.templet;
-            type = model.type;
-            grade = model.grade;
             description = model.description;
             spritePath = model.spritePath;
             assetPath = model.assetPath;
             color = model.color;
-            affectSelf = model.affectSelf;
             rangeType = model.rangeType;
             ownType = model.ownType;
             trigger = model.trigger;
-            effects = model.effects;
             priority = model.priority;
             fireCounter = model.fireCounter;
             fireSegments = model.fireSegments;
@@ -72,8 +62,6 @@ namespace ZStart.Core.Model
             upExp = model.upExp;
             score = model.score;
             isUsed = model.isUsed;
-            relyAttribute.Copy(model.relyAttribute);
-            actAttribute.Copy(model.actAttribute);
             passAttribute.Copy(model.passAttribute);
             buffers = new List<BufferAttributeModel>(model.buffers);
         }

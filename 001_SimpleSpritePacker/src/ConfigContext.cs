@@ -123,7 +123,7 @@ public class ConfigContext
 
     public CorpsUpModel GetCorpsUp(int grade)
     {
-        return proxy.corpsUpList == null ? null : proxy.corpsUpList.Find(up => up.buildGrade == grade);
+        return proxy.corpsUpList == null ? null : proxy.corpsUpList.Find(up => up.ID == grade);
     }
 
     public AbilityEffectModel GetAbilityEffect(long id)

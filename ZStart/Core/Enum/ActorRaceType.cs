@@ -1,37 +1,39 @@
 namespace ZStart.Core.Enum
 {
     /// <summary>
-    /// Races of actors and of the battle's cells; the numbers are written in the config data.
+    /// Races of actors and of the battle's cells; the numbers are written in the config data. The
+    /// five board races are 1 to 5 (PopStateEnum.Race_Yellow ... Race_Magenta); their other names
+    /// are the same races. A name that differs only by case is the same race.
     /// </summary>
     public enum ActorRaceType
     {
         None = 0,
-        Animal = 1,
-        Blast = 2,
-        Blue = 3,
-        Box = 4,
-        CodeStyle = 5,
-        Diligence = 6,
-        Dragon = 7,
-        Elf = 8,
-        Gene = 9,
-        Green = 10,
-        Human = 11,
-        Impression = 12,
-        Insect = 13,
-        Integrity = 14,
-        Magenta = 15,
-        MONSTER = 16,
-        Mutant = 17,
         NONE = None,
-        Normal = 18,
-        Orc = 19,
-        Plant = 20,
-        Red = 21,
-        Savage = 22,
-        Science = 23,
-        Simple = 24,
-        Undead = 25,
-        Yellow = 26,
+        Yellow = 1,
+        Red = 2,
+        Blue = 3,
+        Green = 4,
+        Magenta = 5,
+        Diligence = Yellow,
+        Integrity = Red,
+        CodeStyle = Blue,
+        Impression = Green,
+        Simple = Magenta,
+        Blast = Yellow,
+        Savage = Red,
+        Mutant = Blue,
+        Gene = Green,
+        Science = Magenta,
+        Normal = 6,
+        Animal = 7,
+        Box = 8,
+        Dragon = 9,
+        Elf = 10,
+        Human = 11,
+        Insect = 12,
+        MONSTER = 13,
+        Orc = 14,
+        Plant = 15,
+        Undead = 16,
     }
 }

@@ -3,7 +3,7 @@ namespace ZStart.Core.Enum
     /// <summary>
     /// Attribute kinds. The numbers are stored in data and sent by the server; a name that differs only by case is the same kind. Values stay within a byte.
     /// </summary>
-    public enum AttributeType
+    public enum AttributeType : byte
     {
         None = 0,
         Action = 1,

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace SelneRo.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void TheGameStartsOnItsLoginScreen()
+        {
+            using (TestGame game = new TestGame())
+            {
+                Assert.NotNull(game.Find<LoginPanel>());
+                Assert.NotNull(game.Find<StageLevel>());
+                game.Step(700f);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>Each config file of the data folder gives its parser's model with every item it holds.</summary>
+        [Fact]
+        public void EveryShippedConfigFileIsParsedWithItsItems()
+        {
+            ConfigContext config = new ConfigContext();
+            config.Load();
+            ConfigProxy proxy = config.proxy;
+            Dictionary<string, Func<XDocument, int>> parsed = new Dictionary<string, Func<XDocument, int>>
+            {
+                { "World/node", doc => proxy.world.blocks.Sum(b => b.nodes.Count) },
+                { "NPC/up", doc => proxy.NPCs.Sum(n => n.ages.Count) },
+                { "Prop/advanced", doc => doc.Descendants("advanced").Count(a => proxy.propCollection.GetAttribute(long.Parse((string)a.Attribute("id"))) != null) },
+                { "Store/item", doc => proxy.store.items.Count },
+                { "CorpsUp/item", doc => proxy.corpsUpList.Count },
+                { "Mission/mission", doc => proxy.mission.missions.Count },
+                { "VIP/vip", doc => proxy.vips.Count },
+                { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },
+                { "GameConfig/item", doc => Enum.GetValues(typeof(GameConfigEnum)).Cast<GameConfigEnum>().Count(t => config.GetConfigItem(t).Length > 0) },
+            };
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Config"), "*.xml"))
+            {
+                string name = Path.GetFileNameWithoutExtension(file);
+                KeyValuePair<string, Func<XDocument, int>> entry = parsed.Single(p => p.Key.StartsWith(name + "/"));
+                XDocument doc = XDocument.Load(file);
+                int items = doc.Descendants(entry.Key.Split('/')[1]).Count();
+                Assert.True(items > 0, name);
+                Assert.True(items == entry.Value(doc), name + ": " + entry.Value(doc) + " of " + items);
+            }
+        }
+
+        /// <summary>A login to an address where no server answers ends in the network alert; its sure button closes it.</summary>
+        [Fact]
+        public void AFailedRequestShowsTheNetworkAlert()
+        {
+            using (TestGame game = new TestGame())
+            {
+                GameServer.Server closed = new GameServer.Server(Application.dataPath);
+                closed.Start(0);
+                closed.Stop();
+                SelneRo.IO.IOContext.HTTP_SERVER_OPTION = closed.Url;
+                game.Find<LoginPanel>().Handler_Login();
+                game.Step(0.2f);
+                AlertTipWindow window = game.Find<AlertTipWindow>();
+                Assert.Contains("network", TestGame.Texts(window), StringComparison.OrdinalIgnoreCase);
+                window.Handler_Sure();
+                game.Step(0.5f);
+                Assert.Null(game.Find<AlertTipWindow>());
+            }
+        }
+    }
+}

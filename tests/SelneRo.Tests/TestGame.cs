@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SelneRo.Tests
+{
+    /// <summary>
+    /// The game as the Player starts it: the server's stand-in on loopback (game time as its clock),
+    /// the scene's one object holding GameSession, and the frame loop; Step lets game time pass.
+    /// Exceptions the engine logs are collected (Errors).
+    /// </summary>
+    public sealed class TestGame : IDisposable
+    {
+        public readonly GameServer.Server server;
+        public readonly GameObject root;
+        public readonly List<string> errors = new List<string>();
+
+        public TestGame()
+        {
+            PlayerPrefs.DeleteAll();
+            server = new GameServer.Server(Application.dataPath);
+            DateTime started = DateTime.Now;
+            server.Clock = () => started.AddSeconds(Time.realtimeSinceStartup);
+            server.Start(0);
+            Environment.SetEnvironmentVariable("SELNERO_SERVER", server.Url);
+            Application.logMessageReceived += Log;
+            root = new GameObject("GameSession");
+            root.AddComponent<GameSession>();
+            Step(0.1f);
+        }
+
+        private void Log(string condition, string stack, LogType type)
+        {
+            if (type == LogType.Exception) errors.Add(condition + "\n" + stack);
+        }
+
+        public void Step(float seconds)
+        {
+            FrameLoop.Advance(seconds);
+        }
+
+        /// <summary>The active instance of T (the n-th one).</summary>
+        public T Find<T>(int n = 0) where T : Component
+        {
+            T[] all = UnityEngine.Object.FindObjectsOfType<T>();
+            return all.Length > n ? all[n] : null;
+        }
+
+        /// <summary>Types into the input field at the path of fields under a component.</summary>
+        public static void Type(Component owner, string path, string text)
+        {
+            Transform t = owner.transform;
+            foreach (string part in path.Split('/')) t = t.Find(part);
+            t.GetComponent<InputField>().text = text;
+        }
+
+        /// <summary>The active texts under a component.</summary>
+        public static string Texts(Component owner)
+        {
+            return string.Join("\n", owner.GetComponentsInChildren<Text>().Where(t => t.enabled).Select(t => t.text));
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Log;
+            UnityEngine.Object.Destroy(root);
+            Step(0.02f);
+            server.Stop();
+        }
+    }
+}

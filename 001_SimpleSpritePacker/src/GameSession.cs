@@ -10,7 +10,7 @@ using ZStart.Core.Controller;
 
 /// <summary>
 /// The program's start and its scene root: creates the account, the cookie, the messagers, the
-/// fight proxy, the config, the UI root and the stage, then raises the game-start notice. The
+/// fight proxy, the config, the UI root with the menu bar (the scene's HUD) and the stage, then raises the game-start notice. The
 /// server address is the setting SELNERO_SERVER (an environment variable), by default this
 /// machine.
 /// </summary>
@@ -48,6 +48,7 @@ public class GameSession : MonoBehaviour
 
         ZUIController ui = new GameObject("UI").AddComponent<ZUIController>();
         ui.transform.SetParent(transform, false);
+        ZAssetController.Instance.ActivateAsset<MenuTopGroup>(ui.transform);
         ZAssetController.Instance.ActivateAsset<AlertController>(transform);
         gameObject.AddComponent<StageLevel>();
     }

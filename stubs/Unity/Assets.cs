@@ -302,6 +302,8 @@ namespace UnityEngine
                         if ((Object)value != null || ft.IsAbstract || path.Contains(ft) || path.Count > 6) continue;
                         GameObject child = Child(owner, f.Name);
                         Component c = AddRaw(child, ft);
+                        // A RectTransform named ...Parent is the box a screen fills with items: laid out by a group.
+                        if (ft == typeof(RectTransform) && f.Name.EndsWith("Parent")) AddRaw(child, typeof(UnityEngine.UI.VerticalLayoutGroup));
                         path.Add(ft);
                         FillFields(c, ft, child.transform, path);
                         path.RemoveAt(path.Count - 1);

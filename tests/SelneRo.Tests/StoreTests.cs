@@ -1,0 +1,110 @@
+using System.Linq;
+using SelneRo.IO.Model;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace SelneRo.Tests
+{
+    /// <summary>The store, VIP and the pack, from the world HUD of a new role (50 gems, 200 coins).</summary>
+    public class StoreTests
+    {
+        private static TestGame Enter()
+        {
+            TestGame game = new TestGame();
+            game.Find<LoginPanel>().Handler_Login();
+            game.Step(0.5f);
+            CreateRolePanel create = game.Find<CreateRolePanel>();
+            for (int i = 0; i < 15; i++) create.OnPointerUp(new PointerEventData());
+            create.Handler_Create();
+            game.Step(1f);
+            return game;
+        }
+
+        /// <summary>Opens the prop tab and presses buy on the item of that name, times over.</summary>
+        private static void Buy(TestGame game, string name, int times)
+        {
+            game.Find<MenuTopGroup>().Handler_Store();
+            game.Find<StorePanel>().buttonMenu.SetSelected(1);
+            game.Step(0.1f);
+            PropStoreComponent item = Object.FindObjectsOfType<PropStoreComponent>().First(c => c.nameLabel.text == name);
+            for (int i = 0; i < times; i++)
+            {
+                item.Handler_Buy();
+                game.Step(0.2f);
+            }
+        }
+
+        [Fact]
+        public void APropBoughtWithGemsCostsItsPriceAndIsHeld()
+        {
+            using (TestGame game = Enter())
+            {
+                Buy(game, "Hourglass", 1);
+                RoleModel owner = GameSession.Instance.account.owner;
+                Assert.Equal(40f, owner.gem.basic);
+                Assert.Equal(1, owner.pack.GetProp(4001L).number);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void APropDearerThanTheGemsHeldIsRefusedWithTheBuyGemsPrompt()
+        {
+            using (TestGame game = Enter())
+            {
+                Buy(game, "War Horn", 4);
+                RoleModel owner = GameSession.Instance.account.owner;
+                Assert.Equal(5f, owner.gem.basic);
+                Assert.Equal(3, owner.pack.GetProp(4002L).number);
+                game.Find<AlertTipWindow>().Handler_Sure();
+                game.Step(0.2f);
+                Assert.Null(game.Find<AlertTipWindow>());
+                Assert.NotNull(game.Find<StorePanel>());
+            }
+        }
+
+        [Fact]
+        public void AVIPLevelIsBoughtOnlyOnceThePaymentIsMade()
+        {
+            using (TestGame game = Enter())
+            {
+                game.Find<MenuTopGroup>().Handler_VIPCommission();
+                game.Step(0.2f);
+                VIPPanel panel = game.Find<VIPPanel>();
+                PointerEventData tap = new PointerEventData { button = PointerEventData.InputButton.Left };
+                panel.rightButton.OnPointerClick(tap);
+                panel.upgradeButton.OnPointerClick(tap);
+                game.Find<VIPBuyWindow>().Handler_Sure();
+                game.Step(0.2f);
+                Assert.Equal(0, GameSession.Instance.account.owner.VIP);
+                Assert.Contains("not completed", game.Find<AlertController>().tipLabel.text);
+
+                game.server.SetPaid(SystemInfo.deviceUniqueIdentifier, true);
+                game.Find<VIPBuyWindow>().Handler_Sure();
+                game.Step(0.2f);
+                Assert.Equal(1, GameSession.Instance.account.owner.VIP);
+                Assert.Equal(150f, GameSession.Instance.account.owner.gem.basic);
+                Assert.Null(game.Find<VIPBuyWindow>());
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void ThePackListsThePropsHeld()
+        {
+            using (TestGame game = Enter())
+            {
+                Buy(game, "Power Drink", 1);
+                game.Find<StorePanel>().Handler_Close();
+                game.Find<MenuTopGroup>().Handler_Pack();
+                game.Step(0.2f);
+                Assert.Equal(0f, GameSession.Instance.account.owner.gcoin.basic);
+                Assert.Equal("Power Drink x1", TestGame.Texts(game.Find<PackPanel>()).Trim());
+                game.Find<PackPanel>().Handler_Close();
+                Assert.NotNull(game.Find<WorldPanel>());
+                Assert.Empty(game.errors);
+            }
+        }
+    }
+}

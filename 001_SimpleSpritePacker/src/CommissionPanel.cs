@@ -39,10 +39,12 @@ public class CommissionPanel : GamePanel
 
     protected override void Init()
     {
-        // Only requests are sent here; the ranks and weeks are drawn when their notifications
-        // arrive, so the panel must already be listening by then.
+        // Only requests are sent here; the ranks, the weeks and then the role (whose reply asks for
+        // the VIP commission) are drawn when their notifications arrive, so the panel must already
+        // be listening by then.
         GameSession.Instance.messager.corps.GetCommissionRanks();
         GameSession.Instance.messager.corps.GetWeeksCommission();
+        GameSession.Instance.messager.role.GetRoleInfo();
         upgradeButton.AddListener(Handler_UpgradeVIP);
     }
 
@@ -186,7 +188,7 @@ public class CommissionPanel : GamePanel
 
     private void Action_UpdatIcon(object data)
     {
-        long uid = (long)data;
+        long uid = long.Parse(data.ToString());
         RankComponent comp = null;
         for (int i = 0; i < rankComps.Length; i++)
         {

@@ -77,7 +77,7 @@ public class CommissionRankPanel : GamePanel
 
     private void Action_UpdatIcon(object data)
     {
-        long uid = (long)data;
+        long uid = long.Parse(data.ToString());
 
         RankComponent comp = GetItem(uid.ToString());
 

@@ -44,10 +44,12 @@ public class CorpsFighterComponent : GameComponent
     }
 
     /// <summary>
-    /// A locked slot, or an open one with the sprite of its state.
+    /// A locked slot, or an open one with the sprite of its state; it holds no member until
+    /// UpdateInfo fills it again.
     /// </summary>
     public void UpdateState(Sprite sprite, bool locked)
     {
+        Clear();
         isOpen = !locked;
         stateImage.sprite = sprite;
         stateImage.enabled = sprite != null;
@@ -67,7 +69,7 @@ public class CorpsFighterComponent : GameComponent
     {
         user = string.Empty;
         callFun = null;
-        headImage.sprite = null;
+        isUp = false;
         UpdateInfo(null, null, null, string.Empty, string.Empty, string.Empty);
     }
 

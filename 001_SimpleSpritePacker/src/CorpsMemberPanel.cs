@@ -47,7 +47,7 @@ public class CorpsMemberPanel : GamePanel
 
 	protected override void Init()
 	{
-		relyComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.TanBi));
+		relyComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.gcoin));
 	}
 
 	public override void AddListeners()
@@ -155,7 +155,7 @@ public class CorpsMemberPanel : GamePanel
 		var info = ConfigContext.Instance.GetCorpsUp(model.upGrade + 1);
 		if (info != null)
 		{
-			CheckUpgrade(model, (int)info.rely.GetBasic(AttributeType.TanBi));
+			CheckUpgrade(model, (int)info.rely.GetBasic(AttributeType.gcoin));
 		}
 	}
     
@@ -334,7 +334,7 @@ public class CorpsMemberPanel : GamePanel
 		//晋级
 		if (corpsUp2 != null)
 		{
-			CheckUpgrade(model, (int)corpsUp2.rely.GetBasic(AttributeType.TanBi));
+			CheckUpgrade(model, (int)corpsUp2.rely.GetBasic(AttributeType.gcoin));
 		}
 	}
 

@@ -80,9 +80,9 @@ public class CorpsReserveGroup : GameGroup
 	/// </summary>
 	void ICon_Notify(object data)
 	{
-        long icon = (long)data;
+        long icon = long.Parse(data.ToString());
 
-		// The notify data is a long user id; the cell is matched by its string form.
+		// The notify data is the user id; the cell is matched by its string form.
 		CorpsMemberComponent comp = GetItem(icon.ToString());
 		if(comp != null)
 		{

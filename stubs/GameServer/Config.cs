@@ -64,7 +64,7 @@ namespace GameServer
             XElement corps = Load(dir, "CorpsUp");
             if (corps != null)
                 foreach (XElement c in corps.Elements("item"))
-                    CorpsUp.Add(new CorpsUpCfg { Grade = I(c, "grade"), BuildGrade = I(c, "build_grade"), Coin = I(c.Element("rely"), "gcoin"), Attack = I(c.Element("effect"), "attack") });
+                    CorpsUp.Add(new CorpsUpCfg { Grade = I(c, "grade"), BuildGrade = I(c, "build_grade"), Coin = I(c.Element("rely"), "gcoin"), Attack = I(c.Element("effect"), "attacka") });
             XElement mission = Load(dir, "Mission");
             if (mission != null)
                 foreach (XElement m in mission.Elements("mission"))

@@ -244,7 +244,7 @@ namespace GameServer
                 { "TotalCount", mr == null ? 0 : mr.Members.Count }, { "BattleCount", mr == null ? 0 : mr.Members.Values.Count(x => x.Fighting) },
                 { "Command", 1 + m.Legion }, { "LeadAtt", att }, { "TotalAtt", att }, { "BattleState", m.Fighting ? 1 : 0 }
             };
-            return new Dictionary<string, object> { { "MemberInfo", info }, { "Lead", 1 } };
+            return new Dictionary<string, object> { { "MemberInfo", info }, { "Lead", att } };
         }
 
         private Dictionary<string, object> MailRecord(Mail m)

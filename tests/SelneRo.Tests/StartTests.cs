@@ -36,6 +36,7 @@ namespace SelneRo.Tests
                 { "Prop/advanced", doc => doc.Descendants("advanced").Count(a => proxy.propCollection.GetAttribute(long.Parse((string)a.Attribute("id"))) != null) },
                 { "Store/item", doc => proxy.store.items.Count },
                 { "CorpsUp/item", doc => proxy.corpsUpList.Count },
+                { "ADImages/image", doc => proxy.ADImages.Count },
                 { "Mission/mission", doc => proxy.mission.missions.Count },
                 { "VIP/vip", doc => proxy.vips.Count },
                 { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },

@@ -322,6 +322,7 @@ namespace SelneRo.IO.Messager
 					Dictionary<string, object> nodeDic = nodeArr[i] as Dictionary<string, object>;
 					RankInfo info = new RankInfo();
 					info.id = long.Parse(nodeDic["Id"].ToString());
+					info.uid = info.id.ToString();
 					info.score = int.Parse(nodeDic["TotalMoney"].ToString());
 					info.rank = int.Parse(nodeDic["Rank"].ToString());
 					socity.AddTopRank(info);

@@ -12,7 +12,7 @@ public class RegisterValidateComponent : GameComponent
     public void ClearInfo()
     {
         errorLabel.text = string.Empty;
-        sendButton.interactable = false;
+        sendButton.interactable = true;
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class ConfigContext
     {
         get
         {
-            if (_instance == null) _instance = new ConfigContext();
+            if (_instance == null) new ConfigContext().Load();
             return _instance;
         }
     }
@@ -38,7 +38,10 @@ public class ConfigContext
         foreach (ConfigFileTypeEnum type in Enum.GetValues(typeof(ConfigFileTypeEnum)))
         {
             string text = StringUtil.GetTextByPath("Config/" + type);
-            if (!string.IsNullOrEmpty(text)) proxy.AddFirstFile(type.ToString(), type, text);
+            if (string.IsNullOrEmpty(text)) continue;
+            // A local map reads its level files from Config/ too.
+            if (type == ConfigFileTypeEnum.PVEMap) proxy.ParsePVEMapConfig(text, true);
+            else proxy.AddFirstFile(type.ToString(), type, text);
         }
         proxy.ParseAllFile();
         string config = StringUtil.GetTextByPath("Config/GameConfig");

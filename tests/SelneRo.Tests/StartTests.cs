@@ -39,6 +39,9 @@ namespace SelneRo.Tests
                 { "Mission/mission", doc => proxy.mission.missions.Count },
                 { "VIP/vip", doc => proxy.vips.Count },
                 { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },
+                { "PVEMap/level", doc => doc.Descendants("level").Count(l => config.GetPVELevelByID(long.Parse((string)l.Attribute("id"))).sceneID > 0) },
+                { "Scene/scene", doc => proxy.sceneList.Count },
+                { "Bundle/bundle", doc => proxy.bundleList.Count },
                 { "GameConfig/item", doc => Enum.GetValues(typeof(GameConfigEnum)).Cast<GameConfigEnum>().Count(t => config.GetConfigItem(t).Length > 0) },
             };
             foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Config"), "*.xml"))

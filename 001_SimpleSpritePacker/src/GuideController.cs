@@ -50,23 +50,30 @@ public class GuideController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The battle's guide (called from a battle panel).
+    /// </summary>
     public void CheckGuide()
     {
-        CheckGuide(false);
+        CheckGuide(true);
     }
 
     /// <summary>
-    /// Shows the next phase of the guide that is not completed, of the battle or of the world.
+    /// Shows the next phase of the guide that is not completed, of the battle or of the world; with
+    /// none to show, the guide is over at once.
     /// </summary>
     public void CheckGuide(bool battle)
     {
+        if (group != null) return;
         GuideModel guide = ConfigContext.Instance.proxy.guide;
-        if (guide == null || group != null) return;
-        GuidePhaseInfo phase = guide.GetNextPhaseInfo(battle, role.endGuides);
-        if (phase.id < 1) return;
+        GuidePhaseInfo phase = guide == null ? new GuidePhaseInfo() : guide.GetNextPhaseInfo(battle, role.endGuides);
+        if (phase.id < 1)
+        {
+            IONotifyManager.SendNotify(IONotifyType.OnGuideOver, 0);
+            return;
+        }
         group = ZAssetController.Instance.ActivateAsset<GuideGroup>(phase.asset, ZUIController.Instance.transform);
         group.id = phase.id;
-        group.openFunction = phase.openMneus != null && phase.openMneus.Length > 0;
         isGuide = true;
         group.Appear();
     }
@@ -77,8 +84,7 @@ public class GuideController : MonoBehaviour
     public void NextStep()
     {
         if (group == null) return;
-        group.NextStep();
-        if (!group.isComplete) return;
+        if (group.NextStep() != null) return;
         int id = group.id;
         group.Disappear();
         group = null;

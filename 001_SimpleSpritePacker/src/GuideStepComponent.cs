@@ -1,5 +1,4 @@
 using UnityEngine.Events;
-using UnityEngine.UI;
 
 /// <summary>
 /// A step of a guide: its number, how long it waits before it shows, the targets it points at,
@@ -8,14 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class GuideStepComponent : GameComponent
 {
-    public Text talkLabel;
-
     public int step;
     public float delayShow = 0f;
     public bool isClickBG = true;
     public bool openFunction = false;
     public long battleNode = 0;
 
+    [System.NonSerialized]
     public GuideTargetDetail info = new GuideTargetDetail();
 
     private UnityAction<GuideStepComponent> callFun;

@@ -6,8 +6,8 @@ using ZStart.Core.Controller;
 using ZStart.Core.Manager;
 
 /// <summary>
-/// The missions of the mission config, each with whether its award is claimed; the award of a
-/// finished mission is claimed with Handler_Award.
+/// The open missions of the mission config; the award of a finished one is claimed with
+/// Handler_Award.
 /// </summary>
 public class MissionPanel : GamePanel
 {
@@ -39,17 +39,23 @@ public class MissionPanel : GamePanel
         UpdateInfo();
     }
 
+    /// <summary>
+    /// The open missions: those not claimed whose mission before them is claimed.
+    /// </summary>
     private void UpdateInfo()
     {
-        List<MissionInfo> missions = ConfigContext.Instance.proxy.mission.missions;
-        List<int> claimed = GameSession.Instance.account.owner.endMissions;
-        for (int i = 0; i < missions.Count; i++)
+        List<MissionInfo> missions = ConfigContext.Instance.proxy.mission.GetNextMissions(GameSession.Instance.account.owner.endMissions);
+        for (int i = 0; i < missions.Count || i < items.Count; i++)
         {
+            if (i >= missions.Count)
+            {
+                items[i].UnShow();
+                continue;
+            }
             MissionInfo info = missions[i];
             if (i >= items.Count) items.Add(ZAssetController.Instance.ActivateAsset<IconLabelComponent>(itemParent));
             items[i].UpdateIcon(ZAssetController.Instance.GetSprite(info.spritePath));
-            string key = claimed.Contains(info.id) ? "Mission.Item.Claimed" : "Mission.Item";
-            items[i].UpdateLabel(ZLanguageManager.GetPopupwin(key, info.id, info.name, info.description));
+            items[i].UpdateLabel(ZLanguageManager.GetPopupwin("Mission.Item", info.id, info.name, info.description));
             items[i].Show();
         }
     }

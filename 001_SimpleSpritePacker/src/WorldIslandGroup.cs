@@ -807,7 +807,7 @@ public class WorldIslandGroup : GameGroup
             WorldNodeModel model = GameSession.Instance.account.owner.territory.GetNode((target.info.ID));
             // Attacking hands control to the story plot check. Action_PlotOver then either opens
             // the fight panel or refreshes the slots.
-            GuideController.Instance.CheckStoryPlot(model.occupant.ID, true);
+            GuideController.Instance.CheckStoryPlot(model.occupant.npc, true);
         }
         else
         {

@@ -37,6 +37,8 @@ namespace SelneRo.Tests
                 { "Store/item", doc => proxy.store.items.Count },
                 { "CorpsUp/item", doc => proxy.corpsUpList.Count },
                 { "Mission/mission", doc => proxy.mission.missions.Count },
+                { "Guide/guide", doc => proxy.guide.totalPhase },
+                { "Story/plot", doc => proxy.story.plots.Count },
                 { "VIP/vip", doc => proxy.vips.Count },
                 { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },
                 { "GameConfig/item", doc => Enum.GetValues(typeof(GameConfigEnum)).Cast<GameConfigEnum>().Count(t => config.GetConfigItem(t).Length > 0) },

@@ -38,6 +38,8 @@ namespace SelneRo.Tests
                 { "CorpsUp/item", doc => proxy.corpsUpList.Count },
                 { "ADImages/image", doc => proxy.ADImages.Count },
                 { "Mission/mission", doc => proxy.mission.missions.Count },
+                { "Guide/guide", doc => proxy.guide.totalPhase },
+                { "Story/plot", doc => proxy.story.plots.Count },
                 { "VIP/vip", doc => proxy.vips.Count },
                 { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },
                 { "PVEMap/level", doc => doc.Descendants("level").Count(l => config.GetPVELevelByID(long.Parse((string)l.Attribute("id"))).sceneID > 0) },

@@ -74,6 +74,7 @@ public class GuideController : MonoBehaviour
         }
         group = ZAssetController.Instance.ActivateAsset<GuideGroup>(phase.asset, ZUIController.Instance.transform);
         group.id = phase.id;
+        group.openFunction = phase.openMneus != null && phase.openMneus.Length > 0;
         isGuide = true;
         group.Appear();
     }

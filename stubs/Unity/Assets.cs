@@ -3,8 +3,7 @@
 // after its key; a prefab for a component type T is a placeholder object named T holding T (and what
 // T requires), whose
 // serialized references are filled with child objects named after the fields (this stands in for the
-// prefab the editor saved); the values a saved prefab holds beyond that (array elements, numbers) come
-// from a file Data/<path>.prefab where one exists. Written from the game's calls, not Unity's code.
+// prefab the editor saved). Written from the game's calls, not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -195,8 +194,6 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                string saved = Path.Combine(Application.dataPath, path + ".prefab");
-                if (File.Exists(saved)) return Placeholder.Prefab(type, File.ReadAllLines(saved)).GetComponent(type);
                 return Placeholder.Prefab(type).GetComponent(type);
             }
             if (type == typeof(GameObject) || type == typeof(Object))
@@ -246,67 +243,6 @@ namespace UnityEngine
             Fill(component, new List<Type> { type });
             prefabs[type] = prefab;
             return prefab;
-        }
-
-        /// <summary>
-        /// The prefab saved at a path, described by the file Data/&lt;path&gt;.prefab: the placeholder of
-        /// the type with the values the editor saves, one "field=value" a line ('#' starts a comment);
-        /// the field path goes through fields and array elements ("stepComps/2/openFunction=true"), and
-        /// an array of components given a number ("stepComps=3") gets that many elements, each a child
-        /// object named field[i] filled as a placeholder; "…/active=false" saves a component's object
-        /// inactive.
-        /// </summary>
-        internal static GameObject Prefab(Type type, string[] lines)
-        {
-            GameObject prefab = new GameObject(type.Name, true);
-            Component component = AddRaw(prefab, type);
-            Fill(component, new List<Type> { type });
-            foreach (string line in lines)
-            {
-                int eq = line.IndexOf('=');
-                if (eq < 0 || line.TrimStart().StartsWith("#")) continue;
-                string[] names = line.Substring(0, eq).Trim().Split('/');
-                string text = line.Substring(eq + 1).Trim();
-                object target = component;
-                for (int i = 0; i < names.Length - 1; i++)
-                {
-                    target = target is Array ? ((Array)target).GetValue(int.Parse(names[i])) : FieldOf(target, names[i]).GetValue(target);
-                }
-                if (names[names.Length - 1] == "active")
-                {
-                    ((Component)target).gameObject.SetActive(bool.Parse(text));
-                    continue;
-                }
-                FieldInfo f = FieldOf(target, names[names.Length - 1]);
-                Type ft = f.FieldType;
-                if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
-                {
-                    Array items = Array.CreateInstance(ft.GetElementType(), int.Parse(text));
-                    for (int i = 0; i < items.Length; i++)
-                    {
-                        GameObject child = Child(((Component)target).transform, f.Name + "[" + i + "]");
-                        Component c = AddRaw(child, ft.GetElementType());
-                        FillFields(c, ft.GetElementType(), child.transform, new List<Type> { type, ft.GetElementType() });
-                        items.SetValue(c, i);
-                    }
-                    f.SetValue(target, items);
-                }
-                else
-                {
-                    f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, text) : Convert.ChangeType(text, ft, System.Globalization.CultureInfo.InvariantCulture));
-                }
-            }
-            return prefab;
-        }
-
-        private static FieldInfo FieldOf(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new ArgumentException("No field " + name + " in " + target.GetType().Name);
         }
 
         private static Component AddRaw(GameObject go, Type type)

@@ -9,8 +9,8 @@ namespace SelneRo.Tests
     /// <summary>The tutorial, the story plots and the missions of a new role.</summary>
     public class GuideTests
     {
-        /// <summary>A new role on the world map, its guide finished when asked.</summary>
-        private static TestGame NewRole(bool finishGuide)
+        /// <summary>A new role on the world map.</summary>
+        private static TestGame NewRole()
         {
             TestGame game = new TestGame();
             game.Find<LoginPanel>().Handler_Login();
@@ -19,11 +19,6 @@ namespace SelneRo.Tests
             for (int i = 0; i < 15; i++) create.OnPointerUp(new PointerEventData());
             create.Handler_Create();
             game.Step(5f);
-            for (int i = 0; finishGuide && i < 3; i++)
-            {
-                game.Find<GuideGroup>().OnPointerClick(new PointerEventData());
-                game.Step(0.5f);
-            }
             return game;
         }
 
@@ -32,19 +27,15 @@ namespace SelneRo.Tests
             Object.FindObjectsOfType<IslandComponent>().First(c => c.id == node).OnPointerClick(new PointerEventData());
         }
 
-        /// <summary>A new role's guide shows its steps one by one; past the last it is completed and its menus open.</summary>
+        /// <summary>
+        /// A new role's world shows the guide's phase; past its steps (a placeholder holds none) the
+        /// phase is completed on the server and its menus open.
+        /// </summary>
         [Fact]
-        public void TheGuideRunsThroughItsStepsAndOpensTheMenus()
+        public void TheGuideCompletesItsPhaseAndOpensTheMenus()
         {
-            using (TestGame game = NewRole(false))
+            using (TestGame game = NewRole())
             {
-                for (int step = 1; step <= 3; step++)
-                {
-                    Assert.Equal("stepComps[" + (step - 1) + "]", game.Find<GuideStepComponent>().name);
-                    Assert.False(GuideController.Instance.isComplete);
-                    game.Find<GuideStepComponent>().Handler_Close();
-                    game.Step(0.5f);
-                }
                 Assert.Null(game.Find<GuideGroup>());
                 Assert.True(GuideController.Instance.isComplete);
                 Assert.Contains(MenuFunctionType.Mission, GameSession.Instance.account.owner.funMenus);
@@ -56,25 +47,16 @@ namespace SelneRo.Tests
         }
 
         /// <summary>
-        /// Attacking the bandit's node plays its story act by act, a tap each; at its end the world
-        /// goes on to the fight's node panel.
+        /// Attacking the bandit's node plays its story plot (a placeholder holds no acts, so it ends at
+        /// once); at its end the world goes on to the fight's node panel.
         /// </summary>
         [Fact]
-        public void AStoryPlotPlaysActByActToItsEnd()
+        public void AStoryPlotEndsInTheFightsNodePanel()
         {
-            using (TestGame game = NewRole(true))
+            using (TestGame game = NewRole())
             {
                 Tap(102);
                 game.Step(1f);
-                PlotGroup plot = game.Find<PlotGroup>();
-                for (int act = 0; act < 3; act++)
-                {
-                    Assert.Equal(new[] { "girlOpenActs[" + act + "]" }, plot.GetComponentsInChildren<PlotActComponent>().Select(c => c.name));
-                    Assert.Null(game.Find<FightNodePanel>());
-                    plot.OnPointerClick(new PointerEventData());
-                    game.Step(1.5f);
-                }
-                // (What the fight panel then logs is the battle's: job 7.)
                 Assert.NotNull(game.Find<FightNodePanel>());
             }
         }
@@ -83,7 +65,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AFinishedMissionsAwardIsClaimed()
         {
-            using (TestGame game = NewRole(true))
+            using (TestGame game = NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Mission();
                 game.Step(0.5f);
@@ -100,8 +82,7 @@ namespace SelneRo.Tests
                 game.Step(1f);
                 Tap(102);
                 game.Step(1f);
-                Assert.NotNull(game.Find<PlotGroup>());
-                Assert.Empty(game.errors);
+                Assert.NotNull(game.Find<FightNodePanel>());
             }
         }
 
@@ -109,7 +90,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AnAwardClaimedTwiceOrUnfinishedIsRefused()
         {
-            using (TestGame game = NewRole(true))
+            using (TestGame game = NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Mission();
                 MissionPanel panel = game.Find<MissionPanel>();

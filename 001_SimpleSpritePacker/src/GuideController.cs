@@ -56,14 +56,19 @@ public class GuideController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the next phase of the guide that is not completed, of the battle or of the world.
+    /// Shows the next phase of the guide that is not completed, of the battle or of the world; with
+    /// none left, the guide is over (the screen that asked gets its control back).
     /// </summary>
     public void CheckGuide(bool battle)
     {
         GuideModel guide = ConfigContext.Instance.proxy.guide;
-        if (guide == null || group != null) return;
-        GuidePhaseInfo phase = guide.GetNextPhaseInfo(battle, role.endGuides);
-        if (phase.id < 1) return;
+        if (group != null) return;
+        GuidePhaseInfo phase = guide == null ? new GuidePhaseInfo() : guide.GetNextPhaseInfo(battle, role.endGuides);
+        if (phase.id < 1)
+        {
+            IONotifyManager.SendNotify(IONotifyType.OnGuideOver, 0);
+            return;
+        }
         group = ZAssetController.Instance.ActivateAsset<GuideGroup>(phase.asset, ZUIController.Instance.transform);
         group.id = phase.id;
         group.openFunction = phase.openMneus != null && phase.openMneus.Length > 0;

@@ -68,6 +68,7 @@ public class StageLevel : GameBaseLevel
         IONotifyManager.AddListener(IONotifyType.OnWorldInit, this.gameObject, Action_WorldInit);
 
         IONotifyManager.AddListener(IONotifyType.OnWorldNodeUpdate, this.gameObject, Action_NodeUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeOpen, this.gameObject, Action_NodeOpen);
 
 
         // First resource check runs ten minutes (600 s) after start; realtimeSinceStartup ignores

@@ -35,6 +35,7 @@ public class WorldBlockGroup:GameGroup{
 	
 	public SlotInfo lastSlot ;
 	
+	[System.NonSerialized]
 	public WorldTileComponent nextTile;
 	
 	protected override void Init(){
@@ -336,6 +337,9 @@ public class WorldBlockGroup:GameGroup{
 		for(int i=0; i<tiles.Count; i ++){
 			WorldTileComponent comp = tiles[i];
 			if(territory.HasNode(comp.id)){
+				if(comp == nextTile){
+					nextTile = null;
+				}
 				comp.Clear();
 				ZAssetController.Instance.DeActivateAsset(comp.mTransform);
 				indexs.Add(i);
@@ -346,6 +350,7 @@ public class WorldBlockGroup:GameGroup{
 		for(int i=indexs.Count - 1 ; i>=0; i --){
 			tiles.RemoveAt(indexs[i]);
 		}
+		UpdateNextTile(false);
 		UpdateBG();
 	}
 	

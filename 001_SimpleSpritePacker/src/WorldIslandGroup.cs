@@ -36,7 +36,9 @@ public class WorldIslandGroup : GameGroup
     public float         initScale    = 0.7f;                //初始缩放值
     public SelectedButton      fightButton;     //出战
     public WorldBlockGroup blockGroup;      //开图
+    [System.NonSerialized]
     public WorldHorseItem       horseItem;      //坐骑
+    [System.NonSerialized]
     public WorldCarriageItem carriageItem;       //马车
     public CloundsSwitchComponent switchComp;
     public HUDTextTool       hudTool;        //FloatText创建
@@ -45,6 +47,7 @@ public class WorldIslandGroup : GameGroup
     public List<WorldNodeUnit> foundIslands; //分配过节点
     
     public float         lastScale;          //上一次缩放值
+    [System.NonSerialized]
     public WorldNodeUnit selectedSlot;       //选中节点
 
     public ZEffectBase   clickEffect;
@@ -68,6 +71,7 @@ public class WorldIslandGroup : GameGroup
     {
         IONotifyManager.AddListener(IONotifyType.OnWorldInvade,   gameObject, Action_NodesInvaded);    //占领，只更新在屏节点
         IONotifyManager.AddListener(IONotifyType.OnWorldNodeUpdate,    gameObject, Action_NodeUpdate);
+        IONotifyManager.AddListener(IONotifyType.OnWorldNodeOpen,    gameObject, Action_BlockUpdate);
         IONotifyManager.AddListener(IONotifyType.OnWorldNodeAttack,    gameObject, Action_AttackNode);          //进入编队
         IONotifyManager.AddListener(IONotifyType.OnWorldUpdate,        gameObject, Action_WorldUpdate);		   //对外刷新
         IONotifyManager.AddListener(IONotifyType.OnWorldCenter,   gameObject, Action_WorldCenter);
@@ -82,6 +86,7 @@ public class WorldIslandGroup : GameGroup
     {
         IONotifyManager.RemoveListener(IONotifyType.OnWorldInvade,   gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeUpdate,    gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeOpen,    gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnWorldNodeAttack,    gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnWorldUpdate,        gameObject);
         IONotifyManager.RemoveListener(IONotifyType.OnWorldCenter,   gameObject);
@@ -137,6 +142,7 @@ public class WorldIslandGroup : GameGroup
         {
             blockGroup.CheckBlocks();
         }
+        StartCoroutine(InspectorCheckSlots());
     }
     private void Action_WorldUpdate(object data)
     {

@@ -10,7 +10,14 @@ using System.Xml.Linq;
 
 namespace GameServer
 {
-    internal class NodeCfg { public int Id, Type, Npc, Grade, StarCost; }
+    internal class NodeCfg
+    {
+        public int Id, Type, Npc, Grade, Row, Column, StarCost, PowerCost, CoinCost;
+        public bool Tile;
+
+        /// <summary>Whether the other node stands on one of this node's four diagonal neighbours.</summary>
+        public bool Diagonal(NodeCfg o) { return Math.Abs(o.Row - Row) == 1 && Math.Abs(o.Column - Column) == 1; }
+    }
     internal class NpcCfg { public int Id, Age, Exp, Coin; public string Name; }
     internal class PropCfg { public int Id, Diamond, Power, Coin; public string Name; }
     internal class StoreCfg { public int Id, Price, Gain, Prop; public string Name; }
@@ -43,7 +50,10 @@ namespace GameServer
                     foreach (XElement n in block.Elements("node"))
                     {
                         XElement rely = n.Element("rely");
-                        Nodes.Add(new NodeCfg { Id = I(n, "id"), Type = I(n, "type"), Npc = I(n, "npc"), Grade = I(block, "grade"), StarCost = rely == null ? 0 : I(rely, "cp") });
+                        // A slot such as "E5": the column's letters (as PropUtil.StringToSlot counts them), then the row.
+                        string slot = ((string)n.Attribute("slot") ?? "A0").ToUpperInvariant();
+                        int letters = slot.TakeWhile(char.IsLetter).Count();
+                        Nodes.Add(new NodeCfg { Row = int.Parse(slot.Substring(letters)), Column = (letters - 1) * 26 + slot[letters - 1] - 'A' + 1, Id = I(n, "id"), Type = I(n, "type"), Npc = I(n, "npc"), Grade = I(block, "grade"), Tile = rely != null, StarCost = I(rely, "cp"), PowerCost = I(rely, "proficient"), CoinCost = I(rely, "gcoin") });
                     }
             XElement npc = Load(dir, "NPC");
             if (npc != null)

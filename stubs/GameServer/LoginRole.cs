@@ -193,7 +193,7 @@ namespace GameServer
         private void AddMapZones(Role role, int grade)
         {
             foreach (NodeCfg n in cfg.Nodes)
-                if (!role.Zones.ContainsKey(n.Id) && ((n.Grade == grade && n.StarCost == 0 && !Config.IsFbLevel(n)) || (grade == 0 && Config.IsFbLevel(n))))
+                if (!role.Zones.ContainsKey(n.Id) && ((n.Grade == grade && !n.Tile && !Config.IsFbLevel(n)) || (grade == 0 && Config.IsFbLevel(n))))
                     role.Zones[n.Id] = new Zone { Id = n.Id, Npc = n.Npc, Owned = Config.OwnedAtStart(n) };
         }
     }

@@ -54,7 +54,7 @@ namespace GameServer
 
     internal partial class Game
     {
-        public const int PowerMax = 100, PowerRegenSec = 300, AttackPower = 5, OpenPower = 2, InvadeSec = 900;
+        public const int PowerMax = 100, PowerRegenSec = 300, AttackPower = 5, InvadeSec = 900, InvadeMinuteCost = 1;
 
         /// <summary>Gift codes (longer than 5 characters, as InviteBindWindow tells them from invite codes) and their gems.</summary>
         public static readonly Dictionary<string, int> GiftCodeGems = new Dictionary<string, int>

@@ -28,11 +28,11 @@ namespace GameServer
                 case 6: return Attack(role, r);
                 case 4: return BattleOver(role, r);
                 case 8: // CheckInvade
-                case 13: // ImmediatilyInvade: gems for the minutes left bring the invasion on now
+                case 13: // ImmediatilyInvade: gems for the whole minutes left (as MenuTopGroup prices it) bring the invasion on now
                 {
                     if (r.Opt == 13)
                     {
-                        int cost = (int)Math.Ceiling(Math.Max(0, (role.NextInvade - Now).TotalSeconds) / 60);
+                        int cost = InvadeMinuteCost * (int)Math.Floor(Math.Max(0, (role.NextInvade - Now).TotalSeconds) / 60);
                         if (role.Diamond < cost) throw new OpError(Err.Gem);
                         role.Diamond -= cost;
                         role.NextInvade = Now;
@@ -89,17 +89,23 @@ namespace GameServer
             return z;
         }
 
-        /// <summary>Opens a map tile: a node with a star requirement (rely cp) that the role does not see yet.</summary>
+        /// <summary>
+        /// Opens a map tile (a node with a rely cost) next to the role's land (a diagonal neighbour,
+        /// as the client's TerritoryModel.IsEmptyAround sees it): the stars it needs, and the power
+        /// and coins it costs.
+        /// </summary>
         private Dictionary<string, object> OpenNode(Role role, int id, int dir)
         {
             NodeCfg n = cfg.Node(id);
             if (n == null) throw new OpError(Err.IdError);
             if (role.Zones.ContainsKey(id)) throw new OpError(Err.Opened);
-            if (n.StarCost <= 0) throw new OpError(Err.Required);
-            if (n.Grade > role.MapLv) throw new OpError(Err.NodeNotOpen);
+            if (!n.Tile) throw new OpError(Err.Required);
+            if (n.Grade > role.MapLv || !role.Zones.Keys.Any(z => cfg.Node(z).Diagonal(n))) throw new OpError(Err.NodeNotOpen);
             if (TotalStar(role) < n.StarCost) throw new OpError(Err.Star);
-            if (role.Power < OpenPower) throw new OpError(Err.Power);
-            role.Power -= OpenPower;
+            if (role.Power < n.PowerCost) throw new OpError(Err.Power);
+            if (role.Coin < n.CoinCost) throw new OpError(Err.Required);
+            role.Power -= n.PowerCost;
+            role.Coin -= n.CoinCost;
             const int reward = 5;
             role.Diamond += reward;
             role.LastDir = dir;

@@ -241,6 +241,7 @@ namespace UnityEngine
             prefab = new GameObject(type.Name, true);
             Component component = AddRaw(prefab, type);
             Fill(component, new List<Type> { type });
+            Enclose(prefab.transform);
             prefabs[type] = prefab;
             return prefab;
         }
@@ -284,6 +285,20 @@ namespace UnityEngine
                     if (ft.IsArray)
                     {
                         if (value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                        Type et = ft.GetElementType();
+                        int size = FixedReads(f);
+                        if (((Array)f.GetValue(target)).Length > 0 || size == 0 || !typeof(Component).IsAssignableFrom(et) || et.IsAbstract) continue;
+                        // The editor's array holds at least the elements that the class reads at a fixed index.
+                        Array items = Array.CreateInstance(et, size);
+                        for (int i = 0; i < size; i++)
+                        {
+                            Component c = AddRaw(Child(owner, f.Name + i), et);
+                            path.Add(et);
+                            FillFields(c, et, c.transform, path);
+                            path.RemoveAt(path.Count - 1);
+                            items.SetValue(c, i);
+                        }
+                        f.SetValue(target, items);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
@@ -325,6 +340,42 @@ namespace UnityEngine
         private static void Fill(Component component, List<Type> path)
         {
             FillFields(component, component.GetType(), component.transform, path);
+        }
+
+        /// <summary>
+        /// A reference left empty whose type is that of an enclosing object points at that object, as the
+        /// editor wires a part to the whole that holds it.
+        /// </summary>
+        private static void Enclose(Transform t)
+        {
+            foreach (Component c in t.gameObject.GetComponents<Component>())
+            {
+                for (Type type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+                {
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!IsSerialized(f) || !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+                        for (Transform up = t.parentValue; up != null && (Object)f.GetValue(c) == null; up = up.parentValue) f.SetValue(c, up.gameObject.GetComponent(f.FieldType));
+                    }
+                }
+            }
+            foreach (Transform child in t.children) Enclose(child);
+        }
+
+        /// <summary>One more than the highest constant index at which the declaring class's code reads an array (ldfld, ldc.i4.n, ldelem.ref).</summary>
+        private static int FixedReads(FieldInfo f)
+        {
+            int size = 0;
+            foreach (MethodInfo m in f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                MethodBody body = m.GetMethodBody();
+                byte[] il = body == null ? null : body.GetILAsByteArray();
+                for (int i = 0; il != null && i + 6 < il.Length; i++)
+                {
+                    if (il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E && il[i + 6] == 0x9A) size = Math.Max(size, il[i + 5] - 0x15);
+                }
+            }
+            return size;
         }
     }
 

@@ -1,0 +1,165 @@
+using System.IO;
+using System.Linq;
+using SelneRo.IO.Enum;
+using SelneRo.IO.Model;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using ZStart.Core.Controller;
+
+namespace SelneRo.Tests
+{
+    /// <summary>A new role (job 4) on the world map (job 5): its tiles (job 6), income (job 9) and invasions (job 10).</summary>
+    public class WorldTests
+    {
+        private static RoleModel Role { get { return GameSession.Instance.account.owner; } }
+
+        /// <summary>A new user: logs in, swipes through the intro acts to the form and creates the role with the name it shows.</summary>
+        private static TestGame NewRole(out string name)
+        {
+            TestGame game = new TestGame();
+            game.Find<LoginPanel>().Handler_Login();
+            game.Step(1f);
+            CreateRolePanel create = game.Find<CreateRolePanel>();
+            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
+            name = create.nameInput.text;
+            create.Handler_Create();
+            game.Step(3f);
+            return game;
+        }
+
+        /// <summary>A node won with 3 stars as the battle (job 7) wins it: the world hidden, the node attacked, the battle over.</summary>
+        private static void Win(TestGame game, int node)
+        {
+            ZUIController.HidePanel<WorldPanel>();
+            GameSession.Instance.messager.world.TryAttackIsland(node, null);
+            game.Step(0.5f);
+            GameSession.Instance.messager.world.TryBattleOver(true, node, false, 3, 100);
+            game.Step(0.5f);
+            ZUIController.DisplayPanel<WorldPanel>();
+            game.Step(3f);
+        }
+
+        private static WorldTileComponent Tile(TestGame game, int id)
+        {
+            return game.Find<WorldIslandGroup>().blockGroup.tiles.FirstOrDefault(t => t.id == id);
+        }
+
+        [Fact]
+        public void ANewRoleWithARandomNameReachesTheMapOfItsHomeCity()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                Assert.Contains(File.ReadAllLines(Path.Combine(Application.dataPath, "Language", "Names.txt")), line => line.EndsWith("=" + name));
+                Assert.Null(game.Find<CreateRolePanel>());
+                Assert.Equal(name, Role.master.name);
+                WorldIslandGroup world = game.Find<WorldIslandGroup>();
+                Assert.Equal(101, world.GetSlotByType(WorldNodeType.Castle).id);
+                Assert.Equal(new[] { 101, 102, 103, 105 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
+                Assert.Equal(new[] { "0", "6" }, new[] { 104, 107 }.Select(id => Tile(game, id).costLabel.text));
+                Assert.True(world.fightButton.isActiveAndEnabled);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void AnAffordableTileNextToTheLandOpensForItsPower()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                Tile(game, 104).Handler_Click();
+                game.Step(5f);
+                Assert.Null(Tile(game, 104));
+                Assert.Contains(game.Find<WorldIslandGroup>().foundIslands, s => s.id == 104 && s.view.isActiveAndEnabled);
+                string[] hud = TestGame.Texts(game.Find<MenuTopGroup>()).Split('\n').Where(t => t.Length > 0).ToArray();
+                Assert.Equal(new[] { "55", "90" }, hud.Take(2)); // gems with the tile's reward, power less its cost
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>With every node won, the fight button sends the horse to open the next tile (107, 6 stars), not to one opened before.</summary>
+        [Fact]
+        public void WithEveryNodeWonTheFightButtonOpensTheNextTile()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                Win(game, 102);
+                Win(game, 103);
+                Tile(game, 104).Handler_Click();
+                game.Step(5f);
+                Win(game, 104);
+                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+                game.Step(8f);
+                Assert.True(Role.territory.HasNode(107));
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>ConsumeUtil finds the stars short: the horse stays and nothing is asked of the server.</summary>
+        [Fact]
+        public void ATileShortOfStarsIsRefusedBeforeTheHorseSetsOut()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                Transform horse = game.Find<WorldIslandGroup>().horseItem.transform;
+                Vector3 at = horse.localPosition;
+                Tile(game, 107).Handler_Click();
+                game.Step(5f);
+                Assert.Equal(at, horse.localPosition);
+                Assert.NotNull(Tile(game, 107));
+                Assert.False(Role.territory.HasNode(107));
+                Assert.False(AlertController.Instance.tipLabel.gameObject.activeSelf);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void TheCarriageCollectsTheIncomeOfTenMinutes()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                WorldCarriageItem carriage = game.Find<WorldIslandGroup>().carriageItem;
+                carriage.Handler_Click();
+                game.Step(0.5f);
+                Assert.Equal("There is nothing to collect yet.", AlertController.Instance.tipLabel.text);
+                game.Step(600f);
+                Assert.True(carriage.fullImage.enabled);
+                carriage.Handler_Click();
+                game.Step(0.5f);
+                int amount = int.Parse(game.Find<CollectTipWindow>().iconComp.label.text);
+                Assert.InRange(amount, 170, 185); // 3 owned zones, 6 coins a minute each
+                Assert.Equal(200 + amount, Role.gcoin.basic);
+                Assert.False(carriage.fullImage.enabled);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void APaidInvasionCheckTakesTheWonNodeAndItsCoins()
+        {
+            string name;
+            using (TestGame game = NewRole(out name))
+            {
+                Win(game, 102);
+                Assert.True(Role.territory.GetNode(102).isOwn);
+
+                game.Find<MenuTopGroup>().Handler_CheckInvade();
+                game.Step(0.5f);
+                AlertTipWindow alert = game.Find<AlertTipWindow>();
+                Assert.Equal("14", alert.costComp.label.text); // a gem for each whole minute left of 15
+                alert.Handler_Sure();
+                game.Step(1f);
+                InvadeTipWindow tip = game.Find<InvadeTipWindow>();
+                Assert.Equal("You were invaded and lost 1 nodes.", tip.tipLabel.text);
+                Assert.Equal("30", tip.items[0].label.text);
+                Assert.False(Role.territory.GetNode(102).isOwn);
+                Assert.Empty(game.errors);
+            }
+        }
+    }
+}

@@ -60,7 +60,7 @@ public class GuideController : MonoBehaviour
 
     /// <summary>
     /// Shows the next phase of the guide that is not completed, of the battle or of the world; with
-    /// none to show, the guide is over at once.
+    /// none left, the guide is over (the screen that asked gets its control back).
     /// </summary>
     public void CheckGuide(bool battle)
     {

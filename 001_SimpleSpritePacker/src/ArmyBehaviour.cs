@@ -15,7 +15,8 @@ using SelneRo.Fight.Model;
 public class ArmyBehaviour : RoleAction
 {
     /// <summary>
-    /// The army's model; null before Spawn finds it and after Dispose.
+    /// The army's model; null before Spawn finds it. It stays after Dispose until the next Spawn, as
+    /// the last shots of a finished battle still land on it.
     /// </summary>
     public FightActorModel data
     {
@@ -78,13 +79,11 @@ public class ArmyBehaviour : RoleAction
     }
 
     /// <summary>
-    /// The army is a part of its panel, so it is not destroyed: it lets its fighter go and sleeps
-    /// until the next Spawn.
+    /// The army is a part of its panel, so it is not destroyed: it sleeps until the next Spawn.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
         TryGotoState(FSMStateType.Sleep);
-        fighter = null;
         isSpawn = false;
     }
 }

@@ -320,7 +320,7 @@ public class FightBaseProxy : GameBaseProxy
         ret.SetHP((int)model.attribute.GetBasic(AttributeType.HP_MAX));
         ret.rangType = AbilityRangeType.All;
         //属性
-        UpdateAttribute(AttributeType.SPEED, ret.attribute, model.attribute);
+        UpdateAttribute(AttributeType.grid_fighters, ret.attribute, model.attribute);
         UpdateAttribute(AttributeType.CRIT_DAMAGE, ret.attribute, model.attribute);
         UpdateAttribute(AttributeType.PHY_CRIT, ret.attribute, model.attribute);
         UpdateAttribute(AttributeType.D_PERCENT, ret.attribute, model.attribute);

@@ -32,11 +32,16 @@ public class LabelComponent : GameComponent
     }
 
     /// <summary>
-    /// Counts from start up to start + add.
+    /// Counts from start up to start + add; a hidden label shows the sum at once.
     /// </summary>
     public void AnimatNumber(int start, int add)
     {
         StopAllCoroutines();
+        if (!isActiveAndEnabled)
+        {
+            label.text = (start + add).ToString();
+            return;
+        }
         StartCoroutine(CountInspector(start, add));
     }
 

@@ -88,7 +88,7 @@ public class PopAssistPanel : PopFightPanel
         score = 0;
         scoreLabel.UpdateNumber(0);
 
-        if (phase == FightPhaseType.Start)
+        if (phase == FightPhaseType.Init)
         {
             // Soldier cap is lifted so this mode is limited only by batches, not by soldier count.
             popGroup.maxSoldiers = int.MaxValue;
@@ -154,7 +154,7 @@ public class PopAssistPanel : PopFightPanel
         popNoGroup.Disappear();
         awardComp.UnShow();
         loadingComp.Show();
-        SwitchState(FightPhaseType.Start);
+        SwitchState(FightPhaseType.Init);
         popGroup.Clear();
         tipCounter = 0;
         if (enemyItem != null)

@@ -48,7 +48,7 @@ public class PopCellGroup : GameGroup
     public RectTransform jumpTopRect;
 
     public bool isTweening=false;
-    public bool isMoveUp;
+    public bool isMoveUp = true;
 
     /// <summary>
     /// Orders slots by row first, then by column, giving reading order. It returns 0 only when both

@@ -309,7 +309,7 @@ public abstract class PopFightPanel : GamePanel
 	{
 		if (phase == FightPhaseType.Over) {
 			if (item.race == ActorRaceType.Normal) {
-				float value = redArmy.data.attribute.GetBasic (AttributeType.Army_Attack);
+				float value = redArmy.data.attribute.GetBasic (AttributeType.grid_fighters);
 				popGroup.SpawnMobileObstacles (value, slot, item.effects, item.skill, false);
 			} else {
 				enemyItem.PlayState (FSMStateType.Hurt);
@@ -325,7 +325,7 @@ public abstract class PopFightPanel : GamePanel
 			}
 			if (item.race == ActorRaceType.Normal) {
 				defender.DOFade (0, 0.5f);
-				float value = redArmy.data.attribute.GetBasic (AttributeType.Army_Attack);
+				float value = redArmy.data.attribute.GetBasic (AttributeType.grid_fighters);
 				popGroup.SpawnMobileObstacles (value, slot, item.effects, item.skill, true);
 				CheckSlotsState ();
 			} else {
@@ -1196,7 +1196,7 @@ public abstract class PopFightPanel : GamePanel
 	
 	/// <summary>
 	/// Damage for one shot: attack is a fifth of the army attack plus the race-specific attack,
-	/// passed with defense, combo count and group position to AlgorithmUtil. Example: Army_Attack
+	/// passed with defense, combo count and group position to AlgorithmUtil. Example: grid_fighters
 	/// 500 and race attack 40 give an attack of 140. Any result below 1 is replaced by a random
 	/// value from 1 to 9, so a shot never deals zero damage.
 	/// </summary>
@@ -1205,7 +1205,7 @@ public abstract class PopFightPanel : GamePanel
 		if (redArmy.data == null || blueArmy.data == null) {
 			return 0;
 		}
-		float attack = redArmy.data.attribute.GetBasic (AttributeType.Army_Attack) * 0.2f + 
+		float attack = redArmy.data.attribute.GetBasic (AttributeType.grid_fighters) * 0.2f + 
 			redArmy.data.GetRaceAttack (race);
 		float defend = blueArmy.data.attribute.GetBasic (AttributeType.Army_Defense);
 		// This writes the skill's Army_Defense value into the enemy data before the damage call,

@@ -41,7 +41,7 @@ public class PopNumberPanel : PopFightPanel
     {
         // Combo and hint timers only run while the board waits for input or refills; in every
         // other phase they stay frozen.
-        if (phase == FightPhaseType.Wait || phase == FightPhaseType.Refresh)
+        if (phase == FightPhaseType.Fighting || phase == FightPhaseType.Refresh)
         {
             caromTime += Time.deltaTime;
             if (!tipPause)
@@ -75,7 +75,7 @@ public class PopNumberPanel : PopFightPanel
         // Soldier cap and goal text are only set on a fresh start, so re-showing the panel after a
         // pause keeps the bought soldiers. The cap is the level number plus the PropPopnum bonus
         // of each prop chosen before the battle.
-        if (phase == FightPhaseType.Start)
+        if (phase == FightPhaseType.Init)
         {
             goalComp.UpdateLabel(ZLanguageManager.GetPopupwin("PopCell.Win.Condition"));
             popGroup.maxSoldiers = GameSession.Instance.fightProxy.popLevel.number;
@@ -130,7 +130,7 @@ public class PopNumberPanel : PopFightPanel
         yield return new WaitForSeconds(0.05f);
 
         // The player gets control only after the start effect has played.
-        SwitchState(FightPhaseType.Wait);
+        SwitchState(FightPhaseType.Fighting);
 
         GuideController.Instance.CheckGuide(true);
     }
@@ -276,6 +276,7 @@ public class PopNumberPanel : PopFightPanel
             yield return new WaitForSeconds(0.1f);
         }
         yield return new WaitForSeconds(0.1f);
+        isWin = true;
         SendResult();
     }
 
@@ -382,8 +383,8 @@ public class PopNumberPanel : PopFightPanel
 
     public override void Clear()
     {
-        // Goes back to START so the next Appear sets the soldier cap again.
-        SwitchState(FightPhaseType.Start);
+        // Goes back to Init so the next Appear sets the soldier cap again.
+        SwitchState(FightPhaseType.Init);
         popGroup.Clear();
         tipCounter = 0;
         ZAssetController.Instance.RecoverEffect();

@@ -258,7 +258,7 @@ public class PopResultPanel : GamePanel
             gradeLabel.text = ("LV " + role.grade);
             gradeComp.UpdateLabel("");
 
-            int exp = (int)detail.attribute.GetBasic(AttributeType.Exp);
+            int exp = (int)detail.attribute.GetBasic(AttributeType.EmpireExp);
             expComp.UpdateTip("+" + exp);
             // The bar shows experience after the reward as a share of nextExp. With 80 of 100 and
             // +30 it reads 1.1, and UpdateAmount must cope with values above 1.
@@ -328,21 +328,21 @@ public class PopResultPanel : GamePanel
             gemComp.UpdateLabel(award.attribute.GetBasic(AttributeType.Coin) + "");
             gemComp.Show();
         }
-        else if (award.attribute.HasAttribute(AttributeType.Gem))
+        else if (award.attribute.HasAttribute(AttributeType.Diamond))
         {
-            gemComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.Gem));
-            gemComp.UpdateLabel(award.attribute.GetBasic(AttributeType.Gem) + "");
+            gemComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.Diamond));
+            gemComp.UpdateLabel(award.attribute.GetBasic(AttributeType.Diamond) + "");
             gemComp.Show();
         }
         else
         {
             gemComp.UnShow();
         }
-        if (award.attribute.HasAttribute(AttributeType.Soldiers))
+        if (award.attribute.HasAttribute(AttributeType.ShipBasic))
         {
-            robotComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.Soldiers));
+            robotComp.UpdateIcon(ZIconController.Instance.GetAttributeSprite(AttributeType.ShipBasic));
             robotComp.UpdateLabel("1");
-            AttributeInfo data = award.attribute.GetInfo(AttributeType.Soldiers);
+            AttributeInfo data = award.attribute.GetInfo(AttributeType.ShipBasic);
             if (data != null)
             {
                 GameSession.Instance.messager.corps.GetMember((long)data.basic);

@@ -46,7 +46,7 @@ public class PopTimePanel : PopFightPanel
 	{
 		base.Appear ();
 
-        if (phase == FightPhaseType.Ready)
+        if (phase == FightPhaseType.Init)
         {
             isAlarm = false;
             UpdateAlarm(timeAlarmImage, false);
@@ -344,13 +344,14 @@ public class PopTimePanel : PopFightPanel
 
         yield return new WaitForSeconds(0.1f);
 
+        isWin = true;
         SendResult();
     }
 
 	public override void Clear ()
 	{
-		// The state goes back to Ready, so the next Appear runs the full setup again.
-		SwitchState(FightPhaseType.Ready);
+		// The state goes back to Init, so the next Appear runs the full setup again.
+		SwitchState(FightPhaseType.Init);
 		popGroup.Clear();
 
         tipCounter = 0f;
@@ -437,6 +438,14 @@ public class PopTimePanel : PopFightPanel
 
         DestroyItem();
         SwitchState(FightPhaseType.Pause);
+    }
+
+    /// <summary>
+    /// After the win's performance the soldiers leave the board and the result is sent.
+    /// </summary>
+    protected override void CheckPerformance()
+    {
+        StartCoroutine(InspectorWin());
     }
 
     protected override void BattleOver(bool win)

@@ -25,11 +25,16 @@ public class SliderLabelComponent : GameComponent
     }
 
     /// <summary>
-    /// Moves the bar to the amount in moveTime seconds.
+    /// Moves the bar to the amount in moveTime seconds; a hidden bar takes it at once.
     /// </summary>
     public void AnimationAmout(float amount)
     {
         StopAllCoroutines();
+        if (!isActiveAndEnabled)
+        {
+            UpdateAmount(amount);
+            return;
+        }
         StartCoroutine(MoveInspector(barImage.fillAmount, Mathf.Clamp01(amount)));
     }
 

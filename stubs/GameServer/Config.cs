@@ -33,6 +33,11 @@ namespace GameServer
         public List<MissionCfg> Missions = new List<MissionCfg>();
         public List<VipCfg> Vips = new List<VipCfg>();
         public List<HomeCfg> Home = new List<HomeCfg>();
+        /// <summary>GameConfig.xml: the most power a role holds, and the gems one point of it costs.</summary>
+        public int PowerMax;
+        public double PowerGem;
+        /// <summary>MapFB.xml: a dungeon's star rewards, by "grade/star": the props and their numbers.</summary>
+        public Dictionary<string, Dictionary<long, int>> FbAwards = new Dictionary<string, Dictionary<long, int>>();
 
         public Config(string dataDir)
         {
@@ -80,6 +85,19 @@ namespace GameServer
             if (vip != null)
                 foreach (XElement v in vip.Elements("vip"))
                     Vips.Add(new VipCfg { Grade = I(v, "grade"), Gem = I(v, "gain_gem"), Slot = I(v, "gain_slot"), CostMoney = I(v, "cost_money"), ActiveSon = D(v, "active_son"), ActiveGrandson = D(v, "active_grandson") });
+            XElement game = Load(dir, "GameConfig");
+            if (game != null)
+                foreach (XElement item in game.Elements("item"))
+                {
+                    if ((string)item.Attribute("type") == "Power_Max") PowerMax = I(item, "value");
+                    else if ((string)item.Attribute("type") == "Power_Gem") PowerGem = D(item, "value");
+                }
+            XElement fb = Load(dir, "MapFB");
+            if (fb != null)
+                foreach (XElement map in fb.Elements("map"))
+                    foreach (XElement award in map.Elements("award"))
+                        FbAwards[I(map, "grade") + "/" + I(award, "star")] = ((string)award.Attribute("props") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries)
+                            .Select(pair => pair.Split(',')).ToDictionary(pair => long.Parse(pair[0]), pair => int.Parse(pair[1]));
             XElement home = Load(dir, "HomeCity");
             if (home != null)
                 foreach (XElement u in home.Elements("up"))

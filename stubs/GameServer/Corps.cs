@@ -176,13 +176,17 @@ namespace GameServer
         /// <summary>Gems for one strengthening step: a tenth of the coins that the corps-up level costs.</summary>
         private static int GemCost(CorpsUpCfg up) { return Math.Max(1, up.Coin / 10); }
 
-        /// <summary>Gems to raise every member on duty as far as the role's level allows.</summary>
+        /// <summary>
+        /// Gems to raise every member on duty, and the reserves StrongMe would put on duty, as far as the
+        /// role's level allows; 1 when reserves would go on duty and nothing costs gems.
+        /// </summary>
         private int StrongestCost(Role role)
         {
-            int cost = 0;
-            foreach (Member m in role.Members.Values.Where(x => x.Fighting))
+            int free = Math.Max(0, Capacity(role) - role.Members.Values.Count(x => x.Fighting)), cost = 0;
+            List<Member> reserves = role.Members.Values.Where(x => !x.Fighting).OrderByDescending(x => x.Legion).Take(free).ToList();
+            foreach (Member m in role.Members.Values.Where(x => x.Fighting).Concat(reserves))
                 for (CorpsUpCfg up = cfg.Up(m.Legion + 1); up != null && role.Lv >= up.BuildGrade; up = cfg.Up(up.Grade + 1)) cost += GemCost(up);
-            return cost;
+            return cost == 0 && reserves.Count > 0 ? 1 : cost;
         }
 
         /// <summary>

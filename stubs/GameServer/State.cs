@@ -216,11 +216,15 @@ namespace GameServer
             return r.Gifted.ToList();
         }
 
-        /// <summary>Z: an owned zone has no BattleEnemy; an NPC-held one names its NPC (Id 0, EnemyType 2).</summary>
+        /// <summary>
+        /// Z: an owned zone has no BattleEnemy; an NPC-held one names its NPC (Id 0, EnemyType 2). A dungeon
+        /// level has none either: it is open to its player, who fights its configured NPC (the client's
+        /// defaultNPC) there for stars.
+        /// </summary>
         private Dictionary<string, object> ZoneRecord(Zone z)
         {
             object enemy = null;
-            if (!z.Owned)
+            if (!z.Owned && !Config.IsFbLevel(cfg.Node(z.Id)))
             {
                 NpcCfg npc = cfg.Npc(z.Npc);
                 enemy = new Dictionary<string, object>

@@ -11,7 +11,6 @@ namespace GameServer
     {
         /// <summary>What one SetPaid(account, true) credits to the account's money balance (in cents, as Store.xml prices).</summary>
         public const int PaidCredit = 100000;
-        public const int PowerPriceGems = 20, PowerPerPurchase = 50;
 
         /// <summary>The test-only payment switch: only this credits real money.</summary>
         public void SetPaid(string account, bool paid)
@@ -81,11 +80,15 @@ namespace GameServer
                     role.Diamond += item.Gain;
                     return new Dictionary<string, object> { { "LastMoney", acc.Money }, { "LastDiamond", role.Diamond }, { "AddDiamond", item.Gain } };
                 }
-                case 4: // BuyPower: gems
-                    if (role.Diamond < PowerPriceGems) throw new OpError(Err.Gem);
-                    role.Diamond -= PowerPriceGems;
-                    role.Power += PowerPerPurchase;
+                case 4: // BuyPower: fills the power up to the most, Power_Gem gems a point (as PowerBuyWindow shows)
+                {
+                    int need = cfg.PowerMax - role.Power, cost = (int)Math.Floor(cfg.PowerGem * need);
+                    if (need <= 0) throw new OpError(Err.Required);
+                    if (role.Diamond < cost) throw new OpError(Err.Gem);
+                    role.Diamond -= cost;
+                    role.Power = cfg.PowerMax;
                     return Body();
+                }
                 case 6: // BuyPropsByGem
                 case 7: // BuyPropsByCoin
                 {

@@ -53,17 +53,18 @@ namespace GameServer
                     if (cfg.Props.Count > 0) GiveProp(role, cfg.Props[rnd.Next(cfg.Props.Count)].Id, 1);
                     return new Dictionary<string, object> { { "TotalDiamond", role.Diamond } };
                 }
-                case 12: // GetFBAward: a star reward of a dungeon, once
+                case 12: // GetFBAward: a star reward of a dungeon (MapFB.xml), once
                 {
                     int grade = r.Int("MapLv"), star = r.Int("Star");
                     List<Zone> levels = role.Zones.Values.Where(z => { NodeCfg n = cfg.Node(z.Id); return n != null && Config.IsFbLevel(n) && n.Grade == grade; }).ToList();
-                    if (levels.Count == 0 || star < 1) throw new OpError(Err.IdError);
+                    Dictionary<long, int> props;
+                    if (levels.Count == 0 || !cfg.FbAwards.TryGetValue(grade + "/" + star, out props)) throw new OpError(Err.IdError);
                     if (levels.Sum(z => z.Star) < star) throw new OpError(Err.Star);
                     List<int> got;
                     if (!role.FbAwards.TryGetValue(grade, out got)) role.FbAwards[grade] = got = new List<int>();
                     if (got.Contains(star)) throw new OpError(Err.Opened);
                     got.Add(star);
-                    role.Diamond += 5 * star;
+                    foreach (KeyValuePair<long, int> p in props) GiveProp(role, p.Key, p.Value);
                     return Body();
                 }
                 case 14: // CollectResource
@@ -179,7 +180,7 @@ namespace GameServer
                 addCoin = npc == null ? 10 : npc.Coin;
                 addExp = npc == null ? 10 : npc.Exp;
                 if (first) addGem = 5;
-                if (first && n.Type == Config.Freedom) { addBot = 1; AddBot(role); }
+                if (first && n.Type == Config.Freedom) addBot = (int)AddBot(role).Id; // AddBot: the new recruit, whom the result panel looks up
                 if (wasInvaded && !role.Zones.Values.Any(x => x.Invaded)) { hitBack = 2; addGem += 10; role.HitBacks++; }
                 bool blockDone = role.Zones.Values.Where(x => { NodeCfg c = cfg.Node(x.Id); return c.Type == Config.Freedom && c.Grade == role.MapLv; }).All(x => x.PveWin)
                     && !cfg.Nodes.Any(c => c.Type == Config.Freedom && c.Grade == role.MapLv && !role.Zones.ContainsKey(c.Id));

@@ -36,9 +36,16 @@ namespace SelneRo.Tests
                 { "Prop/advanced", doc => doc.Descendants("advanced").Count(a => proxy.propCollection.GetAttribute(long.Parse((string)a.Attribute("id"))) != null) },
                 { "Store/item", doc => proxy.store.items.Count },
                 { "CorpsUp/item", doc => proxy.corpsUpList.Count },
+                { "ADImages/image", doc => proxy.ADImages.Count },
                 { "Mission/mission", doc => proxy.mission.missions.Count },
                 { "VIP/vip", doc => proxy.vips.Count },
                 { "HomeCity/up", doc => proxy.homeCity.upAttributes.Count },
+                { "Skill/attribute", doc => proxy.skillList.Sum(k => k.attributes.Count) },
+                { "AbilityEffect/relate", doc => proxy.abilityEffects.Count },
+                { "PopCell/slot", doc => proxy.popEffect.infoList.Count },
+                { "PopTemplet/templet", doc => proxy.popMap.levels.Count },
+                { "NPCSkin/item", doc => proxy.npcSkin.girlSkins.Count + proxy.npcSkin.boySkins.Count + proxy.npcSkin.monsterSkins.Count },
+                { "MapFB/map", doc => proxy.mapFBs.Count },
                 { "GameConfig/item", doc => Enum.GetValues(typeof(GameConfigEnum)).Cast<GameConfigEnum>().Count(t => config.GetConfigItem(t).Length > 0) },
             };
             foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Config"), "*.xml"))

@@ -208,8 +208,10 @@ namespace SelneRo.IO.Messager
                     nodeModel.star = star;
                     // lastOccupant is read before any node refresh, so it keeps the defeated
                     // zone's NPC id even though the zone is now owned. If the zone is unknown
-                    // locally, the previous lastOccupant is kept.
-                    territory.lastOccupant = nodeModel.occupant.npc;
+                    // locally, or has no occupant (a dungeon level fought again), the previous
+                    // lastOccupant is kept.
+                    if (nodeModel.occupant != null)
+                        territory.lastOccupant = nodeModel.occupant.npc;
                     territory.UpdateNodesState();
                     AttributeInfo attribute = nodeModel.GetBufferAttribute();
                     if (attribute != null)
@@ -218,7 +220,7 @@ namespace SelneRo.IO.Messager
             }
             else
             {
-                if (nodeModel != null)
+                if (nodeModel != null && nodeModel.occupant != null)
                 {
                     territory.lastOccupant = nodeModel.occupant.npc;
                 }

@@ -88,10 +88,16 @@ namespace ZStart.Core.Controller
             return null;
         }
 
+        /// <summary>
+        /// Hides the displayed panel of the type or of a type derived from it (HidePanel&lt;PopFightPanel&gt;
+        /// hides whichever kind of battle panel is shown).
+        /// </summary>
         public static void HidePanel<T>() where T : ZUIGroup
         {
-            ZUIGroup panel = GetPanel(typeof(T));
-            if (panel != null && panel.gameObject.activeSelf) panel.Disappear();
+            foreach (ZUIGroup panel in new List<ZUIGroup>(Instance.panels.Values))
+            {
+                if (panel is T && panel.gameObject.activeSelf) panel.Disappear();
+            }
         }
 
         /// <summary>

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SelneRo.IO.Model;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using ZStart.Core.Controller;
+using ZStart.Core.Util;
+
+namespace SelneRo.Tests
+{
+    /// <summary>
+    /// The match-3 battle of a world node (job 7) and of a dungeon level (job 8), buying stamina
+    /// (job 11) and strengthening the corps from the result (job 12), from the world of a new role
+    /// (50 gems, 100 power, 200 coins, a corps attack of 50, two recruits in reserve).
+    /// </summary>
+    public class BattleTests
+    {
+        private static RoleModel Role { get { return GameSession.Instance.account.owner; } }
+
+        private static TestGame NewRole()
+        {
+            TestGame game = new TestGame();
+            game.Find<LoginPanel>().Handler_Login();
+            game.Step(1f);
+            CreateRolePanel create = game.Find<CreateRolePanel>();
+            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
+            create.Handler_Create();
+            game.Step(2f);
+            return game;
+        }
+
+        /// <summary>The attack button of the shown FightNodePanel; returns the battle once it is loaded.</summary>
+        private static PopFightPanel Attack(TestGame game)
+        {
+            game.Find<FightNodePanel>().attackButton.OnPointerClick(new PointerEventData());
+            game.Step(6f);
+            return game.Find<PopFightPanel>();
+        }
+
+        /// <summary>The world's fight button (the next node, 102: the Bandit Scout, 300 HP, a PVE_Number level).</summary>
+        private static PopFightPanel AttackNext(TestGame game)
+        {
+            game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+            game.Step(5f);
+            Assert.Contains("Bandit Scout", TestGame.Texts(game.Find<FightNodePanel>()));
+            return Attack(game);
+        }
+
+        /// <summary>Presses and releases a soldier of the smallest or the largest group on the board.</summary>
+        private static int Press(TestGame game, PopFightPanel panel, bool largest)
+        {
+            List<PopSlotUnit> groups = panel.popGroup.allSlots.Where(s => s.isActiveable && s.HasSimilar()).OrderBy(s => s.FindSimilarCells().Count).ToList();
+            PopSlotUnit slot = largest ? groups.Last() : groups.First();
+            int cells = slot.FindSimilarCells().Count;
+            slot.view.Handler_PointerDown();
+            slot.view.Handler_PointerUp();
+            game.Step(3f);
+            return cells;
+        }
+
+        private static PopResultPanel PlayToWin(TestGame game, PopFightPanel panel)
+        {
+            for (int i = 0; i < 20 && panel.blueArmy.data.HP > 0; i++) Press(game, panel, true);
+            Assert.Equal(0, panel.blueArmy.data.HP);
+            game.Step(8f);
+            if (panel is PopAssistPanel)
+            {
+                panel.Handler_ExitPop(); // leaving after the kill and its show settles the win
+                game.Step(5f);
+            }
+            return game.Find<PopResultPanel>();
+        }
+
+        private static WorldNodeModel Node(long id) { return Role.territory.GetNode(id); }
+
+        [Fact]
+        public void TheNextNodeIsLostByLeavingThenRestartedAndWon()
+        {
+            using (TestGame game = NewRole())
+            {
+                PopFightPanel panel = AttackNext(game);
+                Assert.IsType<PopNumberPanel>(panel);
+                Assert.Equal(95, Role.power.basic);
+                panel.Handler_Pause();
+                panel.Handler_ExitPop();
+                game.Step(3f);
+                PopResultPanel result = game.Find<PopResultPanel>();
+                Assert.False(result.isWin);
+                Assert.False(Node(102).isOwn);
+
+                result.Handler_Restart();
+                game.Step(8f);
+                Assert.Null(game.Find<PopResultPanel>());
+                Assert.Equal(90, Role.power.basic);
+                Assert.Equal(300, panel.blueArmy.data.HP);
+                result = PlayToWin(game, panel);
+                Assert.True(result.isWin);
+                Assert.True(Node(102).isOwn);
+                Assert.Equal(230, Role.gcoin.basic);
+                Assert.Contains("+20", TestGame.Texts(result));
+                result.Handler_Close();
+                game.Step(0.5f);
+                Assert.Null(game.Find<PopFightPanel>());
+                Assert.NotNull(game.Find<WorldPanel>());
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>Each popped soldier of a group hits for a fifth of the corps attack, 1.2 times more than the one before.</summary>
+        [Fact]
+        public void AMatchTakesTheGrowingHitsOfItsSoldiersOffTheBlueArmy()
+        {
+            using (TestGame game = NewRole())
+            {
+                PopFightPanel panel = AttackNext(game);
+                int cells = Press(game, panel, false);
+                double damage = Enumerable.Range(1, cells).Sum(k => Math.Round(Role.corps.mine.totalAttack * 0.2 * Math.Pow(1.2, k)));
+                Assert.Equal(300 - damage, panel.blueArmy.data.HP);
+            }
+        }
+
+        [Fact]
+        public void ADungeonLevelIsWonForAStarWhoseAwardIsClaimedOnce()
+        {
+            FBMapGroup map = Resources.Load<FBMapGroup>("FBMapGroup");
+            if (map.levels.Length == 0)
+            {
+                // The map's prefab as the editor saved it: its level buttons and star award buttons.
+                map.levels = new[] { UnityEngine.Object.Instantiate(Resources.Load<FBLevelComponent>("FBLevelComponent"), map.transform) };
+                map.awardButtons = new[] { UnityEngine.Object.Instantiate(Resources.Load<AnimationButton>("AnimationButton"), map.transform) };
+            }
+            using (TestGame game = NewRole())
+            {
+                GameSession.Instance.messager.role.UpdateMenus(new[] { 12 }); // the guide opens the dungeon (MenuFunctionType.FB)
+                game.Step(0.5f);
+                Action openDungeon = () =>
+                {
+                    game.Find<WorldIslandGroup>().foundIslands.First(u => u.info.ID == 106).view.OnPointerClick(new PointerEventData());
+                    game.Step(0.5f);
+                };
+                openDungeon();
+                FBLevelComponent level = game.Find<WorldFBPanel>().mapGroup.levels[0];
+                Assert.Equal(201, level.id);
+                level.Handler_Click();
+                game.Step(0.5f);
+                Assert.True(GameSession.Instance.fightProxy.isFB);
+                PopFightPanel panel = Attack(game);
+                Assert.IsType<PopAssistPanel>(panel);
+                Assert.Null(game.Find<WorldFBPanel>());
+                game.Step(5f);
+                Assert.True(PlayToWin(game, panel).isWin);
+                Assert.Equal(1, Node(201).star);
+
+                game.Find<PopResultPanel>().Handler_Close();
+                game.Step(0.5f);
+                openDungeon();
+                AnimationButton award = game.Find<WorldFBPanel>().mapGroup.awardButtons[0];
+                award.OnPointerClick(new PointerEventData());
+                game.Find<FBAwardWindow>().Handler_Sure();
+                game.Step(1f);
+                Assert.Null(game.Find<FBAwardWindow>());
+                Assert.Equal(1, Role.pack.GetCountInPack(4001));
+                Assert.True(Role.territory.HasReceivedAward(10, 1));
+                award.OnPointerClick(new PointerEventData());
+                Assert.Null(game.Find<FBAwardWindow>());
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>Power is bought up to the most (100) for half a gem a point; with too few gems the server refuses.</summary>
+        [Fact]
+        public void PowerIsRefilledForGemsAndRefusedWhenTheGemsAreShort()
+        {
+            using (TestGame game = NewRole())
+            {
+                AttackNext(game).Handler_ExitPop();
+                game.Step(3f);
+                game.Find<PopResultPanel>().Handler_Close();
+                GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 5 } }, ZStart.Core.Enum.AttributeType.gem);
+                game.Step(0.5f);
+                Assert.Equal(0, Role.gem.basic);
+
+                game.Find<MenuTopGroup>().Handler_BuyPower();
+                PowerBuyWindow window = game.Find<PowerBuyWindow>();
+                Assert.Equal("2", window.gemComp.label.text);
+                window.Handler_BuyPower();
+                game.Step(0.5f);
+                Assert.Equal(95, Role.power.basic);
+                Assert.NotNull(game.Find<AlertTipWindow>());
+
+                game.Find<AlertTipWindow>().Handler_Close();
+                GameSession.Instance.messager.mail.AcceptGift("System_1"); // the welcome mail's 50 gems
+                game.Step(0.5f);
+                game.Find<MenuTopGroup>().Handler_BuyPower();
+                game.Find<PowerBuyWindow>().Handler_BuyPower();
+                game.Step(0.5f);
+                Assert.Equal(100, Role.power.basic);
+                Assert.Equal(48, Role.gem.basic);
+                Assert.Null(game.Find<PowerBuyWindow>());
+                Assert.Empty(game.errors);
+            }
+        }
+
+        [Fact]
+        public void StrengtheningAfterALossPutsTheReservesOnDutyAndTheArmyHitsHarder()
+        {
+            using (TestGame game = NewRole())
+            {
+                AttackNext(game).Handler_ExitPop();
+                game.Step(3f);
+                GameSession.Instance.messager.mail.AcceptGift("System_1"); // the welcome mail's 50 gems: 100
+                PopResultPanel result = game.Find<PopResultPanel>();
+                result.Handler_Stronger();
+                game.Step(0.5f);
+                StrongerTipWindow window = game.Find<StrongerTipWindow>();
+                int cost = int.Parse(window.gemComp.label.text);
+                Assert.True(cost > 0);
+                window.strongerButton.OnPointerClick(new PointerEventData());
+                game.Step(1f);
+                Assert.Equal(100 - cost, Role.gem.basic);
+                Assert.Equal(2, Role.corps.activeMembers.Count);
+                float attack = Role.corps.mine.totalAttack;
+                Assert.True(attack > 50);
+
+                result.Handler_Restart();
+                game.Step(8f);
+                Assert.Equal(attack, game.Find<PopFightPanel>().redArmy.data.attribute.GetBasic(ZStart.Core.Enum.AttributeType.grid_fighters));
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
+        /// A level's goals become stars as they are reached: at least a score, at most a number of
+        /// batches, and combos, which a longer combo also credits.
+        /// </summary>
+        [Fact]
+        public void GoalsBecomeStarsWhenTheirCountsReachTheAim()
+        {
+            using (TestGame game = new TestGame())
+            {
+                PopLevelInfo level = new PopLevelInfo();
+                level.UpdateGoals(StringUtil.StringToIntsList("12,100;8,2;2,5"));
+                GameSession.Instance.fightProxy.popLevel = level;
+                PopGoalGroup group = ZAssetController.Instance.ActivateAsset<PopGoalGroup>(ZUIController.Instance.transform);
+                Func<IconLabelComponent> slot = () => ZAssetController.Instance.ActivateAsset<IconLabelComponent>(group.transform);
+                group.starComps = new[] { slot(), slot(), slot() };
+                group.starGoals = new[] { slot(), slot(), slot() };
+                group.UpdateGoals();
+
+                Assert.False(group.UpdateGoal(PopGoalTypeEnum.Score, 60));
+                Assert.True(group.UpdateGoal(PopGoalTypeEnum.Score, 40));
+                group.UpdateCaromGoal(5);
+                group.UpdateCaromGoal(16);
+                Assert.Equal(1, group.star);
+                group.UpdateCaromGoal(7);
+                Assert.Equal(2, group.star);
+                Assert.False(group.UpdateGoal(PopGoalTypeEnum.Batch_Max, 6));
+                Assert.Equal(2, group.star);
+            }
+        }
+    }
+}

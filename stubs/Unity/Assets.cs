@@ -364,17 +364,25 @@ namespace UnityEngine
             foreach (Transform child in t.children) Enclose(child);
         }
 
-        /// <summary>One more than the highest constant index at which the declaring class's code reads an array (ldfld, ldc.i4.n, ldelem.ref).</summary>
+        /// <summary>
+        /// One more than the highest constant index at which the declaring class's code reads an array (ldfld, ldc.i4.n, ldelem.ref);
+        /// arrays of one element type in one class are sized alike, as the editor fills index-matched arrays together.
+        /// </summary>
         private static int FixedReads(FieldInfo f)
         {
             int size = 0;
-            foreach (MethodInfo m in f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (MethodInfo m in f.DeclaringType.GetMethods(all))
             {
                 MethodBody body = m.GetMethodBody();
                 byte[] il = body == null ? null : body.GetILAsByteArray();
-                for (int i = 0; il != null && i + 6 < il.Length; i++)
+                foreach (FieldInfo same in f.DeclaringType.GetFields(all))
                 {
-                    if (il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E && il[i + 6] == 0x9A) size = Math.Max(size, il[i + 5] - 0x15);
+                    if (same.FieldType != f.FieldType) continue;
+                    for (int i = 0; il != null && i + 6 < il.Length; i++)
+                    {
+                        if (il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == same.MetadataToken && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E && il[i + 6] == 0x9A) size = Math.Max(size, il[i + 5] - 0x15);
+                    }
                 }
             }
             return size;

@@ -45,6 +45,12 @@ namespace SelneRo.Tests
                 { "PVEMap/level", doc => doc.Descendants("level").Count(l => config.GetPVELevelByID(long.Parse((string)l.Attribute("id"))).sceneID > 0) },
                 { "Scene/scene", doc => proxy.sceneList.Count },
                 { "Bundle/bundle", doc => proxy.bundleList.Count },
+                { "Skill/attribute", doc => proxy.skillList.Sum(k => k.attributes.Count) },
+                { "AbilityEffect/relate", doc => proxy.abilityEffects.Count },
+                { "PopCell/slot", doc => proxy.popEffect.infoList.Count },
+                { "PopTemplet/templet", doc => proxy.popMap.levels.Count },
+                { "NPCSkin/item", doc => proxy.npcSkin.girlSkins.Count + proxy.npcSkin.boySkins.Count + proxy.npcSkin.monsterSkins.Count },
+                { "MapFB/map", doc => proxy.mapFBs.Count },
                 { "GameConfig/item", doc => Enum.GetValues(typeof(GameConfigEnum)).Cast<GameConfigEnum>().Count(t => config.GetConfigItem(t).Length > 0) },
             };
             foreach (string file in Directory.GetFiles(Path.Combine(Application.dataPath, "Config"), "*.xml"))

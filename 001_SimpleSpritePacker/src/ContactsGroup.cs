@@ -91,7 +91,7 @@ public class ContactsGroup : GameGroup
             {
                 ContactInfo info = contacts[i];
                 ZIconController.HeadInfo head = ComponentUtil.GetHead(info.uid.ToString());
-                if (string.IsNullOrEmpty(head.user))
+                if (!string.IsNullOrEmpty(head.user))
                 {
                     comp.UpdateHead(head.icon, head.name);
                 }

@@ -290,7 +290,7 @@ public class HomeCityPanel : GamePanel
         vipComp.UpdateIcon(ZAssetController.Instance.GetSprite(vip.vipSprite));
         vipComp.UpdateLabel(ZLanguageManager.GetPopupwin("Home.Label.VIP"));
         gradeLabel.text = ZLanguageManager.GetPopupwin("Home.Label.Grade", info.grade);
-        corpsLabel.text = ZLanguageManager.GetPopupwin("Home.Label.Fighter", info.fighters);
+        corpsLabel.text = ZLanguageManager.GetPopupwin("Home.Label.Fighter", info.members);
         corpsAttackLabel.text = ZLanguageManager.GetPopupwin("Home.Corps.Attack", info.childAttack);
         // The king's attack is shown as the total attack minus the troops' attack, so that the
         // troops' part is not counted twice.

@@ -140,7 +140,7 @@ namespace GameServer
                             {
                                 { "Lv", o.Lv }, { "VipLv", o.Vip }, { "MemberCount", o.Members.Count }, { "ZoneCount", o.Zones.Values.Count(z => z.Owned) },
                                 { "TotalWin", o.PveWin }, { "TotalStar", TotalStar(o) }, { "TotalScore", o.Score },
-                                { "LegionAttack", TotalAtt(o) - LeadAtt(o) }, { "Attack", LeadAtt(o) }, { "Def", home.Defence }, { "Hp", home.Hp },
+                                { "LegionAttack", TotalAtt(o) - LeadAtt(o) }, { "Attack", TotalAtt(o) }, { "Def", home.Defence }, { "Hp", home.Hp },
                                 { "Zone", o.Zones.Values.Where(z => z.Owned).Select(z => z.Id).ToList() }
                             };
                         }

@@ -131,14 +131,14 @@ namespace GameServer
                 }
                 case 20: // GetSystemMails
                     return new Dictionary<string, object> { { "SysMails", role.Mails.Where(m => m.System).Select(m => (object)MailRecord(m)).ToList() } };
-                case 30: // ReceiveGift: each mail's gift is added once, then the mail is gone
+                case 30: // ReceiveGift: each mail's gift is added once, then the mail is gone (a mail no longer held was accepted)
                 {
                     List<object> gifts = new List<object>(), friend = new List<object>(), system = new List<object>();
                     foreach (bool sys in new[] { true, false })
                         foreach (long id in r.Longs(sys ? "ReciveSysMails" : "ReciveMails"))
                         {
                             Mail m = role.Mails.FirstOrDefault(x => x.Id == id && x.System == sys);
-                            if (m == null) continue;
+                            if (m == null) throw new OpError(Err.Opened);
                             role.Mails.Remove(m);
                             if (m.AttrType == Attr.Diamond) role.Diamond += m.Num;
                             else if (m.AttrType == Attr.Power) role.Power += m.Num;

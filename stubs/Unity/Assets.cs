@@ -2,8 +2,9 @@
 // Data folder; missing art (sprites, textures, audio, fonts, materials) is a blank placeholder named
 // after its key; a prefab for a component type T is a placeholder object named T holding T (and what
 // T requires), whose
-// serialized references are filled with child objects named after the fields (this stands in for the
-// prefab the editor saved). Written from the game's calls, not Unity's code.
+// serialized references are filled with child objects named after the fields, holding the components
+// the class gets from them (this stands in for the prefab the editor saved). Written from the game's
+// calls, not Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -295,10 +296,14 @@ namespace UnityEngine
                     }
                     else if (ft == typeof(GameObject))
                     {
-                        if ((Object)value == null) f.SetValue(target, Child(owner, f.Name));
+                        if ((Object)value != null) continue;
+                        GameObject child = Child(owner, f.Name);
+                        foreach (Type read in ComponentsRead(f)) if (child.GetComponent(read) == null) AddRaw(child, Concrete(read));
+                        f.SetValue(target, child);
                     }
                     else if (typeof(Component).IsAssignableFrom(ft))
                     {
+                        ft = Concrete(ft);
                         if ((Object)value != null || ft.IsAbstract || path.Contains(ft) || path.Count > 6) continue;
                         GameObject child = Child(owner, f.Name);
                         Component c = AddRaw(child, ft);
@@ -320,6 +325,31 @@ namespace UnityEngine
                 }
             }
             return target;
+        }
+
+        /// <summary>The saved prefab holds a concrete engine component where the code names an abstract one (a LayoutGroup).</summary>
+        private static Type Concrete(Type type)
+        {
+            if (!type.IsAbstract || type.Assembly != typeof(Object).Assembly) return type;
+            return Array.Find(type.Assembly.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract) ?? type;
+        }
+
+        /// <summary>The components that the declaring class's code gets from a GameObject field (ldfld f; callvirt GetComponent&lt;T&gt;): the saved object holds them.</summary>
+        private static List<Type> ComponentsRead(FieldInfo f)
+        {
+            List<Type> read = new List<Type>();
+            foreach (MethodInfo m in f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                MethodBody body = m.GetMethodBody();
+                byte[] il = body == null ? null : body.GetILAsByteArray();
+                for (int i = 0; il != null && i + 9 < il.Length; i++)
+                {
+                    if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken || il[i + 5] != 0x6F) continue;
+                    MethodBase call = f.Module.ResolveMethod(BitConverter.ToInt32(il, i + 6));
+                    if (call.Name == "GetComponent" && call.IsGenericMethod && typeof(Component).IsAssignableFrom(call.GetGenericArguments()[0])) read.Add(call.GetGenericArguments()[0]);
+                }
+            }
+            return read;
         }
 
         private static void Fill(Component component, List<Type> path)

@@ -20,6 +20,8 @@ namespace SelneRo.Tests
         public TestGame()
         {
             PlayerPrefs.DeleteAll();
+            // A new server: the other players' heads known under its ids are another server's.
+            typeof(ZStart.Core.Controller.ZIconController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             server = new GameServer.Server(Application.dataPath);
             DateTime started = DateTime.Now;
             server.Clock = () => started.AddSeconds(Time.realtimeSinceStartup);

@@ -78,6 +78,7 @@ namespace SelneRo.IO.Messager
 							info.id = long.Parse(nodeDic["ID"].ToString());
 							info.uid = info.id.ToString();
 							info.score = int.Parse(nodeDic["SCORE"].ToString());
+							info.rank = panel.collections.Count + 1;
 							// Each ranked entry is marked as fighting when its id is in the
 							// player's current battle line-up.
 							info.fight = account.owner.corps.IsFighter(info.id);

@@ -151,7 +151,7 @@ namespace SelneRo.IO.Messager
                         }
                     }
                     ZIconController.Instance.AddOtherInfo(uid, nick, bytes);
-                    IONotifyManager.SendNotify(IONotifyType.OnIconUpdate, uid);
+                    IONotifyManager.SendNotify(IONotifyType.OnIconUpdate, long.Parse(uid));
                 }
                 IONotifyManager.SendNotify(IONotifyType.OnAccountsUpdate, null);
             }

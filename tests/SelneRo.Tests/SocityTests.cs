@@ -1,0 +1,209 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
+using SelneRo.IO.Enum;
+using SelneRo.IO.Model;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace SelneRo.Tests
+{
+    /// <summary>Mail (job 17), rankings and visits (job 18), the home city (job 19) and invite codes (job 16).</summary>
+    public class SocityTests
+    {
+        /// <summary>Another player: a second device's role, made through the server's API.</summary>
+        private class Other
+        {
+            private readonly string url;
+            private string session = "";
+            public long id;
+            public string code;
+
+            public Other(TestGame game, string name)
+            {
+                url = game.server.Url;
+                session = Send(2, 2, "{\"Deviceid\":\"" + name + "\"}").GetProperty("Cookies").GetString();
+                JsonElement role = Send(3, 3, "{\"ShowName\":\"" + name + "\",\"Sex\":1}").GetProperty("Role");
+                id = role.GetProperty("Id").GetInt64();
+                code = role.GetProperty("Code").GetString();
+            }
+
+            public JsonElement Send(int module, int opt, string body)
+            {
+                string v = "{\"Cookies\":\"" + session + "\",\"Data\":{\"ModuleId\":" + module + ",\"MsgId\":" + opt + ",\"MsgBody\":" + body + "}}";
+                using (HttpClient http = new HttpClient())
+                {
+                    string reply = http.PostAsync(url, new StringContent(v, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+                    JsonElement e = JsonDocument.Parse(reply).RootElement;
+                    Assert.Equal(0, e.GetProperty("ErrID").GetInt32());
+                    return e.GetProperty("Data").GetProperty("MsgBody");
+                }
+            }
+        }
+
+        /// <summary>A new user: logs in, creates a role and reaches the world.</summary>
+        private static TestGame NewRole()
+        {
+            TestGame game = new TestGame();
+            game.Find<LoginPanel>().Handler_Login();
+            game.Step(1f);
+            CreateRolePanel create = game.Find<CreateRolePanel>();
+            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
+            create.Handler_Create();
+            game.Step(2f);
+            return game;
+        }
+
+        private static RoleModel Owner { get { return GameSession.Instance.account.owner; } }
+
+        private static string Tip { get { return Object.FindObjectOfType<AlertController>().tipLabel.text; } }
+
+        /// <summary>The social screen from the HUD, on a tab (0 mail, 1 parents' ranking, 2 children's, 3 contacts).</summary>
+        private static SocityPanel Socity(TestGame game, int tab)
+        {
+            game.Find<MenuTopGroup>().Handler_Socity();
+            game.Step(1f);
+            SocityPanel panel = game.Find<SocityPanel>();
+            panel.menuBar.SetSelected(tab);
+            game.Step(1f);
+            return panel;
+        }
+
+        /// <summary>Bob sends the role a gift; the mail tab shows it as Bob's mail.</summary>
+        private static MailComponent GiftMail(TestGame game)
+        {
+            new Other(game, "Bob").Send(5, 13, "{\"MemberID\":" + Owner.ID + "}");
+            Assert.Contains("Bob sent you a gift of power.", TestGame.Texts(Socity(game, 0)));
+            return Object.FindObjectsOfType<MailComponent>().Single(m => m.uid.StartsWith("Friend_"));
+        }
+
+        [Fact]
+        public void AFriendsGiftArrivesAsMailAndIsAddedOnAccepting()
+        {
+            using (TestGame game = NewRole())
+            {
+                MailComponent mail = GiftMail(game);
+                mail.Handler_Receive();
+                game.Step(0.5f);
+                Assert.Equal(105, (int)Owner.power.basic);
+                Assert.False(mail.isActiveAndEnabled);
+                Assert.Contains("Welcome", TestGame.Texts(game.Find<SocityPanel>()));
+                Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
+            }
+        }
+
+        /// <summary>A double tap sends the mail twice: the gift is added once, the second is refused.</summary>
+        [Fact]
+        public void AcceptingAGiftTwiceIsRefused()
+        {
+            using (TestGame game = NewRole())
+            {
+                MailComponent mail = GiftMail(game);
+                mail.Handler_Receive();
+                mail.Handler_Receive();
+                game.Step(0.5f);
+                Assert.Equal(105, (int)Owner.power.basic);
+                Assert.Equal("This has already been done.", Tip);
+            }
+        }
+
+        /// <summary>
+        /// The parents' ranking lists every role by rank, the children's only the invitees, each named
+        /// when the notice of its head arrives.
+        /// </summary>
+        [Fact]
+        public void TheRankingsListTheRolesByRank()
+        {
+            using (TestGame game = NewRole())
+            {
+                Other bob = new Other(game, "Bob"), cid = new Other(game, "Cid");
+                cid.Send(5, 1, "{\"Code\":\"" + Owner.myCode + "\"}");
+                Socity(game, 1);
+                string[] rows = Object.FindObjectsOfType<RankComponent>().Select(r => r.rankLabel.text + " " + r.user).ToArray();
+                Assert.Equal(new[] { "1 " + Owner.ID, "2 " + bob.id, "3 " + cid.id }, rows);
+                game.Find<SocityPanel>().menuBar.SetSelected(2);
+                game.Step(1f);
+                Assert.Equal("Cid", Object.FindObjectsOfType<RankComponent>().Single().nameLabel.text);
+                Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
+            }
+        }
+
+        /// <summary>
+        /// The own home city from the world's castle; another's from its ranking row, whose gift arrives
+        /// as that player's mail and makes the player a contact.
+        /// </summary>
+        [Fact]
+        public void AVisitSendsAGiftThatArrivesAsTheOthersMail()
+        {
+            using (TestGame game = NewRole())
+            {
+                Object.FindObjectsOfType<IslandComponent>().Single(i => i.slot != null && i.slot.info.type == WorldNodeType.Castle).OnPointerClick(new PointerEventData());
+                game.Step(0.5f);
+                Assert.Contains("My home city", TestGame.Texts(game.Find<HomeCityPanel>()));
+                game.Find<HomeCityPanel>().Handler_Close();
+
+                Other bob = new Other(game, "Bob");
+                Socity(game, 1);
+                Object.FindObjectsOfType<RankComponent>().Single(r => r.user == bob.id.ToString()).Handler_Click();
+                game.Step(1f);
+                HomeCityPanel home = game.Find<HomeCityPanel>();
+                Assert.Contains("Home city of Bob", TestGame.Texts(home));
+                Assert.Contains("Members: 2", TestGame.Texts(home));
+                home.Handler_SendGift();
+                game.Step(0.5f);
+                Assert.Contains(Owner.master.name + " sent you a gift", bob.Send(7, 10, "{\"Start\":0,\"Count\":10}").GetRawText());
+                home.Handler_Close();
+                game.Find<SocityPanel>().menuBar.SetSelected(3);
+                game.Step(0.5f);
+                Assert.Equal("Bob", game.Find<ContactComponent>().nameLabel.text);
+                Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
+            }
+        }
+
+        /// <summary>A wrong invite code is refused; the inviter's binds once, for 20 gems, and the bind box goes.</summary>
+        [Fact]
+        public void AnInviteCodeBindsTheInviter()
+        {
+            using (TestGame game = NewRole())
+            {
+                Other inviter = new Other(game, "Ann");
+                game.Find<MenuTopGroup>().Handler_Bind();
+                game.Step(0.5f);
+                InviteBindWindow window = game.Find<InviteBindWindow>();
+                window.codeInput.text = "ZZZZZ";
+                window.Handler_BindSure();
+                game.Step(0.5f);
+                Assert.Equal("This does not exist.", Tip);
+                window.codeInput.text = inviter.code;
+                window.Handler_BindSure();
+                game.Step(0.5f);
+                Assert.Equal(inviter.id, Owner.parent);
+                Assert.Equal(70, (int)Owner.gem.basic);
+                Assert.False(window.bindBox.activeSelf);
+                Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
+            }
+        }
+
+        /// <summary>A code longer than five characters is a gift code: redeemed once.</summary>
+        [Fact]
+        public void AGiftCodeIsRedeemedOnce()
+        {
+            using (TestGame game = NewRole())
+            {
+                game.Find<MenuTopGroup>().Handler_Bind();
+                game.Step(0.5f);
+                InviteBindWindow window = game.Find<InviteBindWindow>();
+                window.codeInput.text = "WELCOME2024";
+                window.Handler_BindSure();
+                game.Step(0.5f);
+                Assert.Equal("Gift code redeemed: 50 gems.", Tip);
+                window.Handler_BindSure();
+                game.Step(0.5f);
+                Assert.Equal("This has already been done.", Tip);
+                Assert.Equal(100, (int)Owner.gem.basic);
+            }
+        }
+    }
+}

@@ -188,7 +188,7 @@ public class CommissionPanel : GamePanel
 
     private void Action_UpdatIcon(object data)
     {
-        long uid = long.Parse(data.ToString());
+        long uid = (long)data;
         RankComponent comp = null;
         for (int i = 0; i < rankComps.Length; i++)
         {

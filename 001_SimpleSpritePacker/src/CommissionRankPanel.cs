@@ -77,7 +77,7 @@ public class CommissionRankPanel : GamePanel
 
     private void Action_UpdatIcon(object data)
     {
-        long uid = long.Parse(data.ToString());
+        long uid = (long)data;
 
         RankComponent comp = GetItem(uid.ToString());
 

@@ -80,7 +80,7 @@ public class CorpsReserveGroup : GameGroup
 	/// </summary>
 	void ICon_Notify(object data)
 	{
-        long icon = long.Parse(data.ToString());
+        long icon = (long)data;
 
 		// The notify data is the user id; the cell is matched by its string form.
 		CorpsMemberComponent comp = GetItem(icon.ToString());

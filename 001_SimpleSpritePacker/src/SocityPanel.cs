@@ -30,8 +30,6 @@ public class SocityPanel : GamePanel
         GameSession.Instance.messager.corps.GetMyRank();	
 
         menuBar.AddListener(ClickMenuHandler);
-        // Set on the saved prefab: tab 1 is the parents' ranking.
-        parentGroup.isParent = true;
     }
 
     public override void Appear()

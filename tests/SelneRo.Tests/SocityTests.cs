@@ -66,6 +66,7 @@ namespace SelneRo.Tests
             game.Find<MenuTopGroup>().Handler_Socity();
             game.Step(1f);
             SocityPanel panel = game.Find<SocityPanel>();
+            panel.parentGroup.isParent = true; // as the editor saved the screen: tab 1 is the parents' ranking
             panel.menuBar.SetSelected(tab);
             game.Step(1f);
             return panel;

@@ -441,14 +441,16 @@ namespace UnityEngine
             {
                 if (pair.Value is Component) Remap((Component)pair.Value, map);
             }
-            Register(copy);
+            // A copy placed in a loaded prefab is part of that prefab, outside the scene.
+            bool asset = parent != null && parent.gameObject.isAsset;
+            Register(copy, asset);
             copy.name = root.name + "(Clone)";
             if (parent != null)
             {
                 copy.transform.parentValue = parent;
                 parent.children.Add(copy.transform);
             }
-            if (copy.activeInHierarchy) Lifecycle.Activate(copy);
+            if (!asset && copy.activeInHierarchy) Lifecycle.Activate(copy);
             return map[original];
         }
 
@@ -488,10 +490,11 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void Register(GameObject go)
+        private static void Register(GameObject go, bool asset)
         {
-            GameObject.all.Add(go);
-            foreach (Transform child in go.transform.children) Register(child.gameObject);
+            if (asset) go.isAsset = true;
+            else GameObject.all.Add(go);
+            foreach (Transform child in go.transform.children) Register(child.gameObject, asset);
         }
 
         private static void Remap(Component c, Dictionary<Object, Object> map)

@@ -133,7 +133,6 @@ namespace SelneRo.Tests
             }
             using (TestGame game = NewRole())
             {
-                GameSession.Instance.messager.role.UpdateMenus(new[] { 12 }); // the guide opens the dungeon (MenuFunctionType.FB)
                 game.Step(0.5f);
                 Action openDungeon = () =>
                 {

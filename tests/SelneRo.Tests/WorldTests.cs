@@ -56,7 +56,7 @@ namespace SelneRo.Tests
                 Assert.Equal(name, Role.master.name);
                 WorldIslandGroup world = game.Find<WorldIslandGroup>();
                 Assert.Equal(101, world.GetSlotByType(WorldNodeType.Castle).id);
-                Assert.Equal(new[] { 101, 102, 103, 105 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
+                Assert.Equal(new[] { 101, 102, 103, 105, 106, 201, 202 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
                 Assert.Equal(new[] { "0", "6" }, new[] { 104, 107 }.Select(id => Tile(game, id).costLabel.text));
                 Assert.True(world.fightButton.isActiveAndEnabled);
                 Assert.Empty(game.errors);

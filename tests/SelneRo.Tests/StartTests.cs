@@ -83,5 +83,28 @@ namespace SelneRo.Tests
                 Assert.Null(game.Find<AlertTipWindow>());
             }
         }
+
+        /// <summary>A request whose connection breaks while sending gives the Network alert, whose sure button sends it again.</summary>
+        [Fact]
+        public void ARequestThatCouldNotBeSentIsSentAgainFromTheNetworkAlert()
+        {
+            using (TestGame game = new TestGame())
+            {
+                System.Net.Sockets.TcpListener drop = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                drop.Start();
+                int port = ((System.Net.IPEndPoint)drop.LocalEndpoint).Port;
+                SelneRo.IO.IOContext.HTTP_SERVER_OPTION = "http://127.0.0.1:" + port + "/option.ashx";
+                System.Threading.Tasks.Task.Run(() => { using (var c = drop.AcceptTcpClient()) c.GetStream().Read(new byte[65536], 0, 65536); });
+                game.Find<LoginPanel>().Handler_Login();
+                game.Step(0.2f);
+                drop.Stop();
+                GameServer.Server again = new GameServer.Server(Application.dataPath);
+                again.Start(port);
+                game.Find<AlertTipWindow>().Handler_Sure();
+                game.Step(0.5f);
+                again.Stop();
+                Assert.NotNull(game.Find<CreateRolePanel>());
+            }
+        }
     }
 }

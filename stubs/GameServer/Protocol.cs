@@ -111,8 +111,6 @@ namespace GameServer
             }
         }
 
-        public bool Has(string key) { return Body.TryGetProperty(key, out JsonElement e) && e.ValueKind != JsonValueKind.Null; }
-
         public string Str(string key)
         {
             if (!Body.TryGetProperty(key, out JsonElement e) || e.ValueKind == JsonValueKind.Null) return "";

@@ -62,8 +62,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { bools[name] = value; }
 
-        public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
-
         /// <summary>Playback mode: the animator replays its recording instead of running.</summary>
         public void StartPlayback() { playback = true; }
 

@@ -24,9 +24,6 @@ namespace UnityEngine.Events
         internal Delegate[] Listeners() { return listeners.ToArray(); }
 
         public void RemoveAllListeners() { listeners.Clear(); }
-
-        /// <summary>How many run-time listeners the event holds (for the Player and the tests).</summary>
-        internal int listenerCount { get { return listeners.Count; } }
     }
 
     [Serializable]

@@ -242,7 +242,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float fixedDeltaTime { get; set; } = FrameLoop.frameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 

@@ -20,8 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceID; }
-
         /// <summary>A shallow copy with its own identity (used by Instantiate).</summary>
         internal Object CloneObject()
         {
@@ -75,8 +73,6 @@ namespace UnityEngine
             if (component != null) { component.gameObject.RemoveComponent(component); return; }
             obj.destroyed = true;
         }
-
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
 
@@ -467,16 +463,9 @@ namespace UnityEngine
             invocations.Add(new Invocation(methodName, Time.time + Mathf.Max(0f, time), -1f));
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invocations.Add(new Invocation(methodName, Time.time + Mathf.Max(0f, time), repeatRate));
-        }
-
         public void CancelInvoke() { invocations.Clear(); }
 
         public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-
-        public bool IsInvoking(string methodName) { return invocations.Exists(i => i.method == methodName); }
     }
 
     internal class Invocation

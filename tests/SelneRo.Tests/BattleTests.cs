@@ -19,17 +19,6 @@ namespace SelneRo.Tests
     {
         private static RoleModel Role { get { return GameSession.Instance.account.owner; } }
 
-        private static TestGame NewRole()
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(1f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
-            create.Handler_Create();
-            game.Step(2f);
-            return game;
-        }
 
         /// <summary>The attack button of the shown FightNodePanel; returns the battle once it is loaded.</summary>
         private static PopFightPanel Attack(TestGame game)
@@ -78,7 +67,7 @@ namespace SelneRo.Tests
         [Fact]
         public void TheNextNodeIsLostByLeavingThenRestartedAndWon()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 PopFightPanel panel = AttackNext(game);
                 Assert.IsType<PopNumberPanel>(panel);
@@ -112,7 +101,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AMatchTakesTheGrowingHitsOfItsSoldiersOffTheBlueArmy()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 PopFightPanel panel = AttackNext(game);
                 int cells = Press(game, panel, false);
@@ -131,7 +120,7 @@ namespace SelneRo.Tests
                 map.levels = new[] { UnityEngine.Object.Instantiate(Resources.Load<FBLevelComponent>("FBLevelComponent"), map.transform) };
                 map.awardButtons = new[] { UnityEngine.Object.Instantiate(Resources.Load<AnimationButton>("AnimationButton"), map.transform) };
             }
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Step(0.5f);
                 Action openDungeon = () =>
@@ -172,7 +161,7 @@ namespace SelneRo.Tests
         [Fact]
         public void PowerIsRefilledForGemsAndRefusedWhenTheGemsAreShort()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 AttackNext(game).Handler_ExitPop();
                 game.Step(3f);
@@ -205,7 +194,7 @@ namespace SelneRo.Tests
         [Fact]
         public void StrengtheningAfterALossPutsTheReservesOnDutyAndTheArmyHitsHarder()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 AttackNext(game).Handler_ExitPop();
                 game.Step(3f);

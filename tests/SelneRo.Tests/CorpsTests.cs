@@ -9,18 +9,6 @@ namespace SelneRo.Tests
     /// <summary>The corps (job 15), the commission (job 20) and the master screen (job 23), from the world HUD.</summary>
     public class CorpsTests
     {
-        /// <summary>A new user: logs in, creates a role (it starts with two recruits in reserve and 200 coins) and reaches the world.</summary>
-        private static TestGame NewRole()
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(1f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
-            create.Handler_Create();
-            game.Step(2f);
-            return game;
-        }
 
         /// <summary>From the corps grid: the reserve list, a member put on duty; returns its slot.</summary>
         private static CorpsFighterComponent PutOnDuty(TestGame game)
@@ -39,7 +27,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AMemberGoesFromTheReserveToASlotAndBack()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 CorpsFighterComponent slot = PutOnDuty(game);
                 Assert.Null(game.Find<CorpsReserveDutyPanel>());
@@ -66,7 +54,7 @@ namespace SelneRo.Tests
         [Fact]
         public void UpgradingAMemberSpendsCoinsUntilTheyAreTooFew()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 PutOnDuty(game).Handler_Click();
                 game.Step(0.5f);
@@ -91,7 +79,7 @@ namespace SelneRo.Tests
         [Fact]
         public void TheCommissionPanelShowsTheRanks()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Alert.ShowWindow<ActivityWindow>();
                 game.Step(0.1f);
@@ -111,7 +99,7 @@ namespace SelneRo.Tests
         [Fact]
         public void TheMenuOpensTheMasterScreen()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Master();
                 game.Step(0.1f);

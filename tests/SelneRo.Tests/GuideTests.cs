@@ -9,18 +9,6 @@ namespace SelneRo.Tests
     /// <summary>The tutorial, the story plots and the missions of a new role.</summary>
     public class GuideTests
     {
-        /// <summary>A new role on the world map.</summary>
-        private static TestGame NewRole()
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(1f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) create.OnPointerUp(new PointerEventData());
-            create.Handler_Create();
-            game.Step(5f);
-            return game;
-        }
 
         private static void Tap(int node)
         {
@@ -34,7 +22,7 @@ namespace SelneRo.Tests
         [Fact]
         public void TheGuideCompletesItsPhaseAndOpensTheMenus()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Assert.Null(game.Find<GuideGroup>());
                 Assert.True(GuideController.Instance.isComplete);
@@ -53,7 +41,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AStoryPlotEndsInTheFightsNodePanel()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Tap(102);
                 game.Step(1f);
@@ -65,7 +53,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AFinishedMissionsAwardIsClaimed()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Mission();
                 game.Step(0.5f);
@@ -90,7 +78,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AnAwardClaimedTwiceOrUnfinishedIsRefused()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Mission();
                 MissionPanel panel = game.Find<MissionPanel>();

@@ -43,18 +43,6 @@ namespace SelneRo.Tests
             }
         }
 
-        /// <summary>A new user: logs in, creates a role and reaches the world.</summary>
-        private static TestGame NewRole()
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(1f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
-            create.Handler_Create();
-            game.Step(2f);
-            return game;
-        }
 
         private static RoleModel Owner { get { return GameSession.Instance.account.owner; } }
 
@@ -83,7 +71,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AFriendsGiftArrivesAsMailAndIsAddedOnAccepting()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 MailComponent mail = GiftMail(game);
                 mail.Handler_Receive();
@@ -99,7 +87,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AcceptingAGiftTwiceIsRefused()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 MailComponent mail = GiftMail(game);
                 mail.Handler_Receive();
@@ -117,7 +105,7 @@ namespace SelneRo.Tests
         [Fact]
         public void TheRankingsListTheRolesByRank()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Other bob = new Other(game, "Bob"), cid = new Other(game, "Cid");
                 cid.Send(5, 1, "{\"Code\":\"" + Owner.myCode + "\"}");
@@ -138,7 +126,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AVisitSendsAGiftThatArrivesAsTheOthersMail()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Object.FindObjectsOfType<IslandComponent>().Single(i => i.slot != null && i.slot.info.type == WorldNodeType.Castle).OnPointerClick(new PointerEventData());
                 game.Step(0.5f);
@@ -167,7 +155,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AnInviteCodeBindsTheInviter()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 Other inviter = new Other(game, "Ann");
                 game.Find<MenuTopGroup>().Handler_Bind();
@@ -191,7 +179,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AGiftCodeIsRedeemedOnce()
         {
-            using (TestGame game = NewRole())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_Bind();
                 game.Step(0.5f);

@@ -9,17 +9,6 @@ namespace SelneRo.Tests
     /// <summary>The store, VIP and the pack, from the world HUD of a new role (50 gems, 200 coins).</summary>
     public class StoreTests
     {
-        private static TestGame Enter()
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(0.5f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) create.OnPointerUp(new PointerEventData());
-            create.Handler_Create();
-            game.Step(1f);
-            return game;
-        }
 
         /// <summary>Opens the prop tab and presses buy on the item of that name, times over.</summary>
         private static void Buy(TestGame game, string name, int times)
@@ -38,7 +27,7 @@ namespace SelneRo.Tests
         [Fact]
         public void APropBoughtWithGemsCostsItsPriceAndIsHeld()
         {
-            using (TestGame game = Enter())
+            using (TestGame game = TestGame.NewRole())
             {
                 Buy(game, "Hourglass", 1);
                 RoleModel owner = GameSession.Instance.account.owner;
@@ -51,7 +40,7 @@ namespace SelneRo.Tests
         [Fact]
         public void APropDearerThanTheGemsHeldIsRefusedWithTheBuyGemsPrompt()
         {
-            using (TestGame game = Enter())
+            using (TestGame game = TestGame.NewRole())
             {
                 Buy(game, "War Horn", 4);
                 RoleModel owner = GameSession.Instance.account.owner;
@@ -67,7 +56,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AVIPLevelIsBoughtOnlyOnceThePaymentIsMade()
         {
-            using (TestGame game = Enter())
+            using (TestGame game = TestGame.NewRole())
             {
                 game.Find<MenuTopGroup>().Handler_VIPCommission();
                 game.Step(0.2f);
@@ -93,7 +82,7 @@ namespace SelneRo.Tests
         [Fact]
         public void ThePackListsThePropsHeld()
         {
-            using (TestGame game = Enter())
+            using (TestGame game = TestGame.NewRole())
             {
                 Buy(game, "Power Drink", 1);
                 game.Find<StorePanel>().Handler_Close();

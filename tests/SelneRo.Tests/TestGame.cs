@@ -17,9 +17,23 @@ namespace SelneRo.Tests
         public readonly GameObject root;
         public readonly List<string> errors = new List<string>();
 
+        /// <summary>A new user: logs in, creates a role and reaches the world.</summary>
+        public static TestGame NewRole()
+        {
+            TestGame game = new TestGame();
+            game.Find<LoginPanel>().Handler_Login();
+            game.Step(1f);
+            CreateRolePanel create = game.Find<CreateRolePanel>();
+            for (int i = 0; i < 15; i++) { create.OnPointerUp(new UnityEngine.EventSystems.PointerEventData()); game.Step(0.1f); }
+            create.Handler_Create();
+            game.Step(2f);
+            return game;
+        }
+
         public TestGame()
         {
             PlayerPrefs.DeleteAll();
+            UnityEngine.Random.InitState(1); // the same board each run
             // A new server: the other players' heads known under its ids are another server's.
             typeof(ZStart.Core.Controller.ZIconController).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             server = new GameServer.Server(Application.dataPath);

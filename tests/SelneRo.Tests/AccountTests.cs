@@ -8,8 +8,6 @@ namespace SelneRo.Tests
     {
         private const string Phone = "13812345678";
 
-        private static string Tip { get { return AlertController.Instance.tipLabel.text; } }
-
         /// <summary>Registers the phone with the code the server sent, as the user types them.</summary>
         private static void Register(TestGame game, LoginPanel login)
         {
@@ -44,7 +42,7 @@ namespace SelneRo.Tests
                 Assert.False(login.registerComp.isActiveAndEnabled);
 
                 Register(game, login);
-                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Register.Success"), Tip);
+                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Register.Success"), TestGame.Tip);
                 Assert.True(login.loginBox.activeSelf);
 
                 login.Handler_Register();
@@ -54,7 +52,7 @@ namespace SelneRo.Tests
                 Assert.Equal(ZLanguageManager.GetPopupwin("Login.Phone.Unavilable"), login.valideComp.errorLabel.text);
 
                 LogIn(game, login, "wrong");
-                Assert.Equal(ZLanguageManager.GetException("Exception.Operation.6"), Tip);
+                Assert.Equal(ZLanguageManager.GetException("Exception.Operation.6"), TestGame.Tip);
                 Assert.Null(game.Find<CreateRolePanel>());
                 LogIn(game, login, "secret1");
                 Assert.NotNull(game.Find<CreateRolePanel>());
@@ -79,11 +77,11 @@ namespace SelneRo.Tests
                 TestGame.Type(login, "resetComp/pswInput", "newpass");
                 TestGame.Type(login, "resetComp/repeatInput", "newpas");
                 login.Handler_UpdatePsw();
-                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Psw.Nomatch"), Tip);
+                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Psw.Nomatch"), TestGame.Tip);
                 TestGame.Type(login, "resetComp/repeatInput", "newpass");
                 login.Handler_UpdatePsw();
                 game.Step(0.2f);
-                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Psw.Success"), Tip);
+                Assert.Equal(ZLanguageManager.GetPopupwin("Login.Psw.Success"), TestGame.Tip);
                 Assert.True(login.loginBox.activeSelf);
 
                 LogIn(game, login, "newpass");
@@ -98,14 +96,8 @@ namespace SelneRo.Tests
         [Fact]
         public void LogInOpensTheWorldAndATimedOutSessionLeadsBackToLogin()
         {
-            using (TestGame game = new TestGame())
+            using (TestGame game = TestGame.NewRole())
             {
-                game.Find<LoginPanel>().Handler_Login();
-                game.Step(0.3f);
-                CreateRolePanel create = game.Find<CreateRolePanel>();
-                TestGame.Type(create, "nameInput", "Alice");
-                create.Handler_Create();
-                game.Step(1f);
                 Assert.NotNull(game.Find<WorldPanel>());
                 Assert.Null(game.Find<LoginPanel>());
 

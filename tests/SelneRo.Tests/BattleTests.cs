@@ -17,7 +17,6 @@ namespace SelneRo.Tests
     /// </summary>
     public class BattleTests
     {
-        private static RoleModel Role { get { return GameSession.Instance.account.owner; } }
 
 
         /// <summary>The attack button of the shown FightNodePanel; returns the battle once it is loaded.</summary>
@@ -62,7 +61,7 @@ namespace SelneRo.Tests
             return game.Find<PopResultPanel>();
         }
 
-        private static WorldNodeModel Node(long id) { return Role.territory.GetNode(id); }
+        private static WorldNodeModel Node(long id) { return TestGame.Role.territory.GetNode(id); }
 
         [Fact]
         public void TheNextNodeIsLostByLeavingThenRestartedAndWon()
@@ -71,7 +70,7 @@ namespace SelneRo.Tests
             {
                 PopFightPanel panel = AttackNext(game);
                 Assert.IsType<PopNumberPanel>(panel);
-                Assert.Equal(95, Role.power.basic);
+                Assert.Equal(95, TestGame.Role.power.basic);
                 panel.Handler_Pause();
                 panel.Handler_ExitPop();
                 game.Step(3f);
@@ -82,12 +81,12 @@ namespace SelneRo.Tests
                 result.Handler_Restart();
                 game.Step(8f);
                 Assert.Null(game.Find<PopResultPanel>());
-                Assert.Equal(90, Role.power.basic);
+                Assert.Equal(90, TestGame.Role.power.basic);
                 Assert.Equal(300, panel.blueArmy.data.HP);
                 result = PlayToWin(game, panel);
                 Assert.True(result.isWin);
                 Assert.True(Node(102).isOwn);
-                Assert.Equal(230, Role.gcoin.basic);
+                Assert.Equal(230, TestGame.Role.gcoin.basic);
                 Assert.Contains("+20", TestGame.Texts(result));
                 result.Handler_Close();
                 game.Step(0.5f);
@@ -105,7 +104,7 @@ namespace SelneRo.Tests
             {
                 PopFightPanel panel = AttackNext(game);
                 int cells = Press(game, panel, false);
-                double damage = Enumerable.Range(1, cells).Sum(k => Math.Round(Role.corps.mine.totalAttack * 0.2 * Math.Pow(1.2, k)));
+                double damage = Enumerable.Range(1, cells).Sum(k => Math.Round(TestGame.Role.corps.mine.totalAttack * 0.2 * Math.Pow(1.2, k)));
                 Assert.Equal(300 - damage, panel.blueArmy.data.HP);
             }
         }
@@ -125,7 +124,7 @@ namespace SelneRo.Tests
                 game.Step(0.5f);
                 Action openDungeon = () =>
                 {
-                    game.Find<WorldIslandGroup>().foundIslands.First(u => u.info.ID == 106).view.OnPointerClick(new PointerEventData());
+                    game.Find<WorldIslandGroup>().GetSlotInAll(106).view.OnPointerClick(new PointerEventData());
                     game.Step(0.5f);
                 };
                 openDungeon();
@@ -149,8 +148,8 @@ namespace SelneRo.Tests
                 game.Find<FBAwardWindow>().Handler_Sure();
                 game.Step(1f);
                 Assert.Null(game.Find<FBAwardWindow>());
-                Assert.Equal(1, Role.pack.GetCountInPack(4001));
-                Assert.True(Role.territory.HasReceivedAward(10, 1));
+                Assert.Equal(1, TestGame.Role.pack.GetCountInPack(4001));
+                Assert.True(TestGame.Role.territory.HasReceivedAward(10, 1));
                 award.OnPointerClick(new PointerEventData());
                 Assert.Null(game.Find<FBAwardWindow>());
                 Assert.Empty(game.errors);
@@ -168,14 +167,14 @@ namespace SelneRo.Tests
                 game.Find<PopResultPanel>().Handler_Close();
                 GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 5 } }, ZStart.Core.Enum.AttributeType.gem);
                 game.Step(0.5f);
-                Assert.Equal(0, Role.gem.basic);
+                Assert.Equal(0, TestGame.Role.gem.basic);
 
                 game.Find<MenuTopGroup>().Handler_BuyPower();
                 PowerBuyWindow window = game.Find<PowerBuyWindow>();
                 Assert.Equal("2", window.gemComp.label.text);
                 window.Handler_BuyPower();
                 game.Step(0.5f);
-                Assert.Equal(95, Role.power.basic);
+                Assert.Equal(95, TestGame.Role.power.basic);
                 Assert.NotNull(game.Find<AlertTipWindow>());
 
                 game.Find<AlertTipWindow>().Handler_Close();
@@ -184,8 +183,8 @@ namespace SelneRo.Tests
                 game.Find<MenuTopGroup>().Handler_BuyPower();
                 game.Find<PowerBuyWindow>().Handler_BuyPower();
                 game.Step(0.5f);
-                Assert.Equal(100, Role.power.basic);
-                Assert.Equal(48, Role.gem.basic);
+                Assert.Equal(100, TestGame.Role.power.basic);
+                Assert.Equal(48, TestGame.Role.gem.basic);
                 Assert.Null(game.Find<PowerBuyWindow>());
                 Assert.Empty(game.errors);
             }
@@ -207,9 +206,9 @@ namespace SelneRo.Tests
                 Assert.True(cost > 0);
                 window.strongerButton.OnPointerClick(new PointerEventData());
                 game.Step(1f);
-                Assert.Equal(100 - cost, Role.gem.basic);
-                Assert.Equal(2, Role.corps.activeMembers.Count);
-                float attack = Role.corps.mine.totalAttack;
+                Assert.Equal(100 - cost, TestGame.Role.gem.basic);
+                Assert.Equal(2, TestGame.Role.corps.activeMembers.Count);
+                float attack = TestGame.Role.corps.mine.totalAttack;
                 Assert.True(attack > 50);
 
                 result.Handler_Restart();

@@ -22,7 +22,7 @@ namespace SelneRo.Tests
             return game.Find<CorpsPanel>().items[0];
         }
 
-        private static CorpsModel Corps { get { return GameSession.Instance.account.owner.corps; } }
+        private static CorpsModel Corps { get { return TestGame.Role.corps; } }
 
         [Fact]
         public void AMemberGoesFromTheReserveToASlotAndBack()
@@ -63,14 +63,14 @@ namespace SelneRo.Tests
                 panel.Handler_Upgrade();
                 game.Step(1f);
                 Assert.Equal(1, member.upGrade);
-                Assert.Equal(100, (int)GameSession.Instance.account.owner.gcoin.basic);
+                Assert.Equal(100, (int)TestGame.Role.gcoin.basic);
                 Assert.Contains("Troop attack: 20", TestGame.Texts(panel));
                 Assert.Equal("300", panel.relyComp.label.text);
 
                 panel.Handler_Upgrade();
                 game.Step(1f);
                 Assert.Equal(1, Corps.GetMember(panel.user).upGrade);
-                Assert.Equal(100, (int)GameSession.Instance.account.owner.gcoin.basic);
+                Assert.Equal(100, (int)TestGame.Role.gcoin.basic);
                 Assert.Equal(Color.red, panel.relyComp.label.color);
                 Assert.Empty(game.errors);
             }
@@ -90,7 +90,7 @@ namespace SelneRo.Tests
                 panel.Handler_Ranks();
                 game.Step(1f);
                 RankComponent row = game.Find<RankComponent>();
-                Assert.Equal(GameSession.Instance.account.owner.name, row.nameLabel.text);
+                Assert.Equal(TestGame.Role.name, row.nameLabel.text);
                 Assert.Equal("1", row.rankLabel.text);
                 Assert.Empty(game.errors);
             }

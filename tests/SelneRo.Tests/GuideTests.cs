@@ -10,9 +10,9 @@ namespace SelneRo.Tests
     public class GuideTests
     {
 
-        private static void Tap(int node)
+        private static void Tap(TestGame game, int node)
         {
-            Object.FindObjectsOfType<IslandComponent>().First(c => c.id == node).OnPointerClick(new PointerEventData());
+            game.Find<WorldIslandGroup>().GetSlotInAll(node).view.OnPointerClick(new PointerEventData());
         }
 
         /// <summary>
@@ -26,10 +26,10 @@ namespace SelneRo.Tests
             {
                 Assert.Null(game.Find<GuideGroup>());
                 Assert.True(GuideController.Instance.isComplete);
-                Assert.Contains(MenuFunctionType.Mission, GameSession.Instance.account.owner.funMenus);
+                Assert.Contains(MenuFunctionType.Mission, TestGame.Role.funMenus);
                 GameSession.Instance.messager.role.GetRoleInfo();
                 game.Step(0.5f);
-                Assert.Equal(new[] { 1 }, GameSession.Instance.account.owner.endGuides);
+                Assert.Equal(new[] { 1 }, TestGame.Role.endGuides);
                 Assert.Empty(game.errors);
             }
         }
@@ -43,7 +43,7 @@ namespace SelneRo.Tests
         {
             using (TestGame game = TestGame.NewRole())
             {
-                Tap(102);
+                Tap(game, 102);
                 game.Step(1f);
                 Assert.NotNull(game.Find<FightNodePanel>());
             }
@@ -60,15 +60,15 @@ namespace SelneRo.Tests
                 MissionPanel panel = game.Find<MissionPanel>();
                 Assert.Contains("Lord of the City", TestGame.Texts(panel));
                 Assert.DoesNotContain("Conqueror", TestGame.Texts(panel));
-                float gems = GameSession.Instance.account.owner.gem.basic;
+                float gems = TestGame.Role.gem.basic;
                 panel.Handler_Award(4);
                 game.Step(0.5f);
-                Assert.Equal(gems + 5, GameSession.Instance.account.owner.gem.basic);
+                Assert.Equal(gems + 5, TestGame.Role.gem.basic);
                 Assert.DoesNotContain("Lord of the City", TestGame.Texts(panel));
                 // Back on the map, whose refresh ends in a guide check with no guide left, a tap works.
                 panel.Handler_Close();
                 game.Step(1f);
-                Tap(102);
+                Tap(game, 102);
                 game.Step(1f);
                 Assert.NotNull(game.Find<FightNodePanel>());
             }
@@ -84,7 +84,7 @@ namespace SelneRo.Tests
                 MissionPanel panel = game.Find<MissionPanel>();
                 panel.Handler_Award(4);
                 game.Step(0.5f);
-                float gems = GameSession.Instance.account.owner.gem.basic;
+                float gems = TestGame.Role.gem.basic;
                 panel.Handler_Award(4);
                 game.Step(0.5f);
                 Assert.Contains("already", TestGame.Texts(game.Find<AlertController>()));
@@ -93,8 +93,8 @@ namespace SelneRo.Tests
                 Assert.Contains("not met", TestGame.Texts(game.Find<AlertController>()));
                 GameSession.Instance.messager.role.GetRoleInfo();
                 game.Step(0.5f);
-                Assert.Equal(gems, GameSession.Instance.account.owner.gem.basic);
-                Assert.Equal(new[] { 4 }, GameSession.Instance.account.owner.endMissions);
+                Assert.Equal(gems, TestGame.Role.gem.basic);
+                Assert.Equal(new[] { 4 }, TestGame.Role.endMissions);
             }
         }
     }

@@ -44,9 +44,6 @@ namespace SelneRo.Tests
         }
 
 
-        private static RoleModel Owner { get { return GameSession.Instance.account.owner; } }
-
-        private static string Tip { get { return Object.FindObjectOfType<AlertController>().tipLabel.text; } }
 
         /// <summary>The social screen from the HUD, on a tab (0 mail, 1 parents' ranking, 2 children's, 3 contacts).</summary>
         private static SocityPanel Socity(TestGame game, int tab)
@@ -63,7 +60,7 @@ namespace SelneRo.Tests
         /// <summary>Bob sends the role a gift; the mail tab shows it as Bob's mail.</summary>
         private static MailComponent GiftMail(TestGame game)
         {
-            new Other(game, "Bob").Send(5, 13, "{\"MemberID\":" + Owner.ID + "}");
+            new Other(game, "Bob").Send(5, 13, "{\"MemberID\":" + TestGame.Role.ID + "}");
             Assert.Contains("Bob sent you a gift of power.", TestGame.Texts(Socity(game, 0)));
             return Object.FindObjectsOfType<MailComponent>().Single(m => m.uid.StartsWith("Friend_"));
         }
@@ -76,7 +73,7 @@ namespace SelneRo.Tests
                 MailComponent mail = GiftMail(game);
                 mail.Handler_Receive();
                 game.Step(0.5f);
-                Assert.Equal(105, (int)Owner.power.basic);
+                Assert.Equal(105, (int)TestGame.Role.power.basic);
                 Assert.False(mail.isActiveAndEnabled);
                 Assert.Contains("Welcome", TestGame.Texts(game.Find<SocityPanel>()));
                 Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
@@ -93,8 +90,8 @@ namespace SelneRo.Tests
                 mail.Handler_Receive();
                 mail.Handler_Receive();
                 game.Step(0.5f);
-                Assert.Equal(105, (int)Owner.power.basic);
-                Assert.Equal("This has already been done.", Tip);
+                Assert.Equal(105, (int)TestGame.Role.power.basic);
+                Assert.Equal("This has already been done.", TestGame.Tip);
             }
         }
 
@@ -108,10 +105,10 @@ namespace SelneRo.Tests
             using (TestGame game = TestGame.NewRole())
             {
                 Other bob = new Other(game, "Bob"), cid = new Other(game, "Cid");
-                cid.Send(5, 1, "{\"Code\":\"" + Owner.myCode + "\"}");
+                cid.Send(5, 1, "{\"Code\":\"" + TestGame.Role.myCode + "\"}");
                 Socity(game, 1);
                 string[] rows = Object.FindObjectsOfType<RankComponent>().Select(r => r.rankLabel.text + " " + r.user).ToArray();
-                Assert.Equal(new[] { "1 " + Owner.ID, "2 " + bob.id, "3 " + cid.id }, rows);
+                Assert.Equal(new[] { "1 " + TestGame.Role.ID, "2 " + bob.id, "3 " + cid.id }, rows);
                 game.Find<SocityPanel>().menuBar.SetSelected(2);
                 game.Step(1f);
                 Assert.Equal("Cid", Object.FindObjectsOfType<RankComponent>().Single().nameLabel.text);
@@ -128,7 +125,7 @@ namespace SelneRo.Tests
         {
             using (TestGame game = TestGame.NewRole())
             {
-                Object.FindObjectsOfType<IslandComponent>().Single(i => i.slot != null && i.slot.info.type == WorldNodeType.Castle).OnPointerClick(new PointerEventData());
+                game.Find<WorldIslandGroup>().GetSlotByType(WorldNodeType.Castle).view.OnPointerClick(new PointerEventData());
                 game.Step(0.5f);
                 Assert.Contains("My home city", TestGame.Texts(game.Find<HomeCityPanel>()));
                 game.Find<HomeCityPanel>().Handler_Close();
@@ -142,7 +139,7 @@ namespace SelneRo.Tests
                 Assert.Contains("Members: 2", TestGame.Texts(home));
                 home.Handler_SendGift();
                 game.Step(0.5f);
-                Assert.Contains(Owner.master.name + " sent you a gift", bob.Send(7, 10, "{\"Start\":0,\"Count\":10}").GetRawText());
+                Assert.Contains(TestGame.Role.master.name + " sent you a gift", bob.Send(7, 10, "{\"Start\":0,\"Count\":10}").GetRawText());
                 home.Handler_Close();
                 game.Find<SocityPanel>().menuBar.SetSelected(3);
                 game.Step(0.5f);
@@ -164,12 +161,12 @@ namespace SelneRo.Tests
                 window.codeInput.text = "ZZZZZ";
                 window.Handler_BindSure();
                 game.Step(0.5f);
-                Assert.Equal("This does not exist.", Tip);
+                Assert.Equal("This does not exist.", TestGame.Tip);
                 window.codeInput.text = inviter.code;
                 window.Handler_BindSure();
                 game.Step(0.5f);
-                Assert.Equal(inviter.id, Owner.parent);
-                Assert.Equal(70, (int)Owner.gem.basic);
+                Assert.Equal(inviter.id, TestGame.Role.parent);
+                Assert.Equal(70, (int)TestGame.Role.gem.basic);
                 Assert.False(window.bindBox.activeSelf);
                 Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
             }
@@ -187,11 +184,11 @@ namespace SelneRo.Tests
                 window.codeInput.text = "WELCOME2024";
                 window.Handler_BindSure();
                 game.Step(0.5f);
-                Assert.Equal("Gift code redeemed: 50 gems.", Tip);
+                Assert.Equal("Gift code redeemed: 50 gems.", TestGame.Tip);
                 window.Handler_BindSure();
                 game.Step(0.5f);
-                Assert.Equal("This has already been done.", Tip);
-                Assert.Equal(100, (int)Owner.gem.basic);
+                Assert.Equal("This has already been done.", TestGame.Tip);
+                Assert.Equal(100, (int)TestGame.Role.gem.basic);
             }
         }
     }

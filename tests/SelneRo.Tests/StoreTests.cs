@@ -30,7 +30,7 @@ namespace SelneRo.Tests
             using (TestGame game = TestGame.NewRole())
             {
                 Buy(game, "Hourglass", 1);
-                RoleModel owner = GameSession.Instance.account.owner;
+                RoleModel owner = TestGame.Role;
                 Assert.Equal(40f, owner.gem.basic);
                 Assert.Equal(1, owner.pack.GetProp(4001L).number);
                 Assert.Empty(game.errors);
@@ -43,7 +43,7 @@ namespace SelneRo.Tests
             using (TestGame game = TestGame.NewRole())
             {
                 Buy(game, "War Horn", 4);
-                RoleModel owner = GameSession.Instance.account.owner;
+                RoleModel owner = TestGame.Role;
                 Assert.Equal(5f, owner.gem.basic);
                 Assert.Equal(3, owner.pack.GetProp(4002L).number);
                 game.Find<AlertTipWindow>().Handler_Sure();
@@ -66,14 +66,14 @@ namespace SelneRo.Tests
                 panel.upgradeButton.OnPointerClick(tap);
                 game.Find<VIPBuyWindow>().Handler_Sure();
                 game.Step(0.2f);
-                Assert.Equal(0, GameSession.Instance.account.owner.VIP);
-                Assert.Contains("not completed", game.Find<AlertController>().tipLabel.text);
+                Assert.Equal(0, TestGame.Role.VIP);
+                Assert.Contains("not completed", TestGame.Tip);
 
                 game.server.SetPaid(SystemInfo.deviceUniqueIdentifier, true);
                 game.Find<VIPBuyWindow>().Handler_Sure();
                 game.Step(0.2f);
-                Assert.Equal(1, GameSession.Instance.account.owner.VIP);
-                Assert.Equal(150f, GameSession.Instance.account.owner.gem.basic);
+                Assert.Equal(1, TestGame.Role.VIP);
+                Assert.Equal(150f, TestGame.Role.gem.basic);
                 Assert.Null(game.Find<VIPBuyWindow>());
                 Assert.Empty(game.errors);
             }
@@ -88,7 +88,7 @@ namespace SelneRo.Tests
                 game.Find<StorePanel>().Handler_Close();
                 game.Find<MenuTopGroup>().Handler_Pack();
                 game.Step(0.2f);
-                Assert.Equal(0f, GameSession.Instance.account.owner.gcoin.basic);
+                Assert.Equal(0f, TestGame.Role.gcoin.basic);
                 Assert.Equal("Power Drink x1", TestGame.Texts(game.Find<PackPanel>()).Trim());
                 game.Find<PackPanel>().Handler_Close();
                 Assert.NotNull(game.Find<WorldPanel>());

@@ -20,11 +20,19 @@ namespace SelneRo.Tests
         /// <summary>A new user: logs in, creates a role and reaches the world.</summary>
         public static TestGame NewRole()
         {
+            string name;
+            return NewRole(out name);
+        }
+
+        /// <summary>As NewRole, with the name the form showed and the role was created with.</summary>
+        public static TestGame NewRole(out string name)
+        {
             TestGame game = new TestGame();
             game.Find<LoginPanel>().Handler_Login();
             game.Step(1f);
             CreateRolePanel create = game.Find<CreateRolePanel>();
             for (int i = 0; i < 15; i++) { create.OnPointerUp(new UnityEngine.EventSystems.PointerEventData()); game.Step(0.1f); }
+            name = create.nameInput.text;
             create.Handler_Create();
             game.Step(2f);
             return game;
@@ -63,6 +71,12 @@ namespace SelneRo.Tests
             T[] all = UnityEngine.Object.FindObjectsOfType<T>();
             return all.Length > n ? all[n] : null;
         }
+
+        /// <summary>The role of the account logged in.</summary>
+        public static SelneRo.IO.Model.RoleModel Role { get { return GameSession.Instance.account.owner; } }
+
+        /// <summary>The text of the floating tip.</summary>
+        public static string Tip { get { return AlertController.Instance.tipLabel.text; } }
 
         /// <summary>Types into the input field at the path of fields under a component.</summary>
         public static void Type(Component owner, string path, string text)

@@ -12,21 +12,6 @@ namespace SelneRo.Tests
     /// <summary>A new role (job 4) on the world map (job 5): its tiles (job 6), income (job 9) and invasions (job 10).</summary>
     public class WorldTests
     {
-        private static RoleModel Role { get { return GameSession.Instance.account.owner; } }
-
-        /// <summary>A new user: logs in, swipes through the intro acts to the form and creates the role with the name it shows.</summary>
-        private static TestGame NewRole(out string name)
-        {
-            TestGame game = new TestGame();
-            game.Find<LoginPanel>().Handler_Login();
-            game.Step(1f);
-            CreateRolePanel create = game.Find<CreateRolePanel>();
-            for (int i = 0; i < 15; i++) { create.OnPointerUp(new PointerEventData()); game.Step(0.1f); }
-            name = create.nameInput.text;
-            create.Handler_Create();
-            game.Step(3f);
-            return game;
-        }
 
         /// <summary>A node won with 3 stars as the battle (job 7) wins it: the world hidden, the node attacked, the battle over.</summary>
         private static void Win(TestGame game, int node)
@@ -49,11 +34,11 @@ namespace SelneRo.Tests
         public void ANewRoleWithARandomNameReachesTheMapOfItsHomeCity()
         {
             string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole(out name))
             {
                 Assert.Contains(File.ReadAllLines(Path.Combine(Application.dataPath, "Language", "Names.txt")), line => line.EndsWith("=" + name));
                 Assert.Null(game.Find<CreateRolePanel>());
-                Assert.Equal(name, Role.master.name);
+                Assert.Equal(name, TestGame.Role.master.name);
                 WorldIslandGroup world = game.Find<WorldIslandGroup>();
                 Assert.Equal(101, world.GetSlotByType(WorldNodeType.Castle).id);
                 Assert.Equal(new[] { 101, 102, 103, 105, 106, 201, 202 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
@@ -66,8 +51,7 @@ namespace SelneRo.Tests
         [Fact]
         public void AnAffordableTileNextToTheLandOpensForItsPower()
         {
-            string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole())
             {
                 Tile(game, 104).Handler_Click();
                 game.Step(5f);
@@ -83,8 +67,7 @@ namespace SelneRo.Tests
         [Fact]
         public void WithEveryNodeWonTheFightButtonOpensTheNextTile()
         {
-            string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole())
             {
                 Win(game, 102);
                 Win(game, 103);
@@ -93,7 +76,7 @@ namespace SelneRo.Tests
                 Win(game, 104);
                 game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
                 game.Step(8f);
-                Assert.True(Role.territory.HasNode(107));
+                Assert.True(TestGame.Role.territory.HasNode(107));
                 Assert.Empty(game.errors);
             }
         }
@@ -102,8 +85,7 @@ namespace SelneRo.Tests
         [Fact]
         public void ATileShortOfStarsIsRefusedBeforeTheHorseSetsOut()
         {
-            string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole())
             {
                 Transform horse = game.Find<WorldIslandGroup>().horseItem.transform;
                 Vector3 at = horse.localPosition;
@@ -111,7 +93,7 @@ namespace SelneRo.Tests
                 game.Step(5f);
                 Assert.Equal(at, horse.localPosition);
                 Assert.NotNull(Tile(game, 107));
-                Assert.False(Role.territory.HasNode(107));
+                Assert.False(TestGame.Role.territory.HasNode(107));
                 Assert.False(AlertController.Instance.tipLabel.gameObject.activeSelf);
                 Assert.Empty(game.errors);
             }
@@ -120,20 +102,19 @@ namespace SelneRo.Tests
         [Fact]
         public void TheCarriageCollectsTheIncomeOfTenMinutes()
         {
-            string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole())
             {
                 WorldCarriageItem carriage = game.Find<WorldIslandGroup>().carriageItem;
                 carriage.Handler_Click();
                 game.Step(0.5f);
-                Assert.Equal("There is nothing to collect yet.", AlertController.Instance.tipLabel.text);
+                Assert.Equal("There is nothing to collect yet.", TestGame.Tip);
                 game.Step(600f);
                 Assert.True(carriage.fullImage.enabled);
                 carriage.Handler_Click();
                 game.Step(0.5f);
                 int amount = int.Parse(game.Find<CollectTipWindow>().iconComp.label.text);
                 Assert.InRange(amount, 170, 185); // 3 owned zones, 6 coins a minute each
-                Assert.Equal(200 + amount, Role.gcoin.basic);
+                Assert.Equal(200 + amount, TestGame.Role.gcoin.basic);
                 Assert.False(carriage.fullImage.enabled);
                 Assert.Empty(game.errors);
             }
@@ -142,11 +123,10 @@ namespace SelneRo.Tests
         [Fact]
         public void APaidInvasionCheckTakesTheWonNodeAndItsCoins()
         {
-            string name;
-            using (TestGame game = NewRole(out name))
+            using (TestGame game = TestGame.NewRole())
             {
                 Win(game, 102);
-                Assert.True(Role.territory.GetNode(102).isOwn);
+                Assert.True(TestGame.Role.territory.GetNode(102).isOwn);
 
                 game.Find<MenuTopGroup>().Handler_CheckInvade();
                 game.Step(0.5f);
@@ -157,7 +137,7 @@ namespace SelneRo.Tests
                 InvadeTipWindow tip = game.Find<InvadeTipWindow>();
                 Assert.Equal("You were invaded and lost 1 nodes.", tip.tipLabel.text);
                 Assert.Equal("30", tip.items[0].label.text);
-                Assert.False(Role.territory.GetNode(102).isOwn);
+                Assert.False(TestGame.Role.territory.GetNode(102).isOwn);
                 Assert.Empty(game.errors);
             }
         }

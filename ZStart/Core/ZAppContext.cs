@@ -23,14 +23,9 @@ namespace ZStart.Core
             return ReadString(key.ToString());
         }
 
-        public static void WriteString(string key, string value)
-        {
-            PlayerPrefs.SetString(key, value);
-        }
-
         public static void WriteString(AppPrefEnum key, string value)
         {
-            WriteString(key.ToString(), value);
+            PlayerPrefs.SetString(key.ToString(), value);
         }
 
         /// <summary>

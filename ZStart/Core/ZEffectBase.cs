@@ -9,14 +9,12 @@ namespace ZStart.Core
     /// </summary>
     public class ZEffectBase : ZBehaviourBase
     {
-        public long id = 0;
         public float lifeTime = 1f;
         public bool autoRecover = true;
         private float endTime = 0f;
 
-        public void Play(long effectID, bool recover)
+        public void Play(bool recover)
         {
-            id = effectID;
             autoRecover = recover;
             endTime = Time.time + lifeTime;
         }

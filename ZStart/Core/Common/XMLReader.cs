@@ -59,8 +59,7 @@ namespace ZStart.Core.Common
         public List<XMLNode> GetNodeList(string tag)
         {
             List<XMLNode> list = new List<XMLNode>();
-            if (document.DocumentElement.Name == tag) list.Add(root);
-            foreach (XmlNode n in document.DocumentElement.GetElementsByTagName(tag)) list.Add(new XMLNode((XmlElement)n));
+            foreach (XmlNode n in document.GetElementsByTagName(tag)) list.Add(new XMLNode((XmlElement)n));
             return list;
         }
 

@@ -34,7 +34,7 @@ namespace ZStart.Core.Controller
         public T ActivateAsset<T>(string assetPath, Transform parent) where T : Component
         {
             T prefab = string.IsNullOrEmpty(assetPath) ? null : Resources.Load<T>(assetPath);
-            return prefab == null ? ActivateAsset<T>(parent) : ActivateAsset<T>(prefab, parent);
+            return ActivateAsset<T>(prefab, parent);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace ZStart.Core.Controller
             if (string.IsNullOrEmpty(error)) return HttpStateType.Success;
             if (error.IndexOf("timeout", StringComparison.OrdinalIgnoreCase) >= 0) return HttpStateType.TimeOut;
             if (error.StartsWith("404")) return HttpStateType.Noexited;
-            if (error.Length > 0 && char.IsDigit(error[0])) return HttpStateType.Error;
+            if (char.IsDigit(error[0])) return HttpStateType.Error;
             if (error.StartsWith("An error occurred while sending")) return HttpStateType.Network;
             return HttpStateType.NoResponse;
         }

@@ -6,7 +6,6 @@ namespace ZStart.Core.Enum
     public enum RoleType
     {
         Normal = 0,
-        Char = 1,
         Feature = 2,
         Fighter = 3,
         HERO = 4,

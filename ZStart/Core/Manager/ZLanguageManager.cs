@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ZStart.Core.Util;
 
 namespace ZStart.Core.Manager
 {
@@ -16,9 +17,7 @@ namespace ZStart.Core.Manager
         private static Dictionary<string, string> Load(string path)
         {
             Dictionary<string, string> table = new Dictionary<string, string>();
-            TextAsset asset = Resources.Load<TextAsset>(path);
-            if (asset == null) return table;
-            foreach (string line in asset.text.Split('\n'))
+            foreach (string line in StringUtil.GetTextByPath(path).Split('\n'))
             {
                 int index = line.IndexOf('=');
                 if (index > 0 && !line.StartsWith("#")) table[line.Substring(0, index).Trim()] = line.Substring(index + 1).Trim().Replace("\\n", "\n");

@@ -15,26 +15,13 @@ namespace ZStart.Core.Util
             if (effectID < 1 || parent == null) return null;
             ZEffectBase effect = ZAssetController.Instance.ActivateAsset<ZEffectBase>(parent);
             effect.name = "Effect_" + effectID;
-            effect.Play(effectID, recover);
+            effect.Play(recover);
             return effect;
         }
 
         public static ZEffectBase PlayEffect(long effectID, Transform parent)
         {
             return PlayEffect(effectID, parent, true);
-        }
-
-        /// <summary>
-        /// Plays an effect prefab under the parent.
-        /// </summary>
-        public static ZEffectBase PlayEffect(GameObject prefab, Transform parent, bool recover)
-        {
-            if (prefab == null || parent == null) return null;
-            GameObject instance = Object.Instantiate(prefab, parent);
-            ZEffectBase effect = instance.GetComponent<ZEffectBase>();
-            if (effect == null) effect = instance.AddComponent<ZEffectBase>();
-            effect.Play(0, recover);
-            return effect;
         }
 
         public static T InstantiateObject<T>(Transform prefab, Transform parent) where T : Component

@@ -9,22 +9,7 @@ namespace ZStart.Core.Util
     /// </summary>
     public static class JsonUtil
     {
-        public static string FormatJson(string key, string value)
-        {
-            return Quote(key) + ":" + Quote(value);
-        }
-
-        public static string FormatJson(string key, int[] values)
-        {
-            return Quote(key) + ":" + Array(values);
-        }
-
-        public static string FormatJson(string key, long[] values)
-        {
-            return Quote(key) + ":" + Array(values);
-        }
-
-        public static string FormatJson(string key, string[] values)
+        public static string FormatJson<T>(string key, T[] values)
         {
             return Quote(key) + ":" + Array(values);
         }

@@ -15,24 +15,12 @@ namespace ZStart.Core.Util
 
         public static bool HasElement<T>(this ICollection<T> list, T value)
         {
-            if (list == null) return false;
-            foreach (T item in list)
-            {
-                if (EqualityComparer<T>.Default.Equals(item, value)) return true;
-            }
-            return false;
+            return list != null && list.Contains(value);
         }
 
         public static string ArrayToString<T>(T[] array)
         {
-            if (array == null) return string.Empty;
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < array.Length; i++)
-            {
-                if (i > 0) sb.Append(',');
-                sb.Append(array[i]);
-            }
-            return sb.ToString();
+            return array == null ? string.Empty : string.Join(",", array);
         }
     }
 }

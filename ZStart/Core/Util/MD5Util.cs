@@ -10,10 +10,7 @@ namespace ZStart.Core.Util
         /// </summary>
         public static string MDString(string text)
         {
-            byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(text ?? string.Empty));
-            StringBuilder sb = new StringBuilder();
-            foreach (byte b in hash) sb.Append(b.ToString("x2"));
-            return sb.ToString();
+            return System.Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text ?? string.Empty)));
         }
     }
 }

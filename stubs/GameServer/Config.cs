@@ -19,8 +19,8 @@ namespace GameServer
         public bool Diagonal(NodeCfg o) { return Math.Abs(o.Row - Row) == 1 && Math.Abs(o.Column - Column) == 1; }
     }
     internal class NpcCfg { public int Id, Age, Exp, Coin; public string Name; }
-    internal class PropCfg { public int Id, Diamond, Power, Coin; public string Name; }
-    internal class StoreCfg { public int Id, Price, Gain, Prop; public string Name; }
+    internal class PropCfg { public int Id, Diamond, Power, Coin; }
+    internal class StoreCfg { public int Id, Price, Gain, Prop; }
     internal class CorpsUpCfg { public int Grade, BuildGrade, Coin, Attack; }
     internal class MissionCfg { public int Id, Pre, Coin, Diamond, Power, Exp; public Dictionary<int, int> Conditions = new Dictionary<int, int>(), Props = new Dictionary<int, int>(); }
     internal class VipCfg { public int Grade, Gem, Slot, CostMoney; public double ActiveSon, ActiveGrandson; }
@@ -30,7 +30,7 @@ namespace GameServer
     internal class Config
     {
         /// <summary>WorldNodeType values (003 Enum.cs) that the server tells apart.</summary>
-        public const int Castle = 0, DutyReserve = 4, Freedom = 6, FB = 8;
+        public const int Freedom = 6, FB = 8;
 
         public List<NodeCfg> Nodes = new List<NodeCfg>();
         public List<NpcCfg> Npcs = new List<NpcCfg>();
@@ -71,11 +71,11 @@ namespace GameServer
             XElement prop = Load(dir, "Prop");
             if (prop != null)
                 foreach (XElement a in prop.Elements("advanced"))
-                    Props.Add(new PropCfg { Id = I(a, "id"), Name = (string)a.Attribute("name") ?? "", Diamond = I(a, "diamond"), Power = I(a, "power"), Coin = I(a, "gcoin") });
+                    Props.Add(new PropCfg { Id = I(a, "id"), Diamond = I(a, "diamond"), Power = I(a, "power"), Coin = I(a, "gcoin") });
             XElement store = Load(dir, "Store");
             if (store != null)
                 foreach (XElement s in store.Elements("item"))
-                    Store.Add(new StoreCfg { Id = I(s, "id"), Price = I(s, "price_now"), Gain = I(s, "gain_count"), Prop = I(s, "prop"), Name = (string)s.Attribute("name") ?? "" });
+                    Store.Add(new StoreCfg { Id = I(s, "id"), Price = I(s, "price_now"), Gain = I(s, "gain_count"), Prop = I(s, "prop") });
             XElement corps = Load(dir, "CorpsUp");
             if (corps != null)
                 foreach (XElement c in corps.Elements("item"))

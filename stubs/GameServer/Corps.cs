@@ -20,21 +20,14 @@ namespace GameServer
                     if (role.ParentId != 0) throw new OpError(Err.Opened);
                     for (Role p = parent; p != null; p = Parent(p)) if (p == role) throw new OpError(Err.Required);
                     BindParent(role, parent);
-                    const int gems = 20;
-                    role.Diamond += gems;
-                    return new Dictionary<string, object> { { "ParentID", parent.Id }, { "AddDiamond", gems } };
+                    return new Dictionary<string, object> { { "ParentID", parent.Id }, { "AddDiamond", BindGems } };
                 }
                 case 2: // GetMember
                     return MemberRecord(MemberOf(role, r.Long("Memberid")));
                 case 3: // GetUnFighterMemebers: a page of the reserve
                 {
                     List<Member> reserve = role.Members.Values.Where(m => !m.Fighting).ToList();
-                    int start = Math.Max(0, r.Int("Start")), count = Math.Max(0, r.Int("Count"));
-                    return new Dictionary<string, object>
-                    {
-                        { "Total", reserve.Count },
-                        { "UnBatttleMembers", reserve.Skip(start).Take(count).Select(m => (object)MemberRecord(m)).ToList() }
-                    };
+                    return new Dictionary<string, object> { { "Total", reserve.Count }, { "UnBatttleMembers", Page(reserve, r, MemberRecord) } };
                 }
                 case 4: // GetFightMemebers
                     return new Dictionary<string, object> { { "BatleMembers", role.Members.Values.Where(m => m.Fighting).Select(m => (object)MemberRecord(m)).ToList() } };
@@ -116,11 +109,9 @@ namespace GameServer
                 case 16: // GetChildRanks: the role's invitees by score
                 {
                     List<Role> list = r.Opt == 15 ? Ranked() : Ranked().Where(x => x.ParentId == role.Id).ToList();
-                    int start = Math.Max(0, r.Int("Start")), count = Math.Max(0, r.Int("Count"));
                     return new Dictionary<string, object>
                     {
-                        { "Total", list.Count },
-                        { "Info", list.Skip(start).Take(count).Select(x => (object)new Dictionary<string, object> { { "ID", x.Id }, { "SCORE", x.Score } }).ToList() }
+                        { "Total", list.Count }, { "Info", Page(list, r, x => new Dictionary<string, object> { { "ID", x.Id }, { "SCORE", x.Score } }) }
                     };
                 }
                 case 17: return Stronger(role);
@@ -176,16 +167,30 @@ namespace GameServer
         /// <summary>Gems for one strengthening step: a tenth of the coins that the corps-up level costs.</summary>
         private static int GemCost(CorpsUpCfg up) { return Math.Max(1, up.Coin / 10); }
 
+        /// <summary>The reserves that free duty slots take, the highest level first.</summary>
+        private List<Member> ReservesToFill(Role role)
+        {
+            int free = Math.Max(0, Capacity(role) - role.Members.Values.Count(x => x.Fighting));
+            return role.Members.Values.Where(x => !x.Fighting).OrderByDescending(x => x.Legion).Take(free).ToList();
+        }
+
+        /// <summary>The corps-up level above this one, if the role's level allows it.</summary>
+        private CorpsUpCfg NextUp(Role role, int legion)
+        {
+            CorpsUpCfg up = cfg.Up(legion + 1);
+            return up != null && role.Lv >= up.BuildGrade ? up : null;
+        }
+
         /// <summary>
         /// Gems to raise every member on duty, and the reserves StrongMe would put on duty, as far as the
         /// role's level allows; 1 when reserves would go on duty and nothing costs gems.
         /// </summary>
         private int StrongestCost(Role role)
         {
-            int free = Math.Max(0, Capacity(role) - role.Members.Values.Count(x => x.Fighting)), cost = 0;
-            List<Member> reserves = role.Members.Values.Where(x => !x.Fighting).OrderByDescending(x => x.Legion).Take(free).ToList();
+            int cost = 0;
+            List<Member> reserves = ReservesToFill(role);
             foreach (Member m in role.Members.Values.Where(x => x.Fighting).Concat(reserves))
-                for (CorpsUpCfg up = cfg.Up(m.Legion + 1); up != null && role.Lv >= up.BuildGrade; up = cfg.Up(up.Grade + 1)) cost += GemCost(up);
+                for (CorpsUpCfg up = NextUp(role, m.Legion); up != null; up = NextUp(role, up.Grade)) cost += GemCost(up);
             return cost == 0 && reserves.Count > 0 ? 1 : cost;
         }
 
@@ -196,19 +201,17 @@ namespace GameServer
         private Dictionary<string, object> Stronger(Role role)
         {
             List<object> setBattle = new List<object>(), events = new List<object>();
-            foreach (Member m in role.Members.Values.Where(x => !x.Fighting).OrderByDescending(x => x.Legion).ToList())
+            foreach (Member m in ReservesToFill(role))
             {
-                if (role.Members.Values.Count(x => x.Fighting) >= Capacity(role)) break;
                 m.Fighting = true;
                 setBattle.Add(m.Id);
             }
             int reason;
             while (true)
             {
-                Member m = role.Members.Values.Where(x => x.Fighting && cfg.Up(x.Legion + 1) != null && role.Lv >= cfg.Up(x.Legion + 1).BuildGrade)
-                    .OrderBy(x => x.Legion).ThenBy(x => x.Id).FirstOrDefault();
+                Member m = role.Members.Values.Where(x => x.Fighting && NextUp(role, x.Legion) != null).OrderBy(x => x.Legion).ThenBy(x => x.Id).FirstOrDefault();
                 if (m == null) { reason = Err.Strongest; break; }
-                int cost = GemCost(cfg.Up(m.Legion + 1));
+                int cost = GemCost(NextUp(role, m.Legion));
                 if (role.Diamond < cost) { reason = Err.Gem; break; }
                 role.Diamond -= cost;
                 m.Legion++;

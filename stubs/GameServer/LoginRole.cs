@@ -20,7 +20,7 @@ namespace GameServer
                 {
                     string device = r.Str("Deviceid");
                     if (device.Length == 0) throw new OpError(Err.NoAccount);
-                    if (!byDevice.TryGetValue(device, out acc)) byDevice[device] = acc = new Account { Device = device };
+                    if (!byDevice.TryGetValue(device, out acc)) byDevice[device] = acc = new Account();
                     return NewSession(acc);
                 }
                 case 3: // AccountLogin: Account = phone, Pass = MD5 hex as sent
@@ -31,21 +31,20 @@ namespace GameServer
                 {
                     string third = r.Str("ThirdID");
                     if (third.Length == 0) throw new OpError(Err.NoAccount);
-                    if (!byThird.TryGetValue(third, out acc)) byThird[third] = acc = new Account { Third = third };
+                    if (!byThird.TryGetValue(third, out acc)) byThird[third] = acc = new Account();
                     return NewSession(acc);
                 }
                 case 5: // BindAccount: the device's account gets the phone and password
                 {
                     string phone = r.Str("Account"), invite = r.Str("InviteCode").Trim();
                     if (byPhone.ContainsKey(phone)) throw new OpError(Err.PhoneExists);
-                    string code = PhoneCode(phone);
-                    if (code == null || code != r.Str("PhoneCode").Trim()) throw new OpError(Err.PhoneCode);
+                    if (PhoneCode(phone) != r.Str("PhoneCode").Trim()) throw new OpError(Err.PhoneCode);
                     Role parent = invite.Length > 0 ? FindByCode(invite) : null;
                     if (phone.Length == 0 || r.Str("Pass").Length == 0 || (invite.Length > 0 && parent == null)) throw new OpError(Err.BindFailed);
                     string device = r.Str("Deviceid");
                     if (device.Length == 0 || !byDevice.TryGetValue(device, out acc))
                     {
-                        acc = new Account { Device = device.Length == 0 ? null : device };
+                        acc = new Account();
                         if (device.Length > 0) byDevice[device] = acc;
                     }
                     if (acc.Phone != null) throw new OpError(Err.BindFailed);
@@ -56,7 +55,7 @@ namespace GameServer
                     if (parent != null)
                     {
                         if (acc.Role == null) acc.PendingInvite = invite;
-                        else if (acc.Role.ParentId == 0 && parent != acc.Role) { BindParent(acc.Role, parent); acc.Role.Diamond += 20; }
+                        else if (acc.Role.ParentId == 0 && parent != acc.Role) BindParent(acc.Role, parent);
                     }
                     return Body();
                 }
@@ -81,8 +80,7 @@ namespace GameServer
                 {
                     string phone = r.Str("Phone");
                     if (!byPhone.TryGetValue(phone, out acc)) throw new OpError(Err.NoAccount);
-                    string code = PhoneCode(phone);
-                    if (code == null || code != r.Str("PhoneCode").Trim()) throw new OpError(Err.ResetPsw);
+                    if (PhoneCode(phone) != r.Str("PhoneCode").Trim()) throw new OpError(Err.ResetPsw);
                     acc.Pass = r.Str("NewPass");
                     phoneCodes.Remove(phone);
                     return Body();
@@ -100,12 +98,8 @@ namespace GameServer
             return new Dictionary<string, object> { { "Cookies", token } };
         }
 
-        private Dictionary<string, object> RoleOp(Account acc, Request r)
+        private Dictionary<string, object> RoleOp(Role role, Request r)
         {
-            if (r.Opt == 3) return new Dictionary<string, object> { { "Role", RoleRecord(CreateRole(acc, r.Str("ShowName").Trim(), r.Int("Sex"))) } };
-            Role role = acc.Role;
-            if (role == null) throw new OpError(Err.NeedCreate);
-            Regen(role);
             switch (r.Opt)
             {
                 case 1: // GetRoleInfo
@@ -160,7 +154,7 @@ namespace GameServer
             DateTime now = Now;
             Role role = new Role
             {
-                Id = nextRoleId++, Account = acc, Name = name, Sex = sex, Diamond = 50, Coin = 200, Power = PowerMax,
+                Id = nextRoleId++, Account = acc, Name = name, Sex = sex, Diamond = 50, Coin = 200, Power = cfg.PowerMax,
                 PowerAt = Unix(now), LastCollect = now, NextInvade = now.AddSeconds(InvadeSec), GiftDay = now.Date
             };
             role.Code = InviteCode(role.Id);
@@ -171,7 +165,7 @@ namespace GameServer
             acc.Role = role;
             AddMail(role, true, 0, Attr.Diamond, 50, 0, "Welcome", "Welcome, " + name + "! A gift of gems for your first steps.");
             Role parent = FindByCode(acc.PendingInvite);
-            if (parent != null && parent != role) { BindParent(role, parent); role.Diamond += 20; }
+            if (parent != null && parent != role) BindParent(role, parent);
             acc.PendingInvite = "";
             return role;
         }

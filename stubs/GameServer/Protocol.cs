@@ -117,7 +117,7 @@ namespace GameServer
             return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
         }
 
-        public long Long(string key) { return Body.TryGetProperty(key, out JsonElement e) ? ToLong(e) : 0; }
+        public long Long(string key) { return Field(Body, key); }
 
         public int Int(string key) { return (int)Long(key); }
 

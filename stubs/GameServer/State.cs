@@ -9,7 +9,7 @@ namespace GameServer
 {
     internal class Account
     {
-        public string Device, Phone, Third, Pass = "", PendingInvite = "";
+        public string Phone, Pass = "", PendingInvite = "";
         public Role Role;
         public int Money;
         public bool Paid;
@@ -54,7 +54,7 @@ namespace GameServer
 
     internal partial class Game
     {
-        public const int PowerMax = 100, PowerRegenSec = 300, AttackPower = 5, InvadeSec = 900, InvadeMinuteCost = 1;
+        public const int PowerRegenSec = 300, AttackPower = 5, InvadeSec = 900, InvadeMinuteCost = 1;
 
         /// <summary>Gift codes (longer than 5 characters, as InviteBindWindow tells them from invite codes) and their gems.</summary>
         public static readonly Dictionary<string, int> GiftCodeGems = new Dictionary<string, int>
@@ -98,12 +98,13 @@ namespace GameServer
             if (r.Module == 2) return Login(r);
             Account acc;
             if (!sessions.TryGetValue(r.Cookies ?? "", out acc)) throw new OpError(Err.Cookies);
-            if (r.Module == 3) return RoleOp(acc, r);
+            if (r.Module == 3 && r.Opt == 3) return new Dictionary<string, object> { { "Role", RoleRecord(CreateRole(acc, r.Str("ShowName").Trim(), r.Int("Sex"))) } };
             Role role = acc.Role;
             if (role == null) throw new OpError(Err.NeedCreate);
             Regen(role);
             switch (r.Module)
             {
+                case 3: return RoleOp(role, r);
                 case 4: return World(role, r);
                 case 5: return Corps(role, r);
                 case 6: return Store(role, r);
@@ -120,10 +121,10 @@ namespace GameServer
         private void Regen(Role r)
         {
             long now = Unix(Now);
-            if (r.Power >= PowerMax) { r.PowerAt = now; return; }
+            if (r.Power >= cfg.PowerMax) { r.PowerAt = now; return; }
             long gained = (now - r.PowerAt) / PowerRegenSec;
             if (gained <= 0) return;
-            r.Power = (int)Math.Min(PowerMax, r.Power + gained);
+            r.Power = (int)Math.Min(cfg.PowerMax, r.Power + gained);
             r.PowerAt += gained * PowerRegenSec;
         }
 
@@ -154,11 +155,13 @@ namespace GameServer
 
         private int TotalAtt(Role r) { return LeadAtt(r) + r.Members.Values.Where(m => m.Fighting).Sum(m => MemberAtt(m)); }
 
-        private void GiveProp(Role r, long id, int n)
+        /// <summary>Adds (or takes) props; returns how many are left.</summary>
+        private int GiveProp(Role r, long id, int n)
         {
             int have;
             r.Props.TryGetValue(id, out have);
             if (have + n > 0) r.Props[id] = have + n; else r.Props.Remove(id);
+            return Math.Max(0, have + n);
         }
 
         private Mail AddMail(Role to, bool system, long from, int type, int num, int attrId, string title, string content)
@@ -175,10 +178,14 @@ namespace GameServer
             return m;
         }
 
-        /// <summary>Joins a role to its parent: the parent's invite counts and corps reserve.</summary>
+        /// <summary>Gems a role gets for binding an inviter's code.</summary>
+        private const int BindGems = 20;
+
+        /// <summary>Joins a role to its parent: the parent's invite counts and corps reserve, the child's gems.</summary>
         private void BindParent(Role child, Role parent)
         {
             child.ParentId = parent.Id;
+            child.Diamond += BindGems;
             parent.TotalInvite++;
             parent.WillReward++;
             parent.Members[child.Id] = new Member { Id = child.Id, Role = child, Name = child.Name, Sex = child.Sex };
@@ -208,6 +215,12 @@ namespace GameServer
                 { "TotalScore", r.Score }, { "MapLv", r.MapLv }, { "LastAttackNode", r.LastNode },
                 { "LastAttackDirection", r.LastDir }, { "GiftMember", GiftedToday(r) }
             };
+        }
+
+        /// <summary>The records of a page of a list: the request's Start and Count.</summary>
+        private static List<object> Page<T>(List<T> list, Request r, Func<T, object> record)
+        {
+            return list.Skip(Math.Max(0, r.Int("Start"))).Take(Math.Max(0, r.Int("Count"))).Select(record).ToList();
         }
 
         private List<long> GiftedToday(Role r)

@@ -16,7 +16,7 @@ namespace GameServer
         public void SetPaid(string account, bool paid)
         {
             Account acc = FindAccount(account);
-            if (acc == null) byDevice[account] = acc = new Account { Device = account };
+            if (acc == null) byDevice[account] = acc = new Account();
             acc.Paid = paid;
             if (paid) acc.Money += PaidCredit;
         }
@@ -108,8 +108,7 @@ namespace GameServer
                     foreach (KeyValuePair<StoreCfg, int> b in buys)
                     {
                         long prop = b.Key.Prop > 0 ? b.Key.Prop : b.Key.Id;
-                        GiveProp(role, prop, Math.Max(1, b.Key.Gain) * b.Value);
-                        items.Add(new Dictionary<string, object> { { "Id", prop }, { "LastNum", role.Props[prop] } });
+                        items.Add(new Dictionary<string, object> { { "Id", prop }, { "LastNum", GiveProp(role, prop, Math.Max(1, b.Key.Gain) * b.Value) } });
                     }
                     Dictionary<string, object> body = new Dictionary<string, object> { { "Cost", cost }, { "Items", items } };
                     if (r.Opt == 6) body["LastDiamond"] = role.Diamond; else body["LastCoin"] = role.Coin;
@@ -126,11 +125,7 @@ namespace GameServer
                 case 10: // GetFriendMails: a page
                 {
                     List<Mail> friend = role.Mails.Where(m => !m.System).ToList();
-                    int start = Math.Max(0, r.Int("Start")), count = Math.Max(0, r.Int("Count"));
-                    return new Dictionary<string, object>
-                    {
-                        { "Total", friend.Count }, { "Mails", friend.Skip(start).Take(count).Select(m => (object)MailRecord(m)).ToList() }
-                    };
+                    return new Dictionary<string, object> { { "Total", friend.Count }, { "Mails", Page(friend, r, MailRecord) } };
                 }
                 case 20: // GetSystemMails
                     return new Dictionary<string, object> { { "SysMails", role.Mails.Where(m => m.System).Select(m => (object)MailRecord(m)).ToList() } };

@@ -145,10 +145,7 @@ namespace GameServer
             List<object> usedRecords = new List<object>();
             foreach (KeyValuePair<long, int> u in used)
             {
-                GiveProp(role, u.Key, -u.Value);
-                int left;
-                role.Props.TryGetValue(u.Key, out left);
-                usedRecords.Add(new Dictionary<string, object> { { "Id", u.Key }, { "Num", left } });
+                usedRecords.Add(new Dictionary<string, object> { { "Id", u.Key }, { "Num", GiveProp(role, u.Key, -u.Value) } });
             }
             role.Battles++;
             role.PendingAttack = id;
@@ -188,8 +185,7 @@ namespace GameServer
                 if (first) addGem = 5;
                 if (first && n.Type == Config.Freedom) addBot = (int)AddBot(role).Id; // AddBot: the new recruit, whom the result panel looks up
                 if (wasInvaded && !role.Zones.Values.Any(x => x.Invaded)) { hitBack = 2; addGem += 10; role.HitBacks++; }
-                bool blockDone = role.Zones.Values.Where(x => { NodeCfg c = cfg.Node(x.Id); return c.Type == Config.Freedom && c.Grade == role.MapLv; }).All(x => x.PveWin)
-                    && !cfg.Nodes.Any(c => c.Type == Config.Freedom && c.Grade == role.MapLv && !role.Zones.ContainsKey(c.Id));
+                bool blockDone = cfg.Nodes.Where(c => c.Type == Config.Freedom && c.Grade == role.MapLv).All(c => role.Zones.TryGetValue(c.Id, out Zone x) && x.PveWin);
                 if (n.Type == Config.Freedom && blockDone && cfg.HasMapLevel(role.MapLv + 1))
                 {
                     role.MapLv++;

@@ -49,7 +49,6 @@ public class AlertController : MonoBehaviour
 
     public T ShowWindow<T>() where T : GameWindow
     {
-        CloseWindow();
         T opened = ZAssetController.Instance.ActivateAsset<T>(transform);
         opened.transform.SetAsLastSibling();
         window = opened;

@@ -47,12 +47,6 @@ public class BulletItem : GameComponent
     public SkillAttributeModel skill;
     public ActorRaceType race = ActorRaceType.None;
 
-    /// <summary>
-    /// The damage the shot carries and its place in the combo.
-    /// </summary>
-    public long damage;
-    public int carom;
-
     private PopSlotUnit slot;
     private UnityAction<BulletItem, PopSlotUnit> callFun;
 
@@ -65,9 +59,7 @@ public class BulletItem : GameComponent
     {
         this.slot = slot;
         this.skill = skill;
-        this.damage = damage;
         this.race = race;
-        carom = num;
         mTransform.position = emitPos;
         PlayEffect(FSMStateType.Attack);
         mTransform.DOMove(aimPos, flyTime).OnComplete(Hit);

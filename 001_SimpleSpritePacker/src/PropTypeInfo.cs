@@ -1,14 +1,10 @@
-using ZStart.Core.Enum;
-
 /// <summary>
-/// A prop type of the config: its name, icon, the body part it is worn on and, for a sub type,
-/// the skill template it brings.
+/// A prop type of the config: its name, icon and, for a sub type, the skill template it brings.
 /// </summary>
 public class PropTypeInfo
 {
     public int id;
     public string name = string.Empty;
     public string icon = string.Empty;
-    public ActorPartType part = ActorPartType.None;
     public int skillTemplet;
 }

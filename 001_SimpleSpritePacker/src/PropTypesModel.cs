@@ -7,17 +7,10 @@ using ZStart.Core.Enum;
 /// </summary>
 public class PropTypesModel : ZDataBase
 {
-    private readonly Dictionary<int, PropTypeInfo> mains = new Dictionary<int, PropTypeInfo>();
     private readonly Dictionary<int, List<PropTypeInfo>> subs = new Dictionary<int, List<PropTypeInfo>>();
 
     public void AddInfo(int key, ActorPartType part, string name, string icon)
     {
-        PropTypeInfo info = new PropTypeInfo();
-        info.id = key;
-        info.part = part;
-        info.name = name;
-        info.icon = icon;
-        mains[key] = info;
         if (!subs.ContainsKey(key)) subs[key] = new List<PropTypeInfo>();
     }
 

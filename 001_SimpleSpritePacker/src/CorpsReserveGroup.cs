@@ -82,7 +82,7 @@ public class CorpsReserveGroup : GameGroup
 	{
         long icon = (long)data;
 
-		// The notify data is the user id; the cell is matched by its string form.
+		// The notify data is a long user id; the cell is matched by its string form.
 		CorpsMemberComponent comp = GetItem(icon.ToString());
 		if(comp != null)
 		{

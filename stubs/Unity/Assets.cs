@@ -219,6 +219,7 @@ namespace UnityEngine
     /// <summary>Builds the placeholder prefab of a component type.</summary>
     internal static class Placeholder
     {
+        private const BindingFlags declared = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, GameObject> prefabs = new Dictionary<Type, GameObject>();
 
         internal static Type FindComponentType(string name)
@@ -240,23 +241,11 @@ namespace UnityEngine
             GameObject prefab;
             if (prefabs.TryGetValue(type, out prefab)) return prefab;
             prefab = new GameObject(type.Name, true);
-            Component component = AddRaw(prefab, type);
-            Fill(component, new List<Type> { type });
+            Component component = prefab.AddComponent(type);
+            FillFields(component, type, prefab.transform, new List<Type> { type });
             Enclose(prefab.transform);
             prefabs[type] = prefab;
             return prefab;
-        }
-
-        private static Component AddRaw(GameObject go, Type type)
-        {
-            if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
-            foreach (Type required in RequireComponent.Of(type))
-            {
-                if (go.GetComponent(required) == null) AddRaw(go, required);
-            }
-            Component component = (Component)Activator.CreateInstance(type, true);
-            go.AttachComponent(component);
-            return component;
         }
 
         private static GameObject Child(Transform parent, string name)
@@ -276,11 +265,8 @@ namespace UnityEngine
         /// <summary>Fills the serialized object references of a target (a component or a [Serializable] value).</summary>
         private static object FillFields(object target, Type type, Transform owner, List<Type> path)
         {
-            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+            foreach (FieldInfo f in SerializedFields(type))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!IsSerialized(f)) continue;
                     object value = f.GetValue(target);
                     Type ft = f.FieldType;
                     if (ft.IsArray)
@@ -293,7 +279,7 @@ namespace UnityEngine
                         Array items = Array.CreateInstance(et, size);
                         for (int i = 0; i < size; i++)
                         {
-                            Component c = AddRaw(Child(owner, f.Name + i), et);
+                            Component c = Child(owner, f.Name + i).AddComponent(et);
                             path.Add(et);
                             FillFields(c, et, c.transform, path);
                             path.RemoveAt(path.Count - 1);
@@ -313,7 +299,7 @@ namespace UnityEngine
                     {
                         if ((Object)value != null) continue;
                         GameObject child = Child(owner, f.Name);
-                        foreach (Type read in ComponentsRead(f)) if (child.GetComponent(read) == null) AddRaw(child, Concrete(read));
+                        foreach (Type read in ComponentsRead(f)) if (child.GetComponent(read) == null) child.AddComponent(Concrete(read));
                         f.SetValue(target, child);
                     }
                     else if (typeof(Component).IsAssignableFrom(ft))
@@ -321,9 +307,9 @@ namespace UnityEngine
                         ft = Concrete(ft);
                         if ((Object)value != null || ft.IsAbstract || path.Contains(ft) || path.Count > 6) continue;
                         GameObject child = Child(owner, f.Name);
-                        Component c = AddRaw(child, ft);
+                        Component c = child.AddComponent(ft);
                         // A RectTransform named ...Parent is the box a screen fills with items: laid out by a group.
-                        if (ft == typeof(RectTransform) && f.Name.EndsWith("Parent")) AddRaw(child, typeof(UnityEngine.UI.VerticalLayoutGroup));
+                        if (ft == typeof(RectTransform) && f.Name.EndsWith("Parent")) child.AddComponent(typeof(UnityEngine.UI.VerticalLayoutGroup));
                         path.Add(ft);
                         FillFields(c, ft, child.transform, path);
                         path.RemoveAt(path.Count - 1);
@@ -339,9 +325,20 @@ namespace UnityEngine
                         f.SetValue(target, FillFields(inner, ft, group.transform, path));
                         path.RemoveAt(path.Count - 1);
                     }
-                }
             }
             return target;
+        }
+
+        /// <summary>The serialized fields of a game class, those of its game base classes included.</summary>
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (IsSerialized(f)) yield return f;
+                }
+            }
         }
 
         /// <summary>The saved prefab holds a concrete engine component where the code names an abstract one (a LayoutGroup).</summary>
@@ -355,11 +352,9 @@ namespace UnityEngine
         private static List<Type> ComponentsRead(FieldInfo f)
         {
             List<Type> read = new List<Type>();
-            foreach (MethodInfo m in f.DeclaringType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (byte[] il in Bodies(f.DeclaringType))
             {
-                MethodBody body = m.GetMethodBody();
-                byte[] il = body == null ? null : body.GetILAsByteArray();
-                for (int i = 0; il != null && i + 9 < il.Length; i++)
+                for (int i = 0; i + 9 < il.Length; i++)
                 {
                     if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken || il[i + 5] != 0x6F) continue;
                     MethodBase call = f.Module.ResolveMethod(BitConverter.ToInt32(il, i + 6));
@@ -369,9 +364,14 @@ namespace UnityEngine
             return read;
         }
 
-        private static void Fill(Component component, List<Type> path)
+        /// <summary>The IL of the methods that a class declares.</summary>
+        private static IEnumerable<byte[]> Bodies(Type type)
         {
-            FillFields(component, component.GetType(), component.transform, path);
+            foreach (MethodInfo m in type.GetMethods(declared))
+            {
+                MethodBody body = m.GetMethodBody();
+                if (body != null) yield return body.GetILAsByteArray();
+            }
         }
 
         /// <summary>
@@ -382,13 +382,10 @@ namespace UnityEngine
         {
             foreach (Component c in t.gameObject.GetComponents<Component>())
             {
-                for (Type type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+                foreach (FieldInfo f in SerializedFields(c.GetType()))
                 {
-                    foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!IsSerialized(f) || !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
-                        for (Transform up = t.parentValue; up != null && (Object)f.GetValue(c) == null; up = up.parentValue) f.SetValue(c, up.gameObject.GetComponent(f.FieldType));
-                    }
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+                    for (Transform up = t.parentValue; up != null && (Object)f.GetValue(c) == null; up = up.parentValue) f.SetValue(c, up.gameObject.GetComponent(f.FieldType));
                 }
             }
             foreach (Transform child in t.children) Enclose(child);
@@ -400,19 +397,14 @@ namespace UnityEngine
         /// </summary>
         private static int FixedReads(FieldInfo f)
         {
+            List<int> alike = new List<int>();
+            foreach (FieldInfo same in f.DeclaringType.GetFields(declared)) if (same.FieldType == f.FieldType) alike.Add(same.MetadataToken);
             int size = 0;
-            BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            foreach (MethodInfo m in f.DeclaringType.GetMethods(all))
+            foreach (byte[] il in Bodies(f.DeclaringType))
             {
-                MethodBody body = m.GetMethodBody();
-                byte[] il = body == null ? null : body.GetILAsByteArray();
-                foreach (FieldInfo same in f.DeclaringType.GetFields(all))
+                for (int i = 0; i + 6 < il.Length; i++)
                 {
-                    if (same.FieldType != f.FieldType) continue;
-                    for (int i = 0; il != null && i + 6 < il.Length; i++)
-                    {
-                        if (il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == same.MetadataToken && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E && il[i + 6] == 0x9A) size = Math.Max(size, il[i + 5] - 0x15);
-                    }
+                    if (il[i] == 0x7B && alike.Contains(BitConverter.ToInt32(il, i + 1)) && il[i + 5] >= 0x16 && il[i + 5] <= 0x1E && il[i + 6] == 0x9A) size = Math.Max(size, il[i + 5] - 0x15);
                 }
             }
             return size;
@@ -422,13 +414,6 @@ namespace UnityEngine
     /// <summary>Instantiate: copies a game object tree and points references inside it at the copies.</summary>
     internal static class Cloner
     {
-        internal static Transform TransformOf(Object o)
-        {
-            if (o is GameObject) return ((GameObject)o).transform;
-            if (o is Component) return ((Component)o).transform;
-            return null;
-        }
-
         internal static Object Clone(Object original, Transform parent)
         {
             GameObject root = original as GameObject;
@@ -493,7 +478,7 @@ namespace UnityEngine
         private static void Register(GameObject go, bool asset)
         {
             if (asset) go.isAsset = true;
-            else GameObject.all.Add(go);
+            else { GameObject.all.Add(go); GameObject.sceneVersion++; }
             foreach (Transform child in go.transform.children) Register(child.gameObject, asset);
         }
 

@@ -85,7 +85,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in behaviours)
             {
-                if (b.started && b.isActiveAndEnabled && !b.destroyed) Lifecycle.Call(b, message);
+                if (b.started && !b.destroyed && Lifecycle.FindMethod(b.GetType(), message) != null && b.isActiveAndEnabled) Lifecycle.Call(b, message);
             }
         }
 
@@ -100,8 +100,13 @@ namespace UnityEngine
             }
         }
 
+        private static List<MonoBehaviour> live;
+        private static int liveVersion = -1;
+
+        /// <summary>The awoken behaviours of active objects, in scene order; built again only after the scene changed.</summary>
         private static List<MonoBehaviour> LiveBehaviours()
         {
+            if (live != null && liveVersion == GameObject.sceneVersion) return live;
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (GameObject go in GameObject.all.ToArray())
             {
@@ -112,6 +117,8 @@ namespace UnityEngine
                     if (b != null && b.awoken) list.Add(b);
                 }
             }
+            live = list;
+            liveVersion = GameObject.sceneVersion;
             return list;
         }
     }
@@ -174,6 +181,7 @@ namespace UnityEngine
         {
             if (b.awoken) return;
             b.awoken = true;
+            GameObject.sceneVersion++;
             Call(b, "Awake");
         }
 
@@ -239,8 +247,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -250,8 +256,6 @@ namespace UnityEngine
             frameCount++;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
         }
     }
@@ -297,7 +301,6 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        internal bool Runs(System.Collections.IEnumerator routine) { return first == routine; }
 
         internal void Stop() { done = true; stack.Clear(); }
 

@@ -75,13 +75,6 @@ namespace UnityEngine
             return pressed;
         }
 
-        /// <summary>Types text into the text field drawn as the index-th (from 0) of a pass, in a new OnGUI pass.</summary>
-        internal static void Type(int index, string text)
-        {
-            pendingField = index;
-            pendingText = text;
-            Pass();
-        }
 
         /// <summary>What the last pass drew, in order: (Button|Label|Box|TextField, text).</summary>
         internal static KeyValuePair<string, string>[] Drawn() { return lastPass.ToArray(); }

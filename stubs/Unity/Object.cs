@@ -83,21 +83,6 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Instantiate((Object)original, null);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = (T)Instantiate((Object)original, parent);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
 
         public static Object Instantiate(Object original) { return Instantiate(original, null); }
 
@@ -107,26 +92,8 @@ namespace UnityEngine
             return Cloner.Clone(original, parent);
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (GameObject go in GameObject.all.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (go is T) list.Add(go as T);
-                foreach (Component c in go.components)
-                {
-                    if (c is T && !c.destroyed) list.Add(c as T);
-                }
-            }
-            return list.ToArray();
-        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -158,6 +125,8 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
+        /// <summary>Changes whenever an object of the scene is added, removed, (de)activated, re-parented or gets or loses a component.</summary>
+        internal static int sceneVersion;
         internal readonly List<Component> components = new List<Component>();
         /// <summary>A loaded prefab: outside the scene, it gets no engine messages.</summary>
         internal bool isAsset;
@@ -179,7 +148,7 @@ namespace UnityEngine
             isAsset = asset;
             transformValue = new RectTransform();
             AttachComponent(transformValue);
-            if (!asset) all.Add(this);
+            if (!asset) { all.Add(this); sceneVersion++; }
         }
 
         internal GameObject(GameObject original)
@@ -211,7 +180,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value) { return tag == value; }
 
         public void SetActive(bool value)
         {
@@ -219,6 +187,7 @@ namespace UnityEngine
             bool before = activeInHierarchy;
             if (!value) Lifecycle.Deactivate(this, before);
             activeSelfValue = value;
+            sceneVersion++;
             if (value && activeInHierarchy) Lifecycle.Activate(this);
         }
 
@@ -241,6 +210,7 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
+            sceneVersion++;
         }
 
         internal void RemoveComponent(Component component)
@@ -249,6 +219,7 @@ namespace UnityEngine
             Lifecycle.Destroyed(component);
             components.Remove(component);
             component.destroyed = true;
+            sceneVersion++;
         }
 
         internal void DestroyObject()
@@ -268,6 +239,7 @@ namespace UnityEngine
             if (transformValue.parent != null) transformValue.parent.children.Remove(transformValue);
             destroyed = true;
             all.Remove(this);
+            sceneVersion++;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -318,15 +290,6 @@ namespace UnityEngine
             foreach (Transform child in t.children) Collect(child, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformValue; t != null; t = t.parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
@@ -370,7 +333,6 @@ namespace UnityEngine
         /// <summary>Called on a copy made by Instantiate, before references are pointed at the copies.</summary>
         internal virtual void AfterClone() { }
 
-        public bool CompareTag(string value) { return gameObject.CompareTag(value); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
@@ -378,7 +340,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
@@ -437,20 +398,6 @@ namespace UnityEngine
             return StartCoroutine((System.Collections.IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[] { null }));
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine == null) return;
-            routine.Stop();
-            coroutines.Remove(routine);
-        }
-
-        public void StopCoroutine(System.Collections.IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.Runs(routine)) StopCoroutine(c);
-            }
-        }
 
         public void StopAllCoroutines()
         {
@@ -463,9 +410,6 @@ namespace UnityEngine
             invocations.Add(new Invocation(methodName, Time.time + Mathf.Max(0f, time), -1f));
         }
 
-        public void CancelInvoke() { invocations.Clear(); }
-
-        public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
     }
 
     internal class Invocation

@@ -41,6 +41,7 @@ namespace UnityEngine
             bool wasActive = gameObject.activeInHierarchy;
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = newParent;
+            GameObject.sceneVersion++;
             if (newParent != null) newParent.children.Add(this);
             if (worldPositionStays)
             {
@@ -130,11 +131,6 @@ namespace UnityEngine
             return new Vector3(Divide(local.x, scale.x), Divide(local.y, scale.y), Divide(local.z, scale.z));
         }
 
-        public void Rotate(Vector3 eulers) { localRotationValue = localRotationValue * Quaternion.Euler(eulers); }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void Rotate(Vector3 axis, float angle) { localRotationValue = localRotationValue * Quaternion.AngleAxis(angle, axis); }
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -162,15 +158,6 @@ namespace UnityEngine
             get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-        }
 
         public enum Axis { Horizontal = 0, Vertical = 1 }
     }

@@ -253,14 +253,10 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
         private bool isOnValue;
         private ToggleGroup groupValue;
 
         protected Toggle() { }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
         {
@@ -281,14 +277,7 @@ namespace UnityEngine.UI
                 if (isOnValue == value) return;
                 isOnValue = value;
                 if (value && groupValue != null) TurnOffOthers();
-                onValueChanged.Invoke(value);
             }
-        }
-
-        internal override void AfterClone()
-        {
-            base.AfterClone();
-            onValueChanged = new ToggleEvent();
         }
 
         private void TurnOffOthers()
@@ -311,18 +300,13 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         private float minValueField;
         private float maxValueField = 1f;
         private float valueField;
 
         protected Slider() { }
 
-        public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get { return minValueField; } set { minValueField = value; this.value = valueField; } }
-        public float maxValue { get { return maxValueField; } set { maxValueField = value; this.value = valueField; } }
 
         /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
         public float value
@@ -333,15 +317,9 @@ namespace UnityEngine.UI
                 float clamped = Mathf.Clamp(value, minValueField, maxValueField);
                 if (clamped == valueField) return;
                 valueField = clamped;
-                onValueChanged.Invoke(clamped);
             }
         }
 
-        internal override void AfterClone()
-        {
-            base.AfterClone();
-            onValueChanged = new SliderEvent();
-        }
     }
 
     public class Scrollbar : Selectable
@@ -364,7 +342,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        private Vector2 normalizedPositionValue;
 
         protected ScrollRect() { }
 
@@ -372,12 +349,6 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
 
-        /// <summary>The scroll position, 0..1 on each axis.</summary>
-        public Vector2 normalizedPosition
-        {
-            get { return normalizedPositionValue; }
-            set { normalizedPositionValue = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y)); }
-        }
     }
 
     /// <summary>
@@ -501,7 +472,8 @@ namespace UnityEngine.UI
             {
                 int count = Children().Count;
                 if (count == 0) return 0f;
-                int rows = (count + Columns() - 1) / Columns();
+                int columns = Columns();
+                int rows = (count + columns - 1) / columns;
                 return rows * cellSize.y + (rows - 1) * spacing.y;
             }
         }

@@ -40,6 +40,7 @@ public class FightNodePanel : GamePanel
         selectedProps = new Dictionary<long, bool>();
 
         attackButton.onClick.AddListener(AttackHandle);
+        for (int i = 0; i < itemSlots.Length; i++) itemSlots[i].AddListener(ItemClickHandler);
     }
 
     public override void AddListeners()
@@ -84,6 +85,13 @@ public class FightNodePanel : GamePanel
         WorldNodeModel worldNode = role.territory.GetNode(node);
 
         nameLabel.text = army.name;
+
+        // The level's ready props fill the item slots, none selected (the selections were cleared).
+        for (int i = 0; i < itemSlots.Length; i++)
+        {
+            itemSlots[i].propID = i < info.readyProps.Length ? info.readyProps[i] : 0;
+            itemSlots[i].isSelected = false;
+        }
 
         GoalInfo[] goals = info.goals;
         int grade = 0;

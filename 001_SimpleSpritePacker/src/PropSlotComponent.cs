@@ -1,8 +1,9 @@
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
 /// A slot for a prop that the player may take into a battle: the prop's id and whether it is
-/// selected, which its select image shows.
+/// selected, which its select image shows. Pressing it (Handler_Click) calls the listener.
 /// </summary>
 public class PropSlotComponent : GameComponent
 {
@@ -15,6 +16,8 @@ public class PropSlotComponent : GameComponent
 
     private bool selected;
 
+    private UnityAction<PropSlotComponent> callFun;
+
     public bool isSelected
     {
         get { return selected; }
@@ -23,5 +26,15 @@ public class PropSlotComponent : GameComponent
             selected = value;
             selectImage.enabled = value;
         }
+    }
+
+    public void AddListener(UnityAction<PropSlotComponent> callback)
+    {
+        callFun = callback;
+    }
+
+    public void Handler_Click()
+    {
+        if (callFun != null) callFun(this);
     }
 }

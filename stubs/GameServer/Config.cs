@@ -20,7 +20,7 @@ namespace GameServer
     }
     internal class NpcCfg { public int Id, Age, Exp, Coin; public string Name; }
     internal class PropCfg { public int Id, Diamond, Power, Coin; }
-    internal class StoreCfg { public int Id, Price, Gain, Prop; }
+    internal class StoreCfg { public int Id, Price, Gain, Prop, PriceType; }
     internal class CorpsUpCfg { public int Grade, BuildGrade, Coin, Attack; }
     internal class MissionCfg { public int Id, Pre, Coin, Diamond, Power, Exp; public Dictionary<int, int> Conditions = new Dictionary<int, int>(), Props = new Dictionary<int, int>(); }
     internal class VipCfg { public int Grade, Gem, Slot, CostMoney; public double ActiveSon, ActiveGrandson; }
@@ -75,7 +75,7 @@ namespace GameServer
             XElement store = Load(dir, "Store");
             if (store != null)
                 foreach (XElement s in store.Elements("item"))
-                    Store.Add(new StoreCfg { Id = I(s, "id"), Price = I(s, "price_now"), Gain = I(s, "gain_count"), Prop = I(s, "prop") });
+                    Store.Add(new StoreCfg { Id = I(s, "id"), Price = I(s, "price_now"), Gain = I(s, "gain_count"), Prop = I(s, "prop"), PriceType = I(s, "price_type") });
             XElement corps = Load(dir, "CorpsUp");
             if (corps != null)
                 foreach (XElement c in corps.Elements("item"))

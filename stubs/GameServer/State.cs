@@ -36,6 +36,8 @@ namespace GameServer
         public int TotalInvite, WillReward, TotalReward;
         // Every battle is PvE: zones are held by the role or by NPCs, so the PvP counts stay 0.
         public int Battles, PveWin, PveFail, HitBacks, Score, MapLv, LastNode, LastDir, PendingAttack;
+        /// <summary>The props bought in the pending battle when its time or soldiers ran out.</summary>
+        public int BattleBuys;
         public SortedDictionary<int, List<int>> FbAwards = new SortedDictionary<int, List<int>>();
         public List<long> Gifted = new List<long>();
         public SortedDictionary<int, Zone> Zones = new SortedDictionary<int, Zone>();

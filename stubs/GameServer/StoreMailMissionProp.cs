@@ -204,6 +204,7 @@ namespace GameServer
                 case 2: // UseProp
                 {
                     long id = r.Long("PropID");
+                    if (role.PendingAttack != 0 && !role.Props.ContainsKey(id)) BuyInBattle(role, id);
                     UseProps(role, new[] { new KeyValuePair<long, int>(id, 1) });
                     int left;
                     role.Props.TryGetValue(id, out left);
@@ -214,6 +215,21 @@ namespace GameServer
                     return Body();
             }
             throw new OpError(Err.System);
+        }
+
+        /// <summary>
+        /// A prop used in a battle (the time or soldiers PopBuyWindow sells) that the pack lacks is bought
+        /// for gems: its store price once more for each one bought in the battle, as StoreItemInfo.GetPrice.
+        /// </summary>
+        private void BuyInBattle(Role role, long id)
+        {
+            StoreCfg item = cfg.Store.FirstOrDefault(s => s.Prop == id && s.PriceType == 71); // AttributeType.Gem
+            if (item == null) throw new OpError(Err.NotExist);
+            int cost = item.Price * (role.BattleBuys + 1);
+            if (role.Diamond < cost) throw new OpError(Err.Gem);
+            role.Diamond -= cost;
+            role.BattleBuys++;
+            GiveProp(role, id, 1);
         }
 
         /// <summary>Takes props from the pack (all or none) and adds the gems, power and coins they hold.</summary>

@@ -149,6 +149,7 @@ namespace GameServer
             }
             role.Battles++;
             role.PendingAttack = id;
+            role.BattleBuys = 0;
             role.LastNode = id;
             return new Dictionary<string, object>
             {

@@ -156,6 +156,79 @@ namespace SelneRo.Tests
             }
         }
 
+        /// <summary>
+        /// Node 103 (a PVE_Time level of 60 s) once 102 is won: at 0 s the battle stops on PopBuyWindow;
+        /// Sure buys 10 s for 10 gems and it goes on, the next costs 20, Close loses.
+        /// </summary>
+        [Fact]
+        public void RunningOutOfTimeOffersMoreForGemsAndClosingLoses()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                PlayToWin(game, AttackNext(game)).Handler_Close();
+                game.Step(3f);
+                float gems = TestGame.Role.gem.basic;
+                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+                game.Step(5f);
+                PopTimePanel panel = Assert.IsType<PopTimePanel>(Attack(game));
+                game.Step(62f);
+                PopBuyWindow window = game.Find<PopBuyWindow>();
+                Assert.Equal("10", window.gemCostComp.label.text);
+                window.Handler_Sure();
+                game.Step(1f);
+                Assert.Null(game.Find<PopBuyWindow>());
+                Assert.InRange(panel.surplusTime, 8, 10);
+                game.Step(10f);
+                Assert.Equal("20", game.Find<PopBuyWindow>().gemCostComp.label.text);
+                game.Find<PopBuyWindow>().Handler_Close();
+                game.Step(3f);
+                Assert.False(game.Find<PopResultPanel>().isWin);
+                Assert.Equal(gems - 10, TestGame.Role.gem.basic);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
+        /// The level's ready props (4001, 4002) fill FightNodePanel's slots: an owned one is taken, one to
+        /// buy needs its price in gems (or the buy-gem prompt opens) and is bought before the attack; the
+        /// server takes both and the War Horn's 5 soldiers join the 150.
+        /// </summary>
+        [Fact]
+        public void SelectedReadyPropsGoIntoTheAttackOwnedOrBought()
+        {
+            FightNodePanel prefab = Resources.Load<FightNodePanel>("FightNodePanel");
+            if (prefab.itemSlots.Length == 0)
+            {
+                Func<PropSlotComponent> slot = () => UnityEngine.Object.Instantiate(Resources.Load<PropSlotComponent>("PropSlotComponent"), prefab.transform);
+                prefab.itemSlots = new[] { slot(), slot() }; // as the editor saved the panel
+            }
+            using (TestGame game = TestGame.NewRole())
+            {
+                GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 4 } }, ZStart.Core.Enum.AttributeType.gem);
+                game.Step(0.5f);
+                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+                game.Step(5f);
+                PropSlotComponent[] slots = game.Find<FightNodePanel>().itemSlots;
+                Assert.Equal(new long[] { 4001, 4002 }, slots.Select(s => s.propID));
+                slots[1].Handler_Click(); // 15 gems of 10
+                Assert.False(slots[1].isSelected);
+                game.Find<AlertTipWindow>().Handler_Close();
+                GameSession.Instance.messager.mail.AcceptGift("System_1"); // the welcome mail's 50 gems
+                game.Step(0.5f);
+                slots[1].Handler_Click();
+                slots[0].Handler_Click();
+                Assert.True(slots[0].isSelected && slots[1].isSelected);
+
+                PopFightPanel panel = Attack(game);
+                Assert.Equal(new long[] { 4001, 4002 }, GameSession.Instance.fightProxy.readyProps.OrderBy(p => p));
+                Assert.Equal(155, panel.popGroup.maxSoldiers);
+                Assert.Equal(3, TestGame.Role.pack.GetCountInPack(4001));
+                Assert.Equal(0, TestGame.Role.pack.GetCountInPack(4002));
+                Assert.Equal(45, TestGame.Role.gem.basic);
+                Assert.Empty(game.errors);
+            }
+        }
+
         /// <summary>Power is bought up to the most (100) for half a gem a point; with too few gems the server refuses.</summary>
         [Fact]
         public void PowerIsRefilledForGemsAndRefusedWhenTheGemsAreShort()

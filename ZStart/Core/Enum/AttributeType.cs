@@ -32,7 +32,7 @@ namespace ZStart.Core.Enum
         AttInterval = 24,
         B_Element = 25,
         BasicDefence = 26,
-        BasicGem = 27,
+        BasicGem = Gem, // the gems a role holds (gem.basic), as FightNodePanel buys its ready props
         BasicHp = 28,
         BatchScore = 29,
         BattleTime = 30,

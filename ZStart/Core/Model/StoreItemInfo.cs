@@ -20,11 +20,12 @@ namespace ZStart.Core.Model
         public int gainNumber = 0;
 
         /// <summary>
-        /// The price of a number of items.
+        /// The price of one more item after count bought (in a battle, its buyNumber): the price
+        /// once more for each, e.g. 10, 20, 30.
         /// </summary>
         public int GetPrice(int count)
         {
-            return priceNumber * count;
+            return priceNumber * (count + 1);
         }
     }
 }

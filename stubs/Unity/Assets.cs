@@ -250,10 +250,16 @@ namespace UnityEngine
 
         private static GameObject Child(Transform parent, string name)
         {
-            GameObject child = new GameObject(name, true);
+            GameObject child = new GameObject(name, parent.gameObject.isAsset);
             child.transform.parentValue = parent;
             parent.children.Add(child.transform);
             return child;
+        }
+
+        /// <summary>An element of an array of a [Serializable] class as the editor saves it: its references filled by a group named after it under the owner.</summary>
+        internal static object Element(Type type, Transform owner, string name)
+        {
+            return FillFields(Activator.CreateInstance(type), type, Child(owner, name).transform, new List<Type> { type });
         }
 
         internal static bool IsSerialized(FieldInfo f)
@@ -482,9 +488,26 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) Register(child.gameObject, asset);
         }
 
-        private static void Remap(Component c, Dictionary<Object, Object> map)
+        private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>A [Serializable] class of the game: saved by value, so a copy holds its own (to a depth, as the editor saves it).</summary>
+        private static bool IsValue(Type type)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Transform) && t != typeof(Component); t = t.BaseType)
+            return type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(Object).Assembly && type.Assembly != typeof(object).Assembly;
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value == null || depth > 6) return value;
+            object copy = memberwiseClone.Invoke(value, null);
+            Remap(copy, map, depth + 1);
+            return copy;
+        }
+
+        /// <summary>Points the references of a copied component, or of a value it holds, at the copies.</summary>
+        private static void Remap(object c, Dictionary<Object, Object> map, int depth = 0)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Transform) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -504,6 +527,13 @@ namespace UnityEngine
                             Object item = copy.GetValue(i) as Object;
                             if (!ReferenceEquals(item, null) && map.TryGetValue(item, out mapped)) copy.SetValue(mapped, i);
                         }
+                        f.SetValue(c, copy);
+                    }
+                    else if (IsValue(f.FieldType)) f.SetValue(c, CopyValue(value, map, depth));
+                    else if (value is Array && IsValue(f.FieldType.GetElementType()))
+                    {
+                        Array copy = (Array)((Array)value).Clone();
+                        for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map, depth), i);
                         f.SetValue(c, copy);
                     }
                     else if (value is IList && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))

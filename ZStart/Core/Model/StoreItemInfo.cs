@@ -20,11 +20,12 @@ namespace ZStart.Core.Model
         public int gainNumber = 0;
 
         /// <summary>
-        /// The price of a number of items.
+        /// The price of the next item when count have been bought (in a battle): each costs priceNumber
+        /// more than the one before, so the first costs priceNumber.
         /// </summary>
         public int GetPrice(int count)
         {
-            return priceNumber * count;
+            return priceNumber * (count + 1);
         }
     }
 }

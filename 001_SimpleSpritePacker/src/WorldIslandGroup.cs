@@ -250,6 +250,7 @@ public class WorldIslandGroup : GameGroup
         // The notice data is the node id as text. It is parsed as a long to match the found-node
         // lookup.
         long     id    = long.Parse(data.ToString());
+        GameSession.Instance.fightProxy.UpdateArmys(id);
         Alert.Close();
         WorldNodeUnit slot = GetSlotInFound(id);
         ZUIController.HidePanel<FightNodePanel>();

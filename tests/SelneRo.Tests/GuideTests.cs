@@ -49,6 +49,19 @@ namespace SelneRo.Tests
             }
         }
 
+        /// <summary>A guide step's battle node, attacked with no node panel ever shown, opens that node's battle.</summary>
+        [Fact]
+        public void AGuideStepsBattleNodeOpensItsBattle()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                GameSession.Instance.messager.world.TryAttackIsland(102, null); // as GuideGroup closes such a step
+                game.Step(1f);
+                Assert.Contains("Bandit Scout", TestGame.Texts(game.Find<PopNumberPanel>()));
+                Assert.Null(game.Find<WorldPanel>());
+            }
+        }
+
         /// <summary>The mission panel lists the open missions; a finished one's award is claimed and leaves the list.</summary>
         [Fact]
         public void AFinishedMissionsAwardIsClaimed()

@@ -80,9 +80,9 @@ namespace SelneRo.Tests
             }
         }
 
-        /// <summary>A double tap sends the mail twice: the gift is added once, the second is refused.</summary>
+        /// <summary>A double tap sends the mail once (the same request waiting is not queued again): the gift is added once.</summary>
         [Fact]
-        public void AcceptingAGiftTwiceIsRefused()
+        public void AcceptingAGiftTwiceAddsItOnce()
         {
             using (TestGame game = TestGame.NewRole())
             {
@@ -91,7 +91,7 @@ namespace SelneRo.Tests
                 mail.Handler_Receive();
                 game.Step(0.5f);
                 Assert.Equal(105, (int)TestGame.Role.power.basic);
-                Assert.Equal("This has already been done.", TestGame.Tip);
+                Assert.NotEqual("This has already been done.", TestGame.Tip);
             }
         }
 

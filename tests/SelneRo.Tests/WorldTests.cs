@@ -141,5 +141,18 @@ namespace SelneRo.Tests
                 Assert.Empty(game.errors);
             }
         }
+
+        /// <summary>When the invade timer runs out, the check that each fixed step sends goes out once and its notice stays open.</summary>
+        [Fact]
+        public void TheInvasionNoticeStaysOpenWhenTheTimerRunsOut()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                Win(game, 102);
+                game.Step(900f);
+                game.Step(1f);
+                Assert.Equal("You were invaded and lost 1 nodes.", game.Find<InvadeTipWindow>().tipLabel.text);
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using ZStart.Core.Enum;
@@ -19,6 +20,11 @@ namespace ZStart.Core.Controller
             public int channel;
             public string url;
             public WWWForm form;
+
+            public bool Same(LoadInfo other)
+            {
+                return other != null && other.key == key && (other.form == null ? form == null : form != null && other.form.data.SequenceEqual(form.data));
+            }
         }
 
         /// <summary>
@@ -30,6 +36,7 @@ namespace ZStart.Core.Controller
         private static readonly Dictionary<int, UnityAction<HttpStateType, string>> listeners = new Dictionary<int, UnityAction<HttpStateType, string>>();
         private static readonly List<LoadInfo> queue = new List<LoadInfo>();
         private static readonly List<LoadInfo> failed = new List<LoadInfo>();
+        private static LoadInfo sending;
         private bool running = false;
 
         private static ZWWWController Instance
@@ -59,7 +66,10 @@ namespace ZStart.Core.Controller
 
         public static void Load(string key, int channel, string url, WWWForm form)
         {
-            queue.Add(new LoadInfo { key = key, channel = channel, url = url, form = form });
+            // A request with the same key and form as one waiting or being sent is not queued again.
+            LoadInfo info = new LoadInfo { key = key, channel = channel, url = url, form = form };
+            if (info.Same(sending) || queue.Exists(info.Same)) return;
+            queue.Add(info);
             Instance.Pump();
         }
 
@@ -93,8 +103,10 @@ namespace ZStart.Core.Controller
             {
                 LoadInfo info = queue[0];
                 queue.RemoveAt(0);
+                sending = info;
                 WWW www = new WWW(info.url, info.form);
                 yield return www;
+                sending = null;
                 HttpStateType state = GetState(www.error);
                 if (state != HttpStateType.Success)
                 {
@@ -130,6 +142,7 @@ namespace ZStart.Core.Controller
         void OnDisable()
         {
             running = false;
+            sending = null;
         }
     }
 }

@@ -10,7 +10,8 @@ namespace ZStart.Core.Controller
 {
     /// <summary>
     /// Sends the queued requests one after another and hands each reply's text, with its state, to
-    /// the listener of the request's channel. Requests that fail are kept for AutoLoad.
+    /// the listener of the request's channel. Requests that could not be sent (Network) are kept for
+    /// AutoLoad.
     /// </summary>
     public class ZWWWController : MonoBehaviour
     {
@@ -111,7 +112,7 @@ namespace ZStart.Core.Controller
                 if (state != HttpStateType.Success)
                 {
                     ZLog.Warning("Request " + info.key + " failed: " + www.error);
-                    failed.Add(info);
+                    if (state == HttpStateType.Network) failed.Add(info);
                 }
                 UnityAction<HttpStateType, string> listener;
                 if (listeners.TryGetValue(info.channel, out listener))

@@ -109,7 +109,7 @@ namespace UnityEngine
         /// <summary>One identifier per machine and user, as on a real device.</summary>
         public static string deviceUniqueIdentifier
         {
-            get { return "device-" + Math.Abs((Environment.MachineName + "/" + Environment.UserName).GetHashCode()).ToString("x8"); }
+            get { return "device-" + Convert.ToHexStringLower(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName)), 0, 4); }
         }
     }
 

@@ -39,8 +39,10 @@ public class ConfigContext
         {
             string text = StringUtil.GetTextByPath("Config/" + type);
             if (string.IsNullOrEmpty(text)) continue;
-            // A local map reads its level files from Config/ too.
+            // A local map reads its level files from Config/ too, as the path lists do their prop and skill files.
             if (type == ConfigFileTypeEnum.PVEMap) proxy.ParsePVEMapConfig(text, true);
+            else if (type == ConfigFileTypeEnum.PropsPath) proxy.ParsePropPathConfig(text, true);
+            else if (type == ConfigFileTypeEnum.SkillsPath) proxy.ParseSkillPathConfig(text, true);
             else proxy.AddFirstFile(type.ToString(), type, text);
         }
         proxy.ParseAllFile();

@@ -43,6 +43,8 @@ namespace GameServer
         /// <summary>GameConfig.xml: the most power a role holds, and the gems one point of it costs.</summary>
         public int PowerMax;
         public double PowerGem;
+        /// <summary>GameConfig.xml: the gems for binding an inviter's code, and for each invitee (as InviteBindWindow shows them).</summary>
+        public int CodeAward, InviteAward;
         /// <summary>MapFB.xml: a dungeon's star rewards, by "grade/star": the props and their numbers.</summary>
         public Dictionary<string, Dictionary<long, int>> FbAwards = new Dictionary<string, Dictionary<long, int>>();
 
@@ -55,10 +57,11 @@ namespace GameServer
                     foreach (XElement n in block.Elements("node"))
                     {
                         XElement rely = n.Element("rely");
-                        // A slot such as "E5": the column's letters (as PropUtil.StringToSlot counts them), then the row.
-                        string slot = ((string)n.Attribute("slot") ?? "A0").ToUpperInvariant();
+                        // A slot such as "E5": the column's letters (as PropUtil.StringToSlot counts them), then the row;
+                        // "0" (a dungeon level) has no place on the map.
+                        string slot = ((string)n.Attribute("slot") ?? "0").ToUpperInvariant();
                         int letters = slot.TakeWhile(char.IsLetter).Count();
-                        Nodes.Add(new NodeCfg { Row = int.Parse(slot.Substring(letters)), Column = (letters - 1) * 26 + slot[letters - 1] - 'A' + 1, Id = I(n, "id"), Type = I(n, "type"), Npc = I(n, "npc"), Grade = I(block, "grade"), Tile = rely != null, StarCost = I(rely, "cp"), PowerCost = I(rely, "proficient"), CoinCost = I(rely, "gcoin") });
+                        Nodes.Add(new NodeCfg { Row = int.Parse(slot.Substring(letters)), Column = letters == 0 ? 0 : (letters - 1) * 26 + slot[letters - 1] - 'A' + 1, Id = I(n, "id"), Type = I(n, "type"), Npc = I(n, "npc"), Grade = I(block, "grade"), Tile = rely != null, StarCost = I(rely, "cp"), PowerCost = I(rely, "proficient"), CoinCost = I(rely, "gcoin") });
                     }
             XElement npc = Load(dir, "NPC");
             if (npc != null)
@@ -101,6 +104,8 @@ namespace GameServer
                 {
                     if ((string)item.Attribute("type") == "Power_Max") PowerMax = I(item, "value");
                     else if ((string)item.Attribute("type") == "Power_Gem") PowerGem = D(item, "value");
+                    else if ((string)item.Attribute("type") == "Corps_Code_Award") CodeAward = I(item, "value");
+                    else if ((string)item.Attribute("type") == "Corps_Commission_Player") InviteAward = I(item, "value");
                 }
             XElement fb = Load(dir, "MapFB");
             if (fb != null)

@@ -20,7 +20,7 @@ namespace GameServer
                     if (role.ParentId != 0) throw new OpError(Err.Opened);
                     for (Role p = parent; p != null; p = Parent(p)) if (p == role) throw new OpError(Err.Required);
                     BindParent(role, parent);
-                    return new Dictionary<string, object> { { "ParentID", parent.Id }, { "AddDiamond", BindGems } };
+                    return new Dictionary<string, object> { { "ParentID", parent.Id }, { "AddDiamond", cfg.CodeAward } };
                 }
                 case 2: // GetMember
                     return MemberRecord(MemberOf(role, r.Long("Memberid")));
@@ -51,7 +51,7 @@ namespace GameServer
                     CorpsUpCfg up = cfg.Up(m.Legion + 1);
                     if (up == null) throw new OpError(Err.Strongest);
                     if (role.Lv < up.BuildGrade) throw new OpError(Err.Required);
-                    if (role.Coin < up.Coin) throw new OpError(Err.Gem);
+                    if (role.Coin < up.Coin) throw new OpError(Err.Required);
                     role.Coin -= up.Coin;
                     m.Legion++;
                     AddExp(role, 10);
@@ -85,9 +85,9 @@ namespace GameServer
                         { "WillDividends", (int)yesterday.Sum(d => d.Paid * (d.Grandson ? v.ActiveGrandson : v.ActiveSon)) }
                     };
                 }
-                case 11: // GetInviteAward: 10 gems for each invitee not yet rewarded
+                case 11: // GetInviteAward: the gems of each invitee not yet rewarded
                 {
-                    int count = role.WillReward, gems = 10 * count;
+                    int count = role.WillReward, gems = cfg.InviteAward * count;
                     role.WillReward = 0;
                     role.TotalReward += count;
                     role.Diamond += gems;

@@ -182,12 +182,12 @@ namespace GameServer
 
         /// <summary>
         /// The zones a role sees at a map level: the block's nodes that need no opening (a rely cost),
-        /// and, once, every dungeon level (locked by the client until the FB menu opens).
+        /// and, once, every dungeon node, its gate and its levels (locked by the client until the FB menu opens).
         /// </summary>
         private void AddMapZones(Role role, int grade)
         {
             foreach (NodeCfg n in cfg.Nodes)
-                if (!role.Zones.ContainsKey(n.Id) && ((n.Grade == grade && !n.Tile && !Config.IsFbLevel(n)) || (grade == 0 && Config.IsFbLevel(n))))
+                if (!role.Zones.ContainsKey(n.Id) && ((n.Grade == grade && !n.Tile && n.Type != Config.FB) || (grade == 0 && n.Type == Config.FB)))
                     role.Zones[n.Id] = new Zone { Id = n.Id, Npc = n.Npc, Owned = Config.OwnedAtStart(n) };
         }
     }

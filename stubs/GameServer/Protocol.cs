@@ -18,7 +18,10 @@ namespace GameServer
         public OpError(int code) : base("ErrID " + code) { Code = code; }
     }
 
-    /// <summary>The ExceptionState codes that the stand-in answers with, plus 54 for an unpaid payment.</summary>
+    /// <summary>
+    /// The ExceptionState codes that the stand-in answers with, plus 54 for an unpaid payment. The client
+    /// has no code for too few coins: a coin shortfall answers Required (Node_RequiredFail).
+    /// </summary>
     internal static class Err
     {
         public const int NoAccount = 1, PhoneExists = 3, PhoneCode = 4, BindFailed = 5, LoginFailed = 6,

@@ -178,14 +178,11 @@ namespace GameServer
             return m;
         }
 
-        /// <summary>Gems a role gets for binding an inviter's code.</summary>
-        private const int BindGems = 20;
-
         /// <summary>Joins a role to its parent: the parent's invite counts and corps reserve, the child's gems.</summary>
         private void BindParent(Role child, Role parent)
         {
             child.ParentId = parent.Id;
-            child.Diamond += BindGems;
+            child.Diamond += cfg.CodeAward;
             parent.TotalInvite++;
             parent.WillReward++;
             parent.Members[child.Id] = new Member { Id = child.Id, Role = child, Name = child.Name, Sex = child.Sex };

@@ -102,7 +102,7 @@ namespace GameServer
                     }
                     if (buys.Count == 0) throw new OpError(Err.Required);
                     int cost = buys.Sum(b => b.Key.Price * b.Value);
-                    if ((r.Opt == 6 ? role.Diamond : role.Coin) < cost) throw new OpError(Err.Gem);
+                    if ((r.Opt == 6 ? role.Diamond : role.Coin) < cost) throw new OpError(r.Opt == 6 ? Err.Gem : Err.Required);
                     if (r.Opt == 6) role.Diamond -= cost; else role.Coin -= cost;
                     List<object> items = new List<object>();
                     foreach (KeyValuePair<StoreCfg, int> b in buys)

@@ -149,7 +149,7 @@ namespace GameServer
             }
             role.Battles++;
             role.PendingAttack = id;
-            role.LastNode = id;
+            if (!Config.IsFbLevel(n)) role.LastNode = id; // the horse stands beside it on the world map
             return new Dictionary<string, object>
             {
                 { "Zone", ZoneRecord(z) }, { "TotalBattleCount", role.Battles }, { "LastPower", role.Power },

@@ -41,7 +41,7 @@ namespace SelneRo.Tests
             FrameLoop.Advance(1f);
 
             Assert.Equal(63 * 17, map.tileBox.childCount);
-            Assert.Equal(ConfigContext.Instance.proxy.world.blocks.Sum(b => b.nodes.Count), map.allIslands.Count);
+            Assert.Equal(ConfigContext.Instance.proxy.world.blocks.Sum(b => b.nodes.Count(n => n.slot.row > 0)), map.allIslands.Count); // a dungeon level has no slot
             Assert.Contains(map.allIslands, unit => unit.name == "slot-101-(E,5)" && unit.info.ID == 101);
 
             Assert.True(GUI.Press("Test"));

@@ -148,7 +148,7 @@ namespace SelneRo.Tests
             }
         }
 
-        /// <summary>A wrong invite code is refused; the inviter's binds once, for 20 gems, and the bind box goes.</summary>
+        /// <summary>A wrong invite code is refused; the inviter's binds once, for the gems the window shows, and the bind box goes.</summary>
         [Fact]
         public void AnInviteCodeBindsTheInviter()
         {
@@ -166,7 +166,8 @@ namespace SelneRo.Tests
                 window.Handler_BindSure();
                 game.Step(0.5f);
                 Assert.Equal(inviter.id, TestGame.Role.parent);
-                Assert.Equal(70, (int)TestGame.Role.gem.basic);
+                Assert.Equal("50", window.bindComp.label.text); // GameConfig.xml's Corps_Code_Award
+                Assert.Equal(50 + 50, (int)TestGame.Role.gem.basic);
                 Assert.False(window.bindBox.activeSelf);
                 Assert.True(game.errors.Count == 0, string.Join("\n", game.errors));
             }

@@ -29,6 +29,7 @@ namespace SelneRo.Tests
             ConfigContext config = new ConfigContext();
             config.Load();
             ConfigProxy proxy = config.proxy;
+            Func<XElement, XElement> listed = p => XDocument.Load(Path.Combine(Application.dataPath, "Config", (string)p.Attribute("path") + ".xml")).Root;
             Dictionary<string, Func<XDocument, int>> parsed = new Dictionary<string, Func<XDocument, int>>
             {
                 { "World/node", doc => proxy.world.blocks.Sum(b => b.nodes.Count) },
@@ -46,6 +47,8 @@ namespace SelneRo.Tests
                 { "Scene/scene", doc => proxy.sceneList.Count },
                 { "Bundle/bundle", doc => proxy.bundleList.Count },
                 { "Skill/attribute", doc => proxy.skillList.Sum(k => k.attributes.Count) },
+                { "SkillsPath/prop", doc => doc.Descendants("prop").Count(p => config.GetSkillInfo(long.Parse((string)listed(p).Attribute("templet"))) != null) },
+                { "PropsPath/prop", doc => doc.Descendants("prop").Count(p => listed(p).Elements("advanced").All(a => proxy.propCollection.GetAttribute(long.Parse((string)a.Attribute("id"))) != null)) },
                 { "AbilityEffect/relate", doc => proxy.abilityEffects.Count },
                 { "PopCell/slot", doc => proxy.popEffect.infoList.Count },
                 { "PopTemplet/templet", doc => proxy.popMap.levels.Count },

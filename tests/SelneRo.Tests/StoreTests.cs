@@ -53,6 +53,52 @@ namespace SelneRo.Tests
             }
         }
 
+        /// <summary>The second Power Drink (200 coins) is refused for the coins held: a tip, not the buy-gems prompt.</summary>
+        [Fact]
+        public void APropDearerThanTheCoinsHeldIsRefusedWithATip()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                Buy(game, "Power Drink", 2);
+                Assert.Equal(1, TestGame.Role.pack.GetProp(4004L).number);
+                Assert.Equal("The requirements are not met.", TestGame.Tip);
+                Assert.Null(game.Find<AlertTipWindow>());
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
+        /// The dungeon's first star award holds a VIP coupon (a Promotion prop, PropsPath.xml): the world's
+        /// discount button shows, and the VIP screen it opens offers VIP 1 at the coupon's discount.
+        /// </summary>
+        [Fact]
+        public void AVIPCouponWonInTheDungeonOffersItsDiscount()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                SelneRo.IO.Messager.WorldMessager world = GameSession.Instance.messager.world;
+                ZStart.Core.Controller.ZUIController.HidePanel<WorldPanel>();
+                world.TryAttackIsland(201, null);
+                game.Step(0.5f);
+                world.TryBattleOver(true, 201, true, 1, 100);
+                game.Step(0.5f);
+                world.GetFBAwards(10, 1);
+                game.Step(0.5f);
+                GameSession.Instance.messager.prop.GetAllProps(); // as WorldFBPanel does on the award
+                ZStart.Core.Controller.ZUIController.DisplayPanel<WorldPanel>();
+                game.Step(3f);
+                MenuTopGroup menu = game.Find<MenuTopGroup>();
+                Assert.True(menu.discountButton.isActiveAndEnabled);
+                menu.Handler_Insterest();
+                game.Step(0.5f);
+                VIPPanel panel = game.Find<VIPPanel>();
+                panel.rightButton.OnPointerClick(new PointerEventData { button = PointerEventData.InputButton.Left });
+                Assert.True(panel.discountButton.isActiveAndEnabled);
+                Assert.Equal("VIP discount: 0.5", panel.discountButton.label.text);
+                Assert.Empty(game.errors);
+            }
+        }
+
         [Fact]
         public void AVIPLevelIsBoughtOnlyOnceThePaymentIsMade()
         {

@@ -41,7 +41,8 @@ namespace SelneRo.Tests
                 Assert.Equal(name, TestGame.Role.master.name);
                 WorldIslandGroup world = game.Find<WorldIslandGroup>();
                 Assert.Equal(101, world.GetSlotByType(WorldNodeType.Castle).id);
-                Assert.Equal(new[] { 101, 102, 103, 105, 106, 201, 202 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
+                // The dungeon's levels are on its own map, not the world's.
+                Assert.Equal(new[] { 101, 102, 103, 105, 106 }, world.foundIslands.Where(s => s.view.isActiveAndEnabled).Select(s => s.id).OrderBy(id => id));
                 Assert.Equal(new[] { "0", "6" }, new[] { 104, 107 }.Select(id => Tile(game, id).costLabel.text));
                 Assert.True(world.fightButton.isActiveAndEnabled);
                 Assert.Empty(game.errors);
@@ -77,6 +78,40 @@ namespace SelneRo.Tests
                 game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
                 game.Step(8f);
                 Assert.True(TestGame.Role.territory.HasNode(107));
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
+        /// A won node's effects (World.xml): its HP bonus in the home city, its ice bonus in the tip's
+        /// window (its skill in PopTemplet.xml), its output in its own window; the 3 stars won on the
+        /// world's map are not the dungeon's.
+        /// </summary>
+        [Fact]
+        public void AWonNodesBonusesShowInTheHomeCityAndItsWindows()
+        {
+            OwnNodeWindow saved = Resources.Load<OwnNodeWindow>("OwnNodeWindow");
+            if (saved.iconComps.Length == 0) saved.iconComps = new[] { UnityEngine.Object.Instantiate(Resources.Load<IconLabelComponent>("IconLabelComponent"), saved.transform) };
+            using (TestGame game = TestGame.NewRole())
+            {
+                Win(game, 102);
+                WorldIslandGroup world = game.Find<WorldIslandGroup>();
+                Assert.Equal("0/6", world.GetSlotInAll(106).view.nameLabel.text);
+                world.GetSlotInAll(101).view.OnPointerClick(new PointerEventData());
+                game.Step(0.5f);
+                HomeCityPanel home = game.Find<HomeCityPanel>();
+                Assert.Equal("50", home.hpComp.label.text);
+                home.Handler_IceTip();
+                game.Step(0.5f);
+                OwnNodeWindow window = game.Find<OwnNodeWindow>();
+                Assert.Equal("Ice Ward", window.titleLabel.text);
+                Assert.Equal("5", window.iconComps[0].label.text);
+                window.Handler_Close();
+                home.Handler_Close();
+                game.Step(0.5f);
+                world.GetSlotInAll(102).view.OnPointerClick(new PointerEventData());
+                game.Step(0.5f);
+                Assert.Equal("Wood output +2", game.Find<OwnNodeWindow>().iconComps[0].label.text);
                 Assert.Empty(game.errors);
             }
         }

@@ -31,7 +31,7 @@ namespace ZStart.Core.Enum
         Box = 42,
         Prop = 43,
         Promotion = 44,
-        Discount = 45,
+        Discount = Promotion,
         Money = 46,
         ETCETERA = 47,
     }

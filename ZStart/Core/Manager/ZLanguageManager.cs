@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using ZStart.Core.Util;
 
@@ -29,7 +30,8 @@ namespace ZStart.Core.Manager
         {
             string text;
             if (!table.TryGetValue(key, out text)) return key;
-            return args == null || args.Length == 0 ? text : string.Format(text, args);
+            // Asked for without its values (VIPPanel's gem bonus, its number shown beside it), a text shows none.
+            return args == null || args.Length == 0 ? Regex.Replace(text, @" ?\{\d+\}", "") : string.Format(text, args);
         }
 
         public static string GetPopupwin(string key, params object[] args)

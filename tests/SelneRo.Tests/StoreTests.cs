@@ -95,6 +95,7 @@ namespace SelneRo.Tests
                 panel.rightButton.OnPointerClick(new PointerEventData { button = PointerEventData.InputButton.Left });
                 Assert.True(panel.discountButton.isActiveAndEnabled);
                 Assert.Equal("VIP discount: 0.5", panel.discountButton.label.text);
+                Assert.Equal("Gem bonus", panel.upGemComp.label.text); // its number beside it, not in it
                 Assert.Empty(game.errors);
             }
         }

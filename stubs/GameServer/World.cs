@@ -150,7 +150,7 @@ namespace GameServer
             role.Battles++;
             role.PendingAttack = id;
             role.BattleBuys = 0;
-            role.LastNode = id;
+            if (!Config.IsFbLevel(n)) role.LastNode = id; // the horse stands beside it on the world map
             return new Dictionary<string, object>
             {
                 { "Zone", ZoneRecord(z) }, { "TotalBattleCount", role.Battles }, { "LastPower", role.Power },

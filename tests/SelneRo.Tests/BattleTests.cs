@@ -116,8 +116,8 @@ namespace SelneRo.Tests
             if (map.levels.Length == 0)
             {
                 // The map's prefab as the editor saved it: its level buttons and star award buttons.
-                map.levels = new[] { UnityEngine.Object.Instantiate(Resources.Load<FBLevelComponent>("FBLevelComponent"), map.transform) };
-                map.awardButtons = new[] { UnityEngine.Object.Instantiate(Resources.Load<AnimationButton>("AnimationButton"), map.transform) };
+                map.levels = new[] { TestGame.Saved<FBLevelComponent>(map) };
+                map.awardButtons = new[] { TestGame.Saved<AnimationButton>(map) };
             }
             using (TestGame game = TestGame.NewRole())
             {
@@ -197,11 +197,7 @@ namespace SelneRo.Tests
         public void SelectedReadyPropsGoIntoTheAttackOwnedOrBought()
         {
             FightNodePanel prefab = Resources.Load<FightNodePanel>("FightNodePanel");
-            if (prefab.itemSlots.Length == 0)
-            {
-                Func<PropSlotComponent> slot = () => UnityEngine.Object.Instantiate(Resources.Load<PropSlotComponent>("PropSlotComponent"), prefab.transform);
-                prefab.itemSlots = new[] { slot(), slot() }; // as the editor saved the panel
-            }
+            if (prefab.itemSlots.Length == 0) prefab.itemSlots = new[] { TestGame.Saved<PropSlotComponent>(prefab), TestGame.Saved<PropSlotComponent>(prefab) }; // as the editor saved the panel
             using (TestGame game = TestGame.NewRole())
             {
                 GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 4 } }, ZStart.Core.Enum.AttributeType.gem);
@@ -318,6 +314,67 @@ namespace SelneRo.Tests
                 Assert.Equal(2, group.star);
                 Assert.False(group.UpdateGoal(PopGoalTypeEnum.Batch_Max, 6));
                 Assert.Equal(2, group.star);
+            }
+        }
+
+        /// <summary>
+        /// The next node's battle (102, a PVE_Number level) with its items (4001 Hourglass, +10; 4002 War
+        /// Horn) on the item buttons that the editor saves in the panel: two, and one buy button.
+        /// </summary>
+        private static PopNumberPanel AttackWithItems(TestGame game)
+        {
+            PopNumberPanel prefab = Resources.Load<PopNumberPanel>("PopNumberPanel");
+            if (prefab.items.Length == 0)
+            {
+                prefab.items = new[] { new PopItemDetail { button = TestGame.Saved<IconLabelButton>(prefab) }, new PopItemDetail { button = TestGame.Saved<IconLabelButton>(prefab) } };
+                prefab.buyItemGroup.buttons = new[] { TestGame.Saved<IconLabelButton>(prefab.buyItemGroup) };
+            }
+            return Assert.IsType<PopNumberPanel>(AttackNext(game));
+        }
+
+        [Fact]
+        public void AnItemPressedInABattleTakesEffectAndTheServersCountFalls()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 2 } }, ZStart.Core.Enum.AttributeType.gem);
+                game.Step(0.5f);
+                PopNumberPanel panel = AttackWithItems(game);
+                PopItemDetail hourglass = panel.items[0];
+                Assert.Equal(4001, hourglass.id);
+                Assert.Equal("2", hourglass.button.label.text);
+                int soldiers = panel.surplusSoldiers;
+
+                hourglass.button.OnPointerUp(new PointerEventData());
+                game.Step(0.5f);
+                Assert.Equal(soldiers + 10, panel.surplusSoldiers);
+                Assert.Equal(1, TestGame.Role.pack.GetCountInPack(4001));
+                Assert.Equal("1", hourglass.button.label.text);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>With none left, the item opens the buy buttons at its price; the one bought is used at once.</summary>
+        [Fact]
+        public void AnItemWithNoneLeftIsBoughtForGemsAndUsed()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                PopNumberPanel panel = AttackWithItems(game);
+                int soldiers = panel.surplusSoldiers;
+                panel.items[0].button.OnPointerUp(new PointerEventData());
+                Assert.True(panel.buyItemGroup.isActiveAndEnabled);
+                IconLabelButton buy = panel.buyItemGroup.buttons[0];
+                Assert.Equal("10", buy.label.text);
+                Assert.Equal(soldiers, panel.surplusSoldiers);
+
+                buy.OnPointerUp(new PointerEventData());
+                game.Step(0.5f);
+                Assert.Equal(40f, TestGame.Role.gem.basic);
+                Assert.Equal(soldiers + 10, panel.surplusSoldiers);
+                Assert.Equal(0, TestGame.Role.pack.GetCountInPack(4001));
+                Assert.False(panel.buyItemGroup.isActiveAndEnabled);
+                Assert.Empty(game.errors);
             }
         }
     }

@@ -86,6 +86,12 @@ namespace SelneRo.Tests
             t.GetComponent<InputField>().text = text;
         }
 
+        /// <summary>An element of an array that the editor saves in a prefab (a placeholder holds none): a placeholder under its owner.</summary>
+        public static T Saved<T>(Component owner) where T : Component
+        {
+            return UnityEngine.Object.Instantiate(Resources.Load<T>(typeof(T).Name), owner.transform);
+        }
+
         /// <summary>The active texts under a component.</summary>
         public static string Texts(Component owner)
         {

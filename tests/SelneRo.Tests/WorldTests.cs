@@ -91,7 +91,7 @@ namespace SelneRo.Tests
         public void AWonNodesBonusesShowInTheHomeCityAndItsWindows()
         {
             OwnNodeWindow saved = Resources.Load<OwnNodeWindow>("OwnNodeWindow");
-            if (saved.iconComps.Length == 0) saved.iconComps = new[] { UnityEngine.Object.Instantiate(Resources.Load<IconLabelComponent>("IconLabelComponent"), saved.transform) };
+            if (saved.iconComps.Length == 0) saved.iconComps = new[] { TestGame.Saved<IconLabelComponent>(saved) };
             using (TestGame game = TestGame.NewRole())
             {
                 Win(game, 102);

@@ -38,6 +38,7 @@ public class LevelTest : MonoBehaviour
     /// </summary>
     void Start()
     {
+        loadController = gameObject.AddComponent<ZBundleController>();
     }
 
     /// <summary>

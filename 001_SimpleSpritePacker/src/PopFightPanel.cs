@@ -1023,6 +1023,7 @@ public abstract class PopFightPanel : GamePanel
 				if (!isEnergy) {
 					GameSession.Instance.messager.prop.UseProp (usedProp.ID);
 				}
+				isEnergy = false;
 			} else {
 				ZLog.Warning ("Can not find the prop!!!!");
 			}

@@ -235,6 +235,7 @@ public class VIPPanel : GamePanel
 
     public override void Clear()
     {
+        ClearItems();
     }
 
     void ShowRightInfo()

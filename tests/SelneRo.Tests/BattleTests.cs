@@ -354,7 +354,10 @@ namespace SelneRo.Tests
             }
         }
 
-        /// <summary>With none left, the item opens the buy buttons at its price; the one bought is used at once.</summary>
+        /// <summary>
+        /// With none left, the item opens the buy buttons at its price; their store closes back to the
+        /// battle, and the one bought is used at once.
+        /// </summary>
         [Fact]
         public void AnItemWithNoneLeftIsBoughtForGemsAndUsed()
         {
@@ -364,6 +367,12 @@ namespace SelneRo.Tests
                 int soldiers = panel.surplusSoldiers;
                 panel.items[0].button.OnPointerUp(new PointerEventData());
                 Assert.True(panel.buyItemGroup.isActiveAndEnabled);
+                panel.buyItemGroup.Handler_Store();
+                game.Step(0.5f);
+                game.Find<StorePanel>().Handler_Close();
+                game.Step(0.5f);
+                Assert.Null(game.Find<WorldPanel>());
+                Assert.True(panel.isActiveAndEnabled);
                 IconLabelButton buy = panel.buyItemGroup.buttons[0];
                 Assert.Equal("10", buy.label.text);
                 Assert.Equal(soldiers, panel.surplusSoldiers);
@@ -374,6 +383,33 @@ namespace SelneRo.Tests
                 Assert.Equal(soldiers + 10, panel.surplusSoldiers);
                 Assert.Equal(0, TestGame.Role.pack.GetCountInPack(4001));
                 Assert.False(panel.buyItemGroup.isActiveAndEnabled);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
+        /// A battle result that could not be sent is sent again from the battle's alert; a later network
+        /// alert's retry does not send it once more (the server would refuse it with a tip).
+        /// </summary>
+        [Fact]
+        public void ABattleResultThatCouldNotBeSentGoesOutOnce()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                PopFightPanel panel = AttackNext(game);
+                game.Unsent(() => { panel.Handler_Pause(); panel.Handler_ExitPop(); });
+                game.Find<AlertTipWindow>().Handler_Sure();
+                game.Step(3f);
+                Assert.Equal(1, TestGame.Role.territory.pveFailedCount);
+                game.Find<PopResultPanel>().Handler_Close();
+                game.Step(0.5f);
+
+                game.Unsent(() => GameSession.Instance.messager.role.GetRoleInfo());
+                game.Find<AlertTipWindow>().Handler_Sure();
+                game.Step(1f);
+                Assert.Equal(1, TestGame.Role.territory.pveFailedCount);
+                Assert.Equal("", TestGame.Tip);
+                Assert.Null(game.Find<AlertTipWindow>());
                 Assert.Empty(game.errors);
             }
         }

@@ -38,6 +38,8 @@ namespace SelneRo.Tests
             WorldMapTest map = Scene<WorldMapTest>();
             DataTest data = Scene<DataTest>();
             FPSTool fps = Scene<FPSTool>();
+            LevelTest level = Scene<LevelTest>();
+            level.levels = new List<int> { 80101000 };
             FrameLoop.Advance(1f);
 
             Assert.Equal(63 * 17, map.tileBox.childCount);
@@ -47,6 +49,9 @@ namespace SelneRo.Tests
             Assert.True(GUI.Press("Test"));
             Assert.Equal(10000, data.parent.childCount);
             Assert.StartsWith("(1280,720)FPS:50 ", fps.fpsText.text);
+            Assert.True(GUI.Press("TextNextLevel"));
+            FrameLoop.Advance(0.1f);
+            Assert.Equal("Scene_Forest(Clone)", level.parentScene.GetChild(0).name);
         }
 
         private static string Links(GridUnitTool t)

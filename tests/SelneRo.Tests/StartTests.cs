@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
@@ -96,19 +93,9 @@ namespace SelneRo.Tests
         {
             using (TestGame game = new TestGame())
             {
-                System.Net.Sockets.TcpListener drop = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-                drop.Start();
-                int port = ((System.Net.IPEndPoint)drop.LocalEndpoint).Port;
-                SelneRo.IO.IOContext.HTTP_SERVER_OPTION = "http://127.0.0.1:" + port + "/option.ashx";
-                System.Threading.Tasks.Task.Run(() => { using (var c = drop.AcceptTcpClient()) c.GetStream().Read(new byte[65536], 0, 65536); });
-                game.Find<LoginPanel>().Handler_Login();
-                game.Step(0.2f);
-                drop.Stop();
-                GameServer.Server again = new GameServer.Server(Application.dataPath);
-                again.Start(port);
+                game.Unsent(() => game.Find<LoginPanel>().Handler_Login());
                 game.Find<AlertTipWindow>().Handler_Sure();
                 game.Step(0.5f);
-                again.Stop();
                 Assert.NotNull(game.Find<CreateRolePanel>());
             }
         }
@@ -135,14 +122,7 @@ namespace SelneRo.Tests
                 create.Handler_Create();
                 game.Step(2f);
 
-                game.server.Stop();
-                TcpListener drop = new TcpListener(IPAddress.Loopback, port);
-                drop.Start();
-                Task.Run(() => { using (TcpClient c = drop.AcceptTcpClient()) c.GetStream().Read(new byte[65536], 0, 65536); });
-                GameSession.Instance.messager.role.GetRoleInfo();
-                game.Step(0.5f);
-                drop.Stop();
-                game.server.Start(port);
+                game.Unsent(() => GameSession.Instance.messager.role.GetRoleInfo());
                 game.Find<AlertTipWindow>().Handler_Sure();
                 game.Step(1f);
                 Assert.Null(game.Find<AlertTipWindow>());

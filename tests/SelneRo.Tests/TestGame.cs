@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -90,6 +93,23 @@ namespace SelneRo.Tests
         public static T Saved<T>(Component owner) where T : Component
         {
             return UnityEngine.Object.Instantiate(Resources.Load<T>(typeof(T).Name), owner.transform);
+        }
+
+        /// <summary>
+        /// Runs the action while the server's port takes each request and closes without answering (the
+        /// request could not be sent: Network), then serves again.
+        /// </summary>
+        public void Unsent(Action action)
+        {
+            int port = server.Port;
+            server.Stop();
+            TcpListener drop = new TcpListener(IPAddress.Loopback, port);
+            drop.Start();
+            Task.Run(() => { using (TcpClient c = drop.AcceptTcpClient()) c.GetStream().Read(new byte[65536], 0, 65536); });
+            action();
+            Step(0.5f);
+            drop.Stop();
+            server.Start(port);
         }
 
         /// <summary>The active texts under a component.</summary>

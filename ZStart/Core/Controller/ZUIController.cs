@@ -101,12 +101,16 @@ namespace ZStart.Core.Controller
         }
 
         /// <summary>
-        /// Whether the panel is displayed now.
+        /// Whether a panel of the type or of a type derived from it is displayed now, as HidePanel
+        /// finds it.
         /// </summary>
         public static bool HasPanelWaken<T>() where T : ZUIGroup
         {
-            ZUIGroup panel = GetPanel(typeof(T));
-            return panel != null && panel.gameObject.activeInHierarchy;
+            foreach (ZUIGroup panel in Instance.panels.Values)
+            {
+                if (panel != null && panel is T && panel.gameObject.activeInHierarchy) return true;
+            }
+            return false;
         }
 
         public static void HideWakenPanels()

@@ -67,8 +67,10 @@ namespace ZStart.Core.Controller
 
         public static void Load(string key, int channel, string url, WWWForm form)
         {
-            // A request with the same key and form as one waiting or being sent is not queued again.
+            // A request with the same key and form as one waiting or being sent is not queued again;
+            // one that failed before is loaded now, so its failed copy is dropped.
             LoadInfo info = new LoadInfo { key = key, channel = channel, url = url, form = form };
+            failed.RemoveAll(info.Same);
             if (info.Same(sending) || queue.Exists(info.Same)) return;
             queue.Add(info);
             Instance.Pump();

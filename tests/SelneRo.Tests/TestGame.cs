@@ -96,7 +96,7 @@ namespace SelneRo.Tests
         }
 
         /// <summary>
-        /// Runs the action while the server's port takes each request and closes without answering (the
+        /// Runs the action while the server's port takes a request and closes without answering (the
         /// request could not be sent: Network), then serves again.
         /// </summary>
         public void Unsent(Action action)

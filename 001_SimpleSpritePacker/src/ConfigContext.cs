@@ -65,14 +65,7 @@ public class ConfigContext
 
     public VIPInfo GetVIPInfo(int grade)
     {
-        if (proxy.vips != null)
-        {
-            foreach (VIPInfo info in proxy.vips)
-            {
-                if (info.grade == grade) return info;
-            }
-        }
-        return default(VIPInfo);
+        return proxy.vips == null ? default(VIPInfo) : proxy.vips.Find(info => info.grade == grade);
     }
 
     /// <summary>
@@ -141,26 +134,12 @@ public class ConfigContext
     /// </summary>
     public MapFBInfo GetMapFBInfo(int node)
     {
-        if (proxy.mapFBs != null)
-        {
-            foreach (MapFBInfo info in proxy.mapFBs)
-            {
-                if (info.node == node) return info;
-            }
-        }
-        return default(MapFBInfo);
+        return proxy.mapFBs == null ? default(MapFBInfo) : proxy.mapFBs.Find(info => info.node == node);
     }
 
     public SceneInfo GetSceneByID(int id)
     {
-        if (proxy.sceneList != null)
-        {
-            foreach (SceneInfo info in proxy.sceneList)
-            {
-                if (info.id == id) return info;
-            }
-        }
-        return default(SceneInfo);
+        return proxy.sceneList == null ? default(SceneInfo) : proxy.sceneList.Find(info => info.id == id);
     }
 
     public BundleModel GetBundleByID(int id)
@@ -188,14 +167,7 @@ public class ConfigContext
 
     public RaceInfo GetRaceByType(ActorRaceType type)
     {
-        if (proxy.raceList != null)
-        {
-            foreach (RaceInfo info in proxy.raceList)
-            {
-                if (info.type == type) return info;
-            }
-        }
-        return default(RaceInfo);
+        return proxy.raceList == null ? default(RaceInfo) : proxy.raceList.Find(info => info.type == type);
     }
 
     public LevelModel GetPVELevelByID(long id)

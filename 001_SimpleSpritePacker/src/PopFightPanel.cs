@@ -142,8 +142,8 @@ public abstract class PopFightPanel : GamePanel
 		energy = 0;
 		isSettlement = false;
 		popGroup.Clear ();
-		// A panel reopened after a finished battle goes back to Loading. SwitchState ignores
-		// Loading when it is already the current phase.
+		// A panel reopened after a finished battle goes back to Init. SwitchState ignores
+		// Init when it is already the current phase.
 		if (phase == FightPhaseType.Over) {
 			SwitchState (FightPhaseType.Init);
 		}
@@ -253,8 +253,8 @@ public abstract class PopFightPanel : GamePanel
 	}
 
 	/// <summary>
-	/// Press lifts the group for preview; release fires it. Input is ignored outside HideItem and
-	/// UsingItem, and a press during UsingItem only records nothing. Normal-state slots never fire.
+	/// Press lifts the group for preview; release fires it. Input is ignored outside Fighting and
+	/// UseItem, and a press during UseItem only records nothing. Normal-state slots never fire.
 	/// </summary>
 	protected virtual void ClickSlotHandle (PopSlotUnit slot, bool pressed)
 	{
@@ -301,9 +301,9 @@ public abstract class PopFightPanel : GamePanel
 	}
 
 	/// <summary>
-	/// Hit handling. After GameOver, hits still play visuals, but only normal-race hits spawn
+	/// Hit handling. After Over, hits still play visuals, but only normal-race hits spawn
 	/// obstacles. Bomb bullets convert the target slot even while paused. Other hits are dropped
-	/// during Pause and PopSettlement.
+	/// during Pause and Award.
 	/// </summary>
 	void BulletHitHandle (BulletItem item, PopSlotUnit slot)
 	{
@@ -342,7 +342,7 @@ public abstract class PopFightPanel : GamePanel
 	
 	/// <summary>
 	/// Releasing the armed item's button disarms it; releasing another button switches to that
-	/// item. Otherwise only releases in HideItem or PopSettlement select an item, and never while
+	/// item. Otherwise only releases in Fighting or Award select an item, and never while
 	/// an energy prop is pending.
 	/// </summary>
 	void ClickItemHandler (IconButton button, bool press)
@@ -760,7 +760,7 @@ public abstract class PopFightPanel : GamePanel
 			yield return new WaitForSeconds (popInterval);
 		}
 		// The board is refilled only after the last cell has fired, and InspectorReplenish returns
-		// the phase to HideItem or HappyTime.
+		// the phase to Fighting or Performance.
 		CheckReplenish ();
 	}
 	
@@ -863,7 +863,7 @@ public abstract class PopFightPanel : GamePanel
 	
 	/// <summary>
 	/// Repeated requests for the current phase are ignored, so the side effects below run only on a
-	/// real change. Entering Loading clears nodeID, which InspectorInit sets again.
+	/// real change. Entering Init clears nodeID, which InspectorInit sets again.
 	/// </summary>
 	protected void SwitchState (FightPhaseType state)
 	{

@@ -137,7 +137,7 @@ public class PopNumberPanel : PopFightPanel
 
     IEnumerator InspectorFailed()
     {
-        // Waits for a running refill or bomb to finish, so END is never overwritten by a later
+        // Waits for a running refill or bomb to finish, so Over is never overwritten by a later
         // state change.
         while (phase == FightPhaseType.Refresh)
             yield return null;
@@ -287,8 +287,8 @@ public class PopNumberPanel : PopFightPanel
     /// <returns></returns>
     IEnumerator InspectorBomb(PopSlotUnit bomb)
     {
-        // A prop-triggered bomb keeps the PROP phase; any other bomb blocks input by entering
-        // REPLENISH.
+        // A prop-triggered bomb keeps the UseItem phase; any other bomb blocks input by entering
+        // Refresh.
         if (phase != FightPhaseType.UseItem)
         {
             SwitchState(FightPhaseType.Refresh);
@@ -458,7 +458,7 @@ public class PopNumberPanel : PopFightPanel
         PopBuyWindow buyWindow = Alert.ShowWindow<PopBuyWindow>();
         buyWindow.UpdateInfo(gem, (int)prop.attribute.GetBasic(AttributeType.PropPopnum), BuySoldierHandler, PopItemTypeEnum.AddSoldiers);
         DestroyItem();
-        // Pausing last lets CustomNotifyHandler reopen this window while the state is PAUSE.
+        // Pausing last lets CustomNotifyHandler reopen this window while the state is Pause.
         SwitchState(FightPhaseType.Pause);
     }
 

@@ -391,7 +391,7 @@ public class PopResultPanel : GamePanel
         int index = 0;
         Sprite sp = ZIconController.Instance.GetAttributeSprite(AttributeType.BatchScore, ZSpriteState.Highlighted);
         // Only reached goals light up, one every 0.3s: each star shrinks from 4x over 0.3s, then
-        // turns opaque and plays the END effect in ScaleComplete.
+        // turns opaque and plays the Over effect in ScaleComplete.
         while (index < stars.Count)
         {
             Image target = stars[index];

@@ -138,7 +138,7 @@ public class PopTimePanel : PopFightPanel
 
     /// <summary>
     /// The intro runs in a fixed order: goal banner, clock pop-in, banner collapse, clock shrinks
-    /// away, then the Create phase. Each wait matches the 0.2s tween before it.
+    /// away, then the Fighting phase. Each wait matches the 0.2s tween before it.
     /// </summary>
     protected override IEnumerator InspectorReady()
     {
@@ -186,7 +186,7 @@ public class PopTimePanel : PopFightPanel
 
         SwitchState(FightPhaseType.Fighting);
 
-		// Guide checking comes only after the state is Create. Control is then handed to the
+		// Guide checking comes only after the state is Fighting. Control is then handed to the
 		// guide, whose end unpauses the timer.
 		GuideController.Instance.CheckGuide(true);
     }
@@ -418,7 +418,7 @@ public class PopTimePanel : PopFightPanel
     protected override void AddBattleNumber(float number, PopItemTypeEnum type)
     {
         // Bought seconds extend the limit and do not reset the counter, so the time left grows by
-        // exactly `number`. Switching back to Create resumes the clock.
+        // exactly `number`. Switching back to Fighting resumes the clock.
         battleTime += number;
 
         timeHUDTool.Add("+" + number, 0, Vector3.zero);

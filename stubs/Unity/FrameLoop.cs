@@ -286,18 +286,14 @@ namespace UnityEngine
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
-        private readonly MonoBehaviour owner;
         private readonly Stack<System.Collections.IEnumerator> stack = new Stack<System.Collections.IEnumerator>();
-        private readonly System.Collections.IEnumerator first;
         private object waitFor;
         private float waitUntil;
         private int waitFrame = -1;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
+        internal Coroutine(System.Collections.IEnumerator routine)
         {
-            this.owner = owner;
-            first = routine;
             stack.Push(routine);
         }
 

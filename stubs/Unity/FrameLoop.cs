@@ -94,8 +94,7 @@ namespace UnityEngine
             foreach (Invocation invocation in b.invocations.ToArray())
             {
                 if (invocation.due > Time.time || b.destroyed || !b.isActiveAndEnabled) continue;
-                if (invocation.repeat > 0f) invocation.due += invocation.repeat;
-                else b.invocations.Remove(invocation);
+                b.invocations.Remove(invocation);
                 Lifecycle.Call(b, invocation.method);
             }
         }

@@ -407,7 +407,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            invocations.Add(new Invocation(methodName, Time.time + Mathf.Max(0f, time), -1f));
+            invocations.Add(new Invocation(methodName, Time.time + Mathf.Max(0f, time)));
         }
 
     }
@@ -415,14 +415,12 @@ namespace UnityEngine
     internal class Invocation
     {
         public readonly string method;
-        public float due;
-        public readonly float repeat;
+        public readonly float due;
 
-        public Invocation(string method, float due, float repeat)
+        public Invocation(string method, float due)
         {
             this.method = method;
             this.due = due;
-            this.repeat = repeat;
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.GUI): the immediate-mode GUI of the developer scenes.
 // The frame loop runs one OnGUI pass a frame; nothing is drawn, the texts drawn in the last pass are
-// kept. There is no pointer or keyboard: the Player presses a button by its text and types into a
-// text field by its number through the internal hooks below. Written from the game's calls, not
-// Unity's code.
+// kept. There is no pointer or keyboard: the Player presses a button by its text through the internal
+// hook below. Written from the game's calls, not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,9 +12,6 @@ namespace UnityEngine
         private static List<KeyValuePair<string, string>> lastPass = new List<KeyValuePair<string, string>>();
         private static string pendingPress;
         private static bool pressed;
-        private static int pendingField = -1;
-        private static string pendingText;
-        private static int fieldCount;
 
         /// <summary>True once, in the pass after the Player pressed a button with this text.</summary>
         public static bool Button(Rect position, string text)
@@ -33,16 +29,9 @@ namespace UnityEngine
 
         public static string TextField(Rect position, string text) { return TextField(position, text, -1); }
 
-        /// <summary>Returns the text, or what the Player typed into this field (cut to maxLength).</summary>
+        /// <summary>Returns the text as it is (nothing is typed: there is no keyboard).</summary>
         public static string TextField(Rect position, string text, int maxLength)
         {
-            int index = fieldCount++;
-            if (index == pendingField)
-            {
-                text = pendingText ?? string.Empty;
-                if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
-                pendingField = -1;
-            }
             Record("TextField", text);
             return text;
         }
@@ -56,11 +45,9 @@ namespace UnityEngine
         internal static void Pass()
         {
             drawing = new List<KeyValuePair<string, string>>();
-            fieldCount = 0;
             FrameLoop.RunMessage("OnGUI");
             lastPass = drawing;
             pendingPress = null;
-            pendingField = -1;
         }
 
         /// <summary>

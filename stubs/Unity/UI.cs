@@ -268,7 +268,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Setting a new value fires onValueChanged; turning on turns the others of the group off.</summary>
+        /// <summary>Turning on turns the others of the group off.</summary>
         public bool isOn
         {
             get { return isOnValue; }
@@ -300,21 +300,19 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        private float minValueField;
-        private float maxValueField = 1f;
         private float valueField;
 
         protected Slider() { }
 
 
 
-        /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
+        /// <summary>Clamped to 0..1.</summary>
         public float value
         {
             get { return valueField; }
             set
             {
-                float clamped = Mathf.Clamp(value, minValueField, maxValueField);
+                float clamped = Mathf.Clamp01(value);
                 if (clamped == valueField) return;
                 valueField = clamped;
             }

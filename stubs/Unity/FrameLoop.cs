@@ -94,8 +94,7 @@ namespace UnityEngine
             foreach (Invocation invocation in b.invocations.ToArray())
             {
                 if (invocation.due > Time.time || b.destroyed || !b.isActiveAndEnabled) continue;
-                if (invocation.repeat > 0f) invocation.due += invocation.repeat;
-                else b.invocations.Remove(invocation);
+                b.invocations.Remove(invocation);
                 Lifecycle.Call(b, invocation.method);
             }
         }
@@ -271,10 +270,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : System.Collections.IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -286,18 +281,14 @@ namespace UnityEngine
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
-        private readonly MonoBehaviour owner;
         private readonly Stack<System.Collections.IEnumerator> stack = new Stack<System.Collections.IEnumerator>();
-        private readonly System.Collections.IEnumerator first;
         private object waitFor;
         private float waitUntil;
         private int waitFrame = -1;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
+        internal Coroutine(System.Collections.IEnumerator routine)
         {
-            this.owner = owner;
-            first = routine;
             stack.Push(routine);
         }
 

@@ -17,23 +17,13 @@ namespace GameServer
             switch (r.Opt)
             {
                 case 2: // IdentifyLogin
-                {
-                    string device = r.Str("Deviceid");
-                    if (device.Length == 0) throw new OpError(Err.NoAccount);
-                    if (!byDevice.TryGetValue(device, out acc)) byDevice[device] = acc = new Account();
-                    return NewSession(acc);
-                }
+                    return IdLogin(byDevice, r.Str("Deviceid"));
                 case 3: // AccountLogin: Account = phone, Pass = MD5 hex as sent
                     if (!byPhone.TryGetValue(r.Str("Account"), out acc)) throw new OpError(Err.NoAccount);
                     if (acc.Pass != r.Str("Pass")) throw new OpError(Err.LoginFailed);
                     return NewSession(acc);
                 case 10: // Platform
-                {
-                    string third = r.Str("ThirdID");
-                    if (third.Length == 0) throw new OpError(Err.NoAccount);
-                    if (!byThird.TryGetValue(third, out acc)) byThird[third] = acc = new Account();
-                    return NewSession(acc);
-                }
+                    return IdLogin(byThird, r.Str("ThirdID"));
                 case 5: // BindAccount: the device's account gets the phone and password
                 {
                     string phone = r.Str("Account"), invite = r.Str("InviteCode").Trim();
@@ -87,6 +77,15 @@ namespace GameServer
                 }
             }
             throw new OpError(Err.System);
+        }
+
+        /// <summary>A session for the account of a device or platform id, made at the id's first login.</summary>
+        private Dictionary<string, object> IdLogin(Dictionary<string, Account> byId, string id)
+        {
+            Account acc;
+            if (id.Length == 0) throw new OpError(Err.NoAccount);
+            if (!byId.TryGetValue(id, out acc)) byId[id] = acc = new Account();
+            return NewSession(acc);
         }
 
         /// <summary>A fresh session token; the account's older sessions end.</summary>

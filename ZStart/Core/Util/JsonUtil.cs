@@ -58,17 +58,7 @@ namespace ZStart.Core.Util
             if (value == null) return "null";
             if (value is string) return Quote((string)value);
             if (value is bool) return (bool)value ? "true" : "false";
-            if (value is byte[])
-            {
-                byte[] bytes = (byte[])value;
-                StringBuilder sb = new StringBuilder("[");
-                for (int i = 0; i < bytes.Length; i++)
-                {
-                    if (i > 0) sb.Append(',');
-                    sb.Append(bytes[i]);
-                }
-                return sb.Append(']').ToString();
-            }
+            if (value is byte[]) return Array((byte[])value);
             if (value is System.Enum) return System.Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture);
             if (value is System.IFormattable) return ((System.IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
             return Quote(value.ToString());

@@ -1006,7 +1006,9 @@ public abstract class PopFightPanel : GamePanel
 				buyInfo = ConfigContext.Instance.proxy.store.GetPropByGainType (AttributeType.Prop_Army_Plus); 
 			}
 			int value = 0;
-			if (item != null) {
+			if (isEnergy) {
+				usedProp = usingProp;
+			} else if (item != null) {
 				usedProp = ConfigContext.Instance.GetPropAttribute (item.id);
 				item.AddOneCost ();
 			} else {

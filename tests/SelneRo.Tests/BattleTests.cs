@@ -189,6 +189,32 @@ namespace SelneRo.Tests
         }
 
         /// <summary>
+        /// The energy bar's prop (103's props_energy, the Hourglass: +10 s) is free: the Hourglass owned
+        /// stays, and running out of time still asks the first price.
+        /// </summary>
+        [Fact]
+        public void TheEnergyPropIsNeitherTakenFromThePackNorCountedAsABuy()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                PlayToWin(game, AttackNext(game)).Handler_Close();
+                GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 1 } }, ZStart.Core.Enum.AttributeType.gem);
+                game.Step(3f);
+                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+                game.Step(5f);
+                PopTimePanel panel = Assert.IsType<PopTimePanel>(Attack(game));
+                panel.energy = 100;
+                panel.UpdateEnergy(ZStart.Core.Enum.ActorRaceType.Yellow);
+                panel.energyComp.Handler_Click();
+                game.Step(0.5f);
+                Assert.Equal(1, TestGame.Role.pack.GetCountInPack(4001));
+                game.Step(72f);
+                Assert.Equal("10", game.Find<PopBuyWindow>().gemCostComp.label.text);
+                Assert.Empty(game.errors);
+            }
+        }
+
+        /// <summary>
         /// The level's ready props (4001, 4002) fill FightNodePanel's slots: an owned one is taken, one to
         /// buy needs its price in gems (or the buy-gem prompt opens) and is bought before the attack; the
         /// server takes both and the War Horn's 5 soldiers join the 150.

@@ -61,6 +61,16 @@ namespace SelneRo.Tests
             return game.Find<PopResultPanel>();
         }
 
+        /// <summary>The next node once 102 is won: 103, a PVE_Time level of 60 s.</summary>
+        private static PopTimePanel AttackTimed(TestGame game)
+        {
+            PlayToWin(game, AttackNext(game)).Handler_Close();
+            game.Step(3f);
+            game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
+            game.Step(5f);
+            return Assert.IsType<PopTimePanel>(Attack(game));
+        }
+
         private static WorldNodeModel Node(long id) { return TestGame.Role.territory.GetNode(id); }
 
         [Fact]
@@ -165,12 +175,8 @@ namespace SelneRo.Tests
         {
             using (TestGame game = TestGame.NewRole())
             {
-                PlayToWin(game, AttackNext(game)).Handler_Close();
-                game.Step(3f);
+                PopTimePanel panel = AttackTimed(game);
                 float gems = TestGame.Role.gem.basic;
-                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
-                game.Step(5f);
-                PopTimePanel panel = Assert.IsType<PopTimePanel>(Attack(game));
                 game.Step(62f);
                 PopBuyWindow window = game.Find<PopBuyWindow>();
                 Assert.Equal("10", window.gemCostComp.label.text);
@@ -197,12 +203,9 @@ namespace SelneRo.Tests
         {
             using (TestGame game = TestGame.NewRole())
             {
-                PlayToWin(game, AttackNext(game)).Handler_Close();
                 GameSession.Instance.messager.store.PurchaseProps(new Dictionary<int, int> { { 4001, 1 } }, ZStart.Core.Enum.AttributeType.gem);
-                game.Step(3f);
-                game.Find<WorldIslandGroup>().fightButton.OnPointerClick(new PointerEventData());
-                game.Step(5f);
-                PopTimePanel panel = Assert.IsType<PopTimePanel>(Attack(game));
+                game.Step(0.5f);
+                PopTimePanel panel = AttackTimed(game);
                 panel.energy = 100;
                 panel.UpdateEnergy(ZStart.Core.Enum.ActorRaceType.Yellow);
                 panel.energyComp.Handler_Click();

@@ -106,8 +106,8 @@ public class BundleTest : MonoBehaviour
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName);
             GameObject clone = Instantiate(prefab) as GameObject;
             clone.transform.parent = prefabParent;
-            // The bundle is not unloaded, so loading the same bundle again may fail while it is
-            // still loaded.
+            // The bundle is unloaded after instantiation so the same bundle can be loaded again.
+            www.assetBundle.Unload(false);
             www.Dispose();
         }
     }
@@ -150,6 +150,7 @@ public class BundleTest : MonoBehaviour
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName + "_FB");
             GameObject clone = Instantiate(prefab) as GameObject;
             clone.transform.parent = prefabParent;
+            www.assetBundle.Unload(false);
             www.Dispose();
         }
     }
@@ -180,6 +181,7 @@ public class BundleTest : MonoBehaviour
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName);
             GameObject clone = Instantiate(prefab) as GameObject;
             clone.transform.parent = prefabParent;
+            www.assetBundle.Unload(false);
             www.Dispose();
         }
     }

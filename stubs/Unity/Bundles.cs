@@ -24,6 +24,9 @@ namespace UnityEngine
         public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }
 
         public T LoadAsset<T>(string name) where T : Object { return Resources.Load<T>(name); }
+
+        /// <summary>Releases the bundle: a placeholder holds nothing, so nothing is freed.</summary>
+        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     public partial class WWW

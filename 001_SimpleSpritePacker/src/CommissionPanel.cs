@@ -239,12 +239,12 @@ public class CommissionPanel : GamePanel
         int hour, m;
         DateUtil.CalculateTime(account.surplusTime, out hour, out m);
         // Hours are split into days and leftover hours, e.g. 53 hours gives 2 days and 5 hours.
-        // Only more than one day uses the day format, so 47 hours displays as 23 hours.
+        // One day or more uses the day format, so 47 hours displays as 1 day and 23 hours.
         int h = hour / 24;
         int h2 = hour % 24;
 
         string wTime = string.Empty;
-        if (h > 1) wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Day", h, h2);
+        if (h >= 1) wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Day", h, h2);
         else wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Hour", h2);
 
         CommissionWeekInfo week = role.socity.commissionWeek;

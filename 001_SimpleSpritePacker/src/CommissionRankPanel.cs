@@ -38,11 +38,10 @@ public class CommissionRankPanel : GamePanel
         IONotifyManager.SendNotify(IONotifyType.OnShowMenus, false);
         SocityModel model = GameSession.Instance.account.owner.socity;
         int count = model.incomeRanks.Count;
-        // Items are created only on the first Appear, sized to the rank count at that time. A
-        // later, longer list would run past itemList in the loop below.
-        if (itemList.Count < 1)
+        // Items are created as needed so that itemList is at least as long as the rank list.
+        if (itemList.Count < count)
         {
-            for (int i = 0; i < count; i++)
+            for (int i = itemList.Count; i < count; i++)
             {
                 RankComponent item = ZAssetController.Instance.ActivateAsset<RankComponent>(itemParent);
                 itemList.Add(item);

@@ -358,7 +358,7 @@ public class ComponentUtil
             }
             else if (attribute.percent > 0)
             {
-                builder.Append(ZLanguageManager.GetPopupwin("Prop.Color." + color, "(" + attribute.basic + ")") + separate);
+                builder.Append(ZLanguageManager.GetPopupwin("Prop.Color." + color, "(" + attribute.percent + "%)") + separate);
             }
         }
         return builder.ToString();

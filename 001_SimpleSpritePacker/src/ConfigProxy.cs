@@ -353,7 +353,7 @@ public class ConfigProxy : GameBaseProxy
         for (int i = 0; i < list.Count; ++i)
         {
             ConfigFileInfo file = list[i];
-            if (file.name == path)
+            if (file.name == path || file.fullPath == path)
             {
                 return file;
             }
@@ -366,10 +366,9 @@ public class ConfigProxy : GameBaseProxy
     public void UpdateFileByPath(string path, string text, bool first)
     {
         ConfigFileInfo info = GetFileByPath(path, first);
-        // The lookup matches on name but this compares fullPath. Only a stored entry whose
-        // fullPath equals the given path is updated in place; otherwise a new entry is built with
-        // name and fullPath both set to path.
-        if (info.fullPath != path)
+        // The lookup matches on name or fullPath. A stored entry matching either is updated in
+        // place; otherwise a new entry is built with name and fullPath both set to path.
+        if (info.name != path && info.fullPath != path)
         {
             info = new ConfigFileInfo();
             info.name = path;

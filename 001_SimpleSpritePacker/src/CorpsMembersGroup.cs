@@ -230,6 +230,7 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 
 		// Refreshed after either swipe, and also when the swipe was neither left nor right.
 		pageLabel.text = pagesTool.currentPage + "/" + pagesTool.maxPage;
+		UpdateInfo();
 	}
 
 	public void OnPointerDown(PointerEventData eventData)

@@ -285,7 +285,7 @@ public class CorpsPanel : GamePanel
 
 		// Loops over at least every item: the first total items show members, the rest up to slot
 		// stay open, and the remainder are locked.
-		for (int i = 0; i < total2; i++)
+		for (int i = 0; i < total2 && i < items.Count; i++)
 		{
 			if (i < total)
 			{

@@ -431,9 +431,8 @@ public class FightBaseProxy : GameBaseProxy
                 if (skillID > 0)
                 {
                     SkillAttributeModel skill = ConfigContext.Instance.GetSkillAttribute(skillID, (int)update.basic);
-                    // The UID comes from the model, not the uid argument, so skill UIDs may not
-                    // match this fighter's UID.
-                    FightSkillModel fss = CreateFightSkill(model.UID, skill);
+                    // The UID comes from the uid argument, so skill UIDs match this fighter's UID.
+                    FightSkillModel fss = CreateFightSkill(uid, skill);
                     if (fss != null)
                     {
                         ret.AddSkill(fss);
@@ -443,7 +442,7 @@ public class FightBaseProxy : GameBaseProxy
         }
         else
         {
-            FightSkillModel[] skills = CreateFightSkill(model.UID, model.skills);
+            FightSkillModel[] skills = CreateFightSkill(uid, model.skills);
             if (skills != null)
             {
                 for (int i = 0; i < skills.Length; i++)

@@ -48,11 +48,13 @@ public class FightNodePanel : GamePanel
         // A UseProp notify is treated as the purchase having finished, so the attack is then
         // started with every selected item.
         IONotifyManager.AddListener(IONotifyType.OnPropsBuy, gameObject, Action_UpdateProps);
+        IONotifyManager.AddListener(IONotifyType.OnOptionException, gameObject, Action_Refused);
     }
 
     public override void RemoveListeners()
     {
         IONotifyManager.RemoveListener(IONotifyType.OnPropsBuy, gameObject);
+        IONotifyManager.RemoveListener(IONotifyType.OnOptionException, gameObject);
     }
 
     public override void Appear()
@@ -147,6 +149,12 @@ public class FightNodePanel : GamePanel
         TryAttack(props);
     }
 
+    private void Action_Refused(object data)
+    {
+        // A refused purchase or attack lets the player try again.
+        attackButton.interactable = true;
+    }
+
     private void ItemClickHandler(PropSlotComponent comp)
     {
         // IDs below 1 mark an empty slot.
@@ -207,6 +215,7 @@ public class FightNodePanel : GamePanel
 
     private void AttackHandle()
     {
+        attackButton.interactable = false;
         Dictionary<int, int> buys = new Dictionary<int, int>();
         Dictionary<long, int> props = new Dictionary<long, int>();
         foreach (var item in selectedProps)
@@ -243,6 +252,7 @@ public class FightNodePanel : GamePanel
         if (role.power.basic < cost)
         {
             IONotifyManager.SendNotify(IONotifyType.Tip, 52);
+            attackButton.interactable = true;
             return;
         }
 

@@ -30,8 +30,8 @@ public abstract class GameBaseProxy
     protected string FormatPostJson(string token, int option, Dictionary<string, object> args)
     {
         StringBuilder sb = new StringBuilder();
-        // The JSON is assembled by hand: every field ends with a comma, so a trailing comma can be
-        // left before the closing braces of param.
+        // The JSON is assembled by hand: every field ends with a comma, and the last one is
+        // removed before the closing braces of param.
         sb.Append("{");
         sb.Append(JsonUtil.FormatJson("token", token) + ",");
         sb.Append(JsonUtil.FormatJson("code", option.ToString()) + ",");
@@ -57,6 +57,10 @@ public abstract class GameBaseProxy
                     sb.Append(JsonUtil.FormatJson(pair.Key, values) + ",");
                 }
             }
+        }
+        if (sb[sb.Length - 1] == ',')
+        {
+            sb.Length--;
         }
         sb.Append("}}");
         return sb.ToString();

@@ -24,6 +24,10 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 	
 	public int id;
 
+	List<RectTransform> hookedTargets = new List<RectTransform>();
+	List<EventTrigger.Entry> hookEntries = new List<EventTrigger.Entry>();
+	List<EventTrigger> addedTriggers = new List<EventTrigger>();
+
 	public int totalStep{
 		get{
 			if(stepComps == null){
@@ -107,7 +111,41 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 	
 	void GuideUpdateHandler(){
 		GuideStepComponent comp = GetStep(currentStep);
+		if(comp == null){
+			return;
+		}
 		CloseStepHandle(comp);
+	}
+
+	void ReleaseTrigger(EventTrigger trigger){
+		for(int j = trigger.triggers.Count - 1; j >= 0; j --){
+			if(hookEntries.Remove(trigger.triggers[j])){
+				trigger.triggers.RemoveAt(j);
+			}
+		}
+		if(addedTriggers.Remove(trigger)){
+			Destroy(trigger);
+		}
+	}
+
+	void UnhookTargets(){
+		for(int i = 0; i < hookedTargets.Count; i ++){
+			RectTransform target = hookedTargets[i];
+			if(target == null){
+				continue;
+			}
+			Button[] btns = target.GetComponentsInChildren<Button>(true);
+			for(int j = 0; j < btns.Length; j ++){
+				btns[j].onClick.RemoveListener(GuideUpdateHandler);
+			}
+			EventTrigger trigger = target.GetComponent<EventTrigger>();
+			if(trigger != null){
+				ReleaseTrigger(trigger);
+			}
+		}
+		hookedTargets.Clear();
+		hookEntries.Clear();
+		addedTriggers.Clear();
 	}
 
 	void EventTriggerHandler(BaseEventData data){
@@ -168,14 +206,9 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 				}else{
 					EventTrigger trigger = target.GetComponent<EventTrigger>();
 					if(trigger != null){
-						for(int j = 0; j < trigger.triggers.Count; j ++){
-							trigger.triggers[j].callback.RemoveAllListeners();
-						}
-						trigger.triggers.Clear();
-						// The trigger list is emptied and the component destroyed, so the next
-						// step starts without any leftover entries.
-						trigger.triggers = null;
-						Destroy(trigger);
+						// Only the entry added by ShowDelay is removed, and the component is
+						// destroyed only when ShowDelay added it.
+						ReleaseTrigger(trigger);
 					}
 				}
 			}
@@ -205,6 +238,7 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 		for(int i = 0; i < stepComps.Length; i ++){
 			stepComps[i].UnShow();
 		}
+		UnhookTargets();
 		currentStep = 0;
 	}
 
@@ -222,6 +256,7 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 		}
 		currentStep ++;
 		StopAllCoroutines();
+		UnhookTargets();
 
 		for(int i = 0; i < stepComps.Length; i ++){
 			stepComps[i].UnShow();
@@ -267,18 +302,24 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 					EventTrigger trigger = target.GetComponent<EventTrigger>();
 					if(trigger == null){
 						trigger = target.gameObject.AddComponent<EventTrigger>();
+						addedTriggers.Add(trigger);
 					}
-					// This replaces any triggers already on the target with one PointerClick
-					// entry.
-					trigger.triggers = new List<EventTrigger.Entry>();
+					// This adds one PointerClick entry beside any triggers already on the
+					// target.
+					if(trigger.triggers == null){
+						trigger.triggers = new List<EventTrigger.Entry>();
+					}
 					
 					EventTrigger.Entry entry = new EventTrigger.Entry();
 					entry.callback = new EventTrigger.TriggerEvent();
 					entry.callback.AddListener(EventTriggerHandler);
 					entry.eventID = EventTriggerType.PointerClick;
 					trigger.triggers.Add(entry);
+					hookEntries.Add(entry);
 				}
 			}
+
+			hookedTargets.Add(target);
 
 			// Hooks up one target per frame.
 			yield return null;
@@ -322,6 +363,7 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 		}
 
 		StopAllCoroutines();
+		UnhookTargets();
 		currentStep = step;
 		for(int i = 0; i < stepComps.Length; i ++){
 			stepComps[i].UnShow();
@@ -332,11 +374,7 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 			return false;
 		}
 
-		if(comp.delayShow > 0){
-			StartCoroutine(ShowDelay(comp));
-		}else{
-			comp.Show();
-		}
+		StartCoroutine(ShowDelay(comp));
 		return true;
 	}
 }

@@ -59,6 +59,7 @@ public class IconLabelComponent : GameComponent
 
 	public void UpdateContent(Sprite sp, string lab, Color col)
 	{
+		UpdateIcon(sp);
 		label.text = lab;
 		label.color = col;
 	}

@@ -34,7 +34,7 @@ public class ImageSpriteTest : MonoBehaviour
         for (int i = 0; i < removeTRF.Length; i++)
         {
             // DestroyImmediate is used because this also runs in edit mode.
-            if (removeTRF[i] != transform) DestroyImmediate(removeTRF[i].gameObject);
+            if (removeTRF[i] != null && removeTRF[i] != transform) DestroyImmediate(removeTRF[i].gameObject);
         }
 
         if (isImage)

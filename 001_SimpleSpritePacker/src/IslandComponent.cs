@@ -195,7 +195,10 @@ public class IslandComponent : GameComponent, IPointerClickHandler, IPointerDown
 
         show.enabled = true;
         back.enabled = true;
+        show.rectTransform.DOKill(true);
+        Vector2 restPos = show.rectTransform.anchoredPosition;
         show.rectTransform.anchoredPosition += new Vector2(0.0f, show.rectTransform.rect.height * 0.5f);
+        show.rectTransform.DOAnchorPos(restPos, 0.3f);
         // FadeComplete resets the colour to opaque white so the next switch starts from full
         // alpha.
         back.DOFade(0.0f, 0.3f).OnComplete(() => { FadeComplete(back); });

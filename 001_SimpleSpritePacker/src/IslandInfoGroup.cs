@@ -127,8 +127,8 @@ public class IslandInfoGroup : GameGroup
 
 		descWin.UpdateInfo(title,tip);
 		OpenWindow(descWin);
-		// The cell width of 80 here matches RepositionDelay.
-		ResetPosition(screenPos,80,new Vector2(winTransform.rect.width,winTransform.rect.height));
+		// The cell width of 80 is applied in RepositionDelay.
+		StartCoroutine(RepositionDelay(screenPos));
 	}
 
 	public void UpdateInfo(Vector2 screenPos,WorldNodeModel model){

@@ -61,11 +61,11 @@ public class LayoutSizeTool : ZBehaviourBase, ILayoutController {
 		// untouched.
 		if (direction == RectTransform.Axis.Horizontal) {
 			if (layoutGroup.preferredWidth > 0) {
-				// The cross axis copies the mask size, so maskRect has to be set before layout
-				// runs.
-				content.sizeDelta = new Vector2(layoutGroup.preferredWidth, maskRect.rect.height);
+				// The cross axis copies the mask size when maskRect is set, otherwise it keeps
+				// its current size.
+				content.sizeDelta = new Vector2(layoutGroup.preferredWidth, maskRect != null ? maskRect.rect.height : content.sizeDelta.y);
 			} else {
-				content.sizeDelta = new Vector2(0, maskRect.rect.height);
+				content.sizeDelta = new Vector2(0, maskRect != null ? maskRect.rect.height : content.sizeDelta.y);
 			}
 
 			if (scrollRect != null && maskRect != null) {
@@ -84,9 +84,9 @@ public class LayoutSizeTool : ZBehaviourBase, ILayoutController {
 	public void SetLayoutVertical() {
 		if (direction == RectTransform.Axis.Vertical) {
 			if (layoutGroup.preferredHeight > 0) {
-				content.sizeDelta = new Vector2(maskRect.rect.width, layoutGroup.preferredHeight);
+				content.sizeDelta = new Vector2(maskRect != null ? maskRect.rect.width : content.sizeDelta.x, layoutGroup.preferredHeight);
 			} else {
-				content.sizeDelta = new Vector2(maskRect.rect.width, 0);
+				content.sizeDelta = new Vector2(maskRect != null ? maskRect.rect.width : content.sizeDelta.x, 0);
 			}
 
 			if (scrollRect != null && maskRect != null) {

@@ -279,10 +279,7 @@ public class LogicUtil
         }
         else if (mid > 1)
         {
-            for (int i = 0; i < mid; i++)
-            {
-                prefix += "A";
-            }
+            prefix = end == 0 ? IntToCharactor(mid - 1) + "Z" : IntToCharactor(mid);
         }
 
         string charA = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";

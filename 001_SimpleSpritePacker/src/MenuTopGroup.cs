@@ -648,8 +648,7 @@ public class MenuTopGroup : GameGroup
         }
         else if (type == AttributeType.Power)
         {
-            // Power updates power1Comp directly, not the active one of the pair.
-            power1Comp.AnimatNumber((int)role.power.basic - (int)role.power.increment, (int)role.power.increment);
+            powerComp.AnimatNumber((int)role.power.basic - (int)role.power.increment, (int)role.power.increment);
         }
 
         ZAssetController.Instance.DeActivateAsset(comp.mTransform);

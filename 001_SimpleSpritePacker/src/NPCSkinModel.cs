@@ -65,6 +65,7 @@ public class NPCSkinModel : ZDataBase
     {
         // Returns default when no skin in the list has that age.
         var ls = GetSkins(sex);
+        int ageIndex = -1;
 
         for (int i = 0; i < ls.Count; i++)
         {
@@ -74,10 +75,15 @@ public class NPCSkinModel : ZDataBase
             {
                 return item;
             }
-            else if(item.npcAge == age)
+            else if(item.npcAge == age && ageIndex < 0)
             {
-                return item;
+                ageIndex = i;
             }
+        }
+
+        if (ageIndex >= 0)
+        {
+            return ls[ageIndex];
         }
 
         return default(NPCSkinInfo);

@@ -18,6 +18,8 @@ public class PlotGroup : GameGroup, IPointerClickHandler
     public float playTime;
     public PlotActComponent[] playActs;
 
+    private Coroutine actRoutine;
+
     public bool isBegin = true;
 
     public void Play(bool girl, bool open)
@@ -53,22 +55,33 @@ public class PlotGroup : GameGroup, IPointerClickHandler
 
     /// <summary>
     /// Each call hides the previous frame and shows the next one. A tap or a timer can both call
-    /// it, so a tap during a timed frame starts an extra timer chain.
+    /// it, and a tap during a timed frame replaces the pending timer.
     /// </summary>
     private void PlayNextAct()
     {
         PlotActComponent com = null;
 
+        if (actRoutine != null)
+        {
+            StopCoroutine(actRoutine);
+            actRoutine = null;
+        }
+
         // Past the last frame, the final frame is faded out. The end notice is sent only after
         // HideInspector's 1.2 s delay. With no frames at all, the end notice is sent at once.
         if (playActs == null || currentStep >= playActs.Length)
         {
+            if (playActs != null && currentStep > playActs.Length)
+            {
+                return;
+            }
             if (currentStep > 0)
             {
                 com = playActs[currentStep - 1];
                 com.UnShow();
 
                 StartCoroutine(HideInspector(com.gameObject, true));
+                currentStep++;
             }
             else
             {
@@ -92,7 +105,7 @@ public class PlotGroup : GameGroup, IPointerClickHandler
         // A playTime of zero or less means frames advance only on tap.
         if (playTime > 0)
         {
-            StartCoroutine(ActInspector());
+            actRoutine = StartCoroutine(ActInspector());
         }
     }
 
@@ -100,6 +113,7 @@ public class PlotGroup : GameGroup, IPointerClickHandler
     {
         yield return new WaitForSeconds(playTime);
 
+        actRoutine = null;
         PlayNextAct();
     }
 

@@ -109,6 +109,7 @@ public class PopCellGroup : GameGroup
         }
         else
         {
+            spawnSlots.Clear();
             for (int i = 0; i < spawn.Length; i++)
             {
                 // Spawn ids from the level config are 1-based, so they are shifted to 0-based
@@ -310,11 +311,11 @@ public class PopCellGroup : GameGroup
             if (attribute != null)
             {
                 AbilityEffectModel abilityEffect = ConfigContext.Instance.GetAbilityEffect(attribute.effects);
-                // Races from the server may repeat. Dictionary.Add throws on a duplicate key.
-                raceEffects.Add((int)race, abilityEffect);
+                // Races from the server may repeat, so the entry is assigned rather than added.
+                raceEffects[(int)race] = abilityEffect;
             }
             else {
-                raceEffects.Add((int)race, null);
+                raceEffects[(int)race] = null;
             }
         }
         return raceEffects;
@@ -720,8 +721,8 @@ public class PopCellGroup : GameGroup
 
     public bool HasNearColumn(bool left)
     {
-        // The middle index itself is skipped by both the left and the right check. For example,
-        // with 9 columns mid is 5, so left checks 4 to 0 and right checks 6 to 8.
+        // The left check starts just below mid and the right check starts at mid. For example,
+        // with 9 columns mid is 5, so left checks 4 to 0 and right checks 5 to 8.
         int mid = Mathf.CeilToInt((float)totalColumn * 0.5f);
         if (left)
         {
@@ -735,7 +736,7 @@ public class PopCellGroup : GameGroup
         }
         else
         {
-            for (int i = mid + 1; i < totalColumn; i++)
+            for (int i = mid; i < totalColumn; i++)
             {
                 if (allSlots[i].HasClose())
                 {

@@ -230,16 +230,16 @@ public class PopNumberPanel : PopFightPanel
         group = 8;
         if (number > 8)
         {
-            // Integer division here: 20 units gives group 2 and batch size 10. With 8 or fewer
-            // units group stays 8, so the batch size is 0 or 1.
-            group = Mathf.CeilToInt(number / 8);
+            // Rounded up: 20 units gives group 3 and batch size 7. With 8 or fewer units group
+            // stays 8, so the batch size is at most 1.
+            group = Mathf.CeilToInt(number / 8f);
         }
         if (group < 1)
         {
             // Only reached when group is 0, which needs 0 fly units; the loop then does nothing.
             group = number;
         }
-        level = Mathf.CeilToInt(number / group);
+        level = Mathf.CeilToInt(number / (float)group);
 
         // Each wave rolls whether it carries the one effect jump. With fewer than 8 units
         // effectNum is 0, Random.Range(0,0) returns 0, and only the first wave can carry it.

@@ -313,8 +313,12 @@ public class PopResultPanel : GamePanel
             winStars[i].iconSprite.sprite = ZIconController.Instance.GetAttributeSprite(AttributeType.BatchScore, ZSpriteState.Normal);
             winStars[i].mTransform.localScale = Vector3.one;
             winStars[i].iconSprite.color = Color.white;
-            // Reads list[i] for every star slot, so the goal list must hold at least
-            // winStars.Length entries.
+            // Reads list[i] only for star slots that have a matching goal.
+            if (i >= list.Count)
+            {
+                winStars[i].UpdateLabel("");
+                continue;
+            }
             winStars[i].UpdateLabel(list[i].tip);
             if (list[i].reached)
             {

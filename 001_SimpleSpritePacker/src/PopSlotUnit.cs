@@ -535,11 +535,11 @@ public class PopSlotUnit : SlotBaseUnit, IComparable<PopSlotUnit>
         {
             aimSlot = normalSlot;
         }
-        else if (downLeft != null && downLeft.isSpawn)
+        else if (downLeft != null && downLeft.isFilled)
         {
             aimSlot = downLeft;
         }
-        else if (downRight != null && downRight.isSpawn)
+        else if (downRight != null && downRight.isFilled)
         {
             aimSlot = downRight;
         }
@@ -779,6 +779,10 @@ public class PopSlotUnit : SlotBaseUnit, IComparable<PopSlotUnit>
         }
         if (down.isSpawn)
         {
+            if (down.isFilled && AttributeUtil.IsMobileBlock(down.blockType))
+            {
+                return down;
+            }
             if (!AttributeUtil.IsCrossBlock(down.blockType))
             {
                 return slot;

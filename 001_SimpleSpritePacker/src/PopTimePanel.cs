@@ -295,7 +295,7 @@ public class PopTimePanel : PopFightPanel
         if (number > 8)
         {
             // Integer division here: 20 fly units gives group 2, index 10 and effectNum 2. With 8
-            // or fewer, group stays 8 and index falls to 0 or 1.
+            // or fewer, group stays 8 and index is at most 1.
             group = Mathf.CeilToInt(number / 8);
         }
 
@@ -304,7 +304,7 @@ public class PopTimePanel : PopFightPanel
             group = number;
         }
 
-        index = Mathf.CeilToInt(number / group);
+        index = Mathf.CeilToInt(number / (float)group);
 
         int effectNum = Mathf.CeilToInt(number / 8);
 

@@ -107,7 +107,7 @@ public class SelectedButton : Selectable, IPointerClickHandler
 	public override void OnDeselect(BaseEventData eventData)
 	{
         if (!interactable) { return; }
-		base.OnSelect (eventData);
+		base.OnDeselect (eventData);
 	}
 
 	public void AddListener(UnityAction<SelectedButton> callback)

@@ -93,11 +93,11 @@ public class VIPInfoPanel : GamePanel {
 		int second = 0;
 		DateUtil.CalculateTime (account.surplusTime, out hour, out second);
 		// The hours are split into days and leftover hours; e.g. 50 hours gives 2 days and 2
-		// hours. The day format is used only when more than one day remains.
+		// hours. The day format is used whenever at least one full day remains.
 		int day = hour / (int)24;
 		int D = hour % (int)24;
 		string timeString = string.Empty;
-		if(day > 1)
+		if(day >= 1)
 			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Day", day, D);
 			else
 			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Hour", D);

@@ -107,6 +107,7 @@ public class VIPPanel : GamePanel
         // The commission reply arrives later through Action_VIPCommission; UpdateItems does not
         // wait for it.
         GameSession.Instance.messager.corps.GetVIPCommission(vip);
+        ClearItems();
         UpdateItems(vip);
     }
 
@@ -177,8 +178,8 @@ public class VIPPanel : GamePanel
         Vector2 range = corps.gradeRange;
         CorpsUpModel up = ConfigContext.Instance.GetCorpsUp((int)range.x);
         CorpsUpModel last = ConfigContext.Instance.GetCorpsUp((int)range.y);
-        // This passes activeSon, as the son handler does, alongside the grandson texts.
-        win.UpdateInfo(msg, tempMsg, vipInfo.activeSon, vipInfo.rightSprite, up, last, false);
+        // This passes activeGrandson alongside the grandson texts.
+        win.UpdateInfo(msg, tempMsg, vipInfo.activeGrandson, vipInfo.rightSprite, up, last, false);
     }
 
     public void Handler_ReserveSon()
@@ -448,12 +449,12 @@ public class VIPPanel : GamePanel
             int hour = 0;
             DateUtil.CalculateTime(account.surplusTime, out day, out hour);
 
-            // The day value is split again by 24, so 50 gives 2 and 2; under two days only the
+            // The day value is split again by 24, so 50 gives 2 and 2; under one day only the
             // hour part is shown.
             int showDay = day / 24;
             int showHour = day % 24;
             string remain = string.Empty;
-            if (showDay > 1)
+            if (showDay >= 1)
             {
                 remain = ZLanguageManager.GetPopupwin("Time.Surplus.Day", showDay, showHour);
             }

@@ -187,8 +187,8 @@ public class VIPUpgradeWindow : GameWindow
         int day = hour / 24;
         int remainHour = hour % 24;
         string tip = string.Empty;
-        // Exactly one day falls into the hours branch, so 47 hours shows as 23 hours.
-        if (day > 1)
+        // Any whole day uses the day format, so 47 hours shows as 1 day and 23 hours.
+        if (day >= 1)
         {
             tip = ZLanguageManager.GetPopupwin("Time.Surplus.Day", day, remainHour);
         }

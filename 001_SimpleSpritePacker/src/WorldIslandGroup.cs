@@ -1154,6 +1154,7 @@ public class WorldIslandGroup : GameGroup
         // the target does not need to be found yet.
         CustomNotifyHandler(true);
         WorldNodeUnit slot = GetSlotInAll(id);
+        selectedSlot = slot;
         StartCoroutine(InspectorHorseMove(slot));
     }
 

@@ -14,7 +14,8 @@ public class WorldPanel : GamePanel
 
     protected override void Init()
     {
-        // The pinch handler is added in Init and never removed in this class.
+        // The pinch handler is added in Init and Appear, and removed in Clear.
+        LeanTouch.OnPinch -= PinchHalder;
         LeanTouch.OnPinch += PinchHalder;
         islandsGroup.effectPoint = effectPoint;
         // When coming from role creation, that panel is hidden here because this panel takes its
@@ -28,12 +29,15 @@ public class WorldPanel : GamePanel
 
     public override void Appear()
     {
+        LeanTouch.OnPinch -= PinchHalder;
+        LeanTouch.OnPinch += PinchHalder;
         PlayMusic();
         islandsGroup.Appear();
     }
 
     public override void Clear()
     {
+        LeanTouch.OnPinch -= PinchHalder;
         StopMusic();
     }
 

@@ -980,7 +980,10 @@ public class XMLParserUtil
 				model_atr.upExp = int.Parse(temp.GetAttribute("up_exp"));
 
 				List<XMLNode> rely = reader.GetNodeList(temp, "rely");
-				model_atr.relyAttribute.AddInfos(ParseNodeAttribute(rely[0]));
+				if(rely != null && rely.Count > 0)
+				{
+					model_atr.relyAttribute.AddInfos(ParseNodeAttribute(rely[0]));
+				}
 
 				List<XMLNode> act = reader.GetNodeList(temp, "active");
 				if(act != null && act.Count > 0)

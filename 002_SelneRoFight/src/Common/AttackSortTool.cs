@@ -45,7 +45,7 @@ namespace SelneRo.Fight.Common
             if (array.IsNull()) return false;
             for (int i = 0; i < array.Length; i++)
             {
-                if (array[i].actor != null && !array[i].actor.isDead)
+                if (array[i] != null && array[i].actor != null && !array[i].actor.isDead)
                     return true;
             }
             return false;
@@ -144,7 +144,7 @@ namespace SelneRo.Fight.Common
             List<RoleAction> actors = new List<RoleAction>();
             for (int i = 0; i < points.Length; i++)
             {
-                if (points[i] != null && points[i].actor != null)
+                if (points[i] != null && points[i].actor != null && !points[i].actor.isDead)
                     actors.Add(points[i].actor);
             }
 
@@ -176,9 +176,9 @@ namespace SelneRo.Fight.Common
         public AttackSortTool[] GetRowPoints(int start)
         {
             int length = this.sortingPoints.Length;
-            // Allows start up to half the array. With 6 slots and rowNumber 3, start 0 to 2 picks
+            // Allows start up to the array length divided by columnNumber. With 6 slots and rowNumber 3, start 0 to 2 picks
             // {s, s+3}.
-            int size = length / 2;
+            int size = length / this.columnNumber;
             if (start >= size) return null;
 
             AttackSortTool[] points = new AttackSortTool[this.columnNumber];

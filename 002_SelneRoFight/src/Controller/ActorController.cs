@@ -286,6 +286,10 @@ namespace SelneRo.Fight.Controller
             {
                 this.bornList[i].Dispose();
             }
+            for (int i = 0; i < this.sleepList.Count; i++)
+            {
+                this.sleepList[i].Dispose();
+            }
 
             // Frees the team colours so the next fight can hand them out again.
             for (int i = 0; i < this.colors.Length; i++)
@@ -428,9 +432,10 @@ namespace SelneRo.Fight.Controller
         /// </summary>
         public RoleAction[] GetAroundActors(RoleAction self, TeamType team, int dist, int number)
         {
-            // GetActors can return null, and AddRange(null) would throw, so at least one live
-            // Fighter or default-role actor must exist. Duplicate picks are added more than once.
+            // GetActors can return null, which is treated as no picks. Duplicate picks are added
+            // more than once.
             RoleAction[] npcs = this.GetActors(team, number, new RoleType[] { RoleType.Fighter, default(RoleType) });
+            if (npcs == null) npcs = new RoleAction[0];
             List<RoleAction> childs = new List<RoleAction>();
             childs.AddRange(npcs);
 

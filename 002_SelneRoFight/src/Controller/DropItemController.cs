@@ -31,6 +31,8 @@ namespace SelneRo.Fight.Controller
 
         private int layerMask = 0;
 
+        private Coroutine recoverDelayRoutine = null;
+
         public Transform recoverPoint = null;
 
         public List<PropSpawnModel> items;
@@ -141,7 +143,7 @@ namespace SelneRo.Fight.Controller
             // Each new drop restarts this 2-second wait, so collection begins 2 seconds after the
             // last drop.
             yield return new WaitForSeconds(2f);
-            this.StartCoroutine(this.RecoverInspector());
+            yield return this.RecoverInspector();
         }
 
         public void Delete(Transform item)
@@ -181,10 +183,10 @@ namespace SelneRo.Fight.Controller
             item.Spawn(info.position);
             info.target = item.mTransform;
             this.items.Add(info);
-            // StopAllCoroutines also stops SpawnInspector, which calls this method. A batch passed
-            // to Spawns therefore stops after its first item.
-            this.StopAllCoroutines();
-            this.StartCoroutine(this.RecoverDelay());
+            // Only the pending delay is restarted, so a running SpawnInspector keeps going.
+            if (this.recoverDelayRoutine != null)
+                this.StopCoroutine(this.recoverDelayRoutine);
+            this.recoverDelayRoutine = this.StartCoroutine(this.RecoverDelay());
         }
 
         private PropSpawnModel GetSpawnByID(int id)

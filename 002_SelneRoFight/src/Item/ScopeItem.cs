@@ -257,8 +257,9 @@ namespace SelneRo.Fight.Item
         /// <returns></returns>
         public ZEffectBase PlayEffect(FSMStateType type)
         {
-            // Reads information.emitPoint before the overload checks for null, so calling this
-            // without information throws.
+            // Without ability data there is no emit point, so nothing is played.
+            if (information == null)
+                return null;
             return PlayEffect( type, information.emitPoint, base.mTransform.position);
         }
 
@@ -269,6 +270,8 @@ namespace SelneRo.Fight.Item
         /// <returns></returns>
         public ZEffectBase PlayEffect(FSMStateType type, Vector3 emitWPos)
         {
+            if (information == null)
+                return null;
             return PlayEffect(type, information.emitPoint, emitWPos);
         }
 

@@ -109,7 +109,7 @@ namespace SelneRo.Fight.Model
         }
   
         /// <summary>
-        /// Disposes each ability but keeps them in the list, so abilityCount does not change.
+        /// Disposes each ability and removes them all from the list, so abilityCount becomes zero.
         /// </summary>
         public void ClearAll()
         {
@@ -117,6 +117,7 @@ namespace SelneRo.Fight.Model
             {
                 abilities[i].Dispose();
             }
+            abilities.Clear();
         }
 
 		/// <summary>

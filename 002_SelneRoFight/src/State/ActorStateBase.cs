@@ -84,9 +84,9 @@ namespace SelneRo.Fight.State
                         {
                             ActorStateInfo newData = new ActorStateInfo();
                       newData.actor = abilities[i].information.ownActor;
-                            // aimActors is left null here, and CreateAbilities later reads
+                            // The buff acts on this fighter, which CreateAbilities reads as
                             // aimActors[0].
-                            newData.aimActors = null;
+                            newData.aimActors = new RoleAction[] { behaviour };
                             
                             newData.attackAbility.currentSkill = bufferAttributeModel;
                             newData.attackAbility.fightWeapon = abilities[i].information.fightWeapon;

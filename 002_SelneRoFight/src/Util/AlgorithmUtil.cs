@@ -307,12 +307,12 @@ namespace SelneRo.Fight.Util
             int attCarom = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Parry), AttributeType.Parry);
             int attAddHURT = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Carom), AttributeType.Carom);
             float crit = GetCritRate(attCrit,aim.GetBasic(AttributeType.Crit),aim.GetMax(AttributeType.Crit));//暴击率
-            float useCrit = 1f;
-            // useCrit is 100 (full attack) when the roll is above crit and 1 (1% of attack)
-            // otherwise, and state is Crit in the first case.
-            if (UnityEngine.Random.Range(0f,1f) > crit)
+            float useCrit = 100f;
+            // useCrit is 100 (full attack) normally; when the roll is below crit it becomes the
+            // crit factor (Carom, a percentage, as GetDPS uses it) and state is Crit.
+            if (UnityEngine.Random.Range(0f,1f) < crit)
             {
-                useCrit = 100f;
+                useCrit = attAddHURT;
                 state = AttackStateEnum.Crit;
             }
             int addFundity = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.AddHurt), AttributeType.AddHurt);

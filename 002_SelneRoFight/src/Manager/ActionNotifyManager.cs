@@ -125,9 +125,8 @@ namespace SelneRo.Fight.Manager
                 List<FNotifyData<T>> _fnotify = notifyDic[notify];
                 for (int i = 0; i < _fnotify.Count; ++i)
                 {
-                    // A target that has been destroyed but not removed from the list will throw
-                    // here.
-                    if (_fnotify[i].target.activeInHierarchy)
+                    // A target that has been destroyed but not removed from the list is skipped.
+                    if (_fnotify[i].target != null && _fnotify[i].target.activeInHierarchy)
                         _fnotify[i].uEvent.Invoke(data);
                 }
             }

@@ -114,7 +114,7 @@ namespace SelneRo.IO.Manager
                 for (int i = 0; i < notifyList.Count; i++)
                 {
                     // Inactive targets are skipped, not queued; the payload is lost for them.
-                    if (notifyList[i].target.activeInHierarchy && notifyList[i].target == target)
+                    if (notifyList[i].target != null && notifyList[i].target.activeInHierarchy && notifyList[i].target == target)
                     {
                         notifyList[i].uEvent.Invoke(data);
                         break;
@@ -131,7 +131,7 @@ namespace SelneRo.IO.Manager
                 {
                     // Inactive objects stay subscribed and receive later notifications once active
                     // again.
-                    if (notifyList[i].target.activeInHierarchy)
+                    if (notifyList[i].target != null && notifyList[i].target.activeInHierarchy)
                         notifyList[i].uEvent.Invoke(data);
                 }
             }

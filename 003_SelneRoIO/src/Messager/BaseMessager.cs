@@ -43,7 +43,7 @@ namespace SelneRo.IO.Messager
 		/// <param name="opt">操作</param>
 		protected int GetHttpID (int module, int opt) 
 		{ 
-			return module << opt; 
+			return (module << 16) | opt; 
 		} 
 		/// <summary>
 		/// Is has a network.

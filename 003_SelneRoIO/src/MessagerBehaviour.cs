@@ -118,14 +118,14 @@ namespace SelneRo.IO{
 		}
 
 		/// <summary>
-		/// nextHeartCount starts at 0, so the first heartbeat goes out on the first tick; _login
-		/// must already be set by Registers or this throws.
+		/// nextHeartCount starts at 0, so the first heartbeat goes out on the first tick after
+		/// Registers has been called.
 		/// </summary>
 		void FixedUpdate(){
 			// Real time keeps counting while Time.timeScale is 0, so heartbeats continue during
 			// pauses.
 			float count = Time.realtimeSinceStartup;
-			if(count > nextHeartCount){
+			if(_login != null && count > nextHeartCount){
 				_login.SendHeart();
 				// With heartInterval 100 and a send at 5.0s, the next send is due after 105.0s.
 				nextHeartCount = count + heartInterval;

@@ -135,6 +135,11 @@ namespace SelneRo.IO.Model
                 skillUpMax = model.skillUpMax;
                 bornSkill = model.bornSkill;
                 preGrade = model.preGrade;
+                preTerritory = model.preTerritory;
+                centerPosition = model.centerPosition;
+                _skillTemplets.Clear();
+                _skillTemplets.AddRange(model._skillTemplets);
+                _attribute.Copy(model._attribute);
             }
         }
     }

@@ -161,7 +161,7 @@ namespace SelneRo.IO.Model
         public override string ToString()
         {
             string str = "{";
-            str += JsonUtil.FormatJson("version", versionRevision) + ",";
+            str += JsonUtil.FormatJson("version", version) + ",";
             str += JsonUtil.FormatJson("music", musicVolume) + ",";
             str += JsonUtil.FormatJson("sound", soundVolume) + ",";
             str += JsonUtil.FormatJson("guide", currentGuide) + ",";
@@ -170,11 +170,17 @@ namespace SelneRo.IO.Model
             for (int i = 0; i < contactsList.Count; i++)
             {
                 ContactInfo contact = contactsList[i];
-                string mess = JsonUtil.FormatJson("id", contact.uid);
-                mess += JsonUtil.FormatJson("ralation", contact.relation);
+                string mess = "{" + JsonUtil.FormatJson("id", contact.uid) + ",";
+                mess += JsonUtil.FormatJson("ralation", contact.relation) + "}";
                 contactList.Add(mess);
             }
-            str += JsonUtil.FormatJson("contacts", contactList.ToArray()) + ",";
+            str += "\"contacts\":[" + string.Join(",", contactList.ToArray()) + "],";
+            List<string> corpsList = new List<string>();
+            for (int c = 0; c < corpsFightList.Count; c++)
+            {
+                corpsList.Add(corpsFightList[c].user + ":" + corpsFightList[c].slot);
+            }
+            str += JsonUtil.FormatJson("corps", corpsList.ToArray()) + ",";
 
             str += "}";
             return str;

@@ -15,7 +15,7 @@ namespace ZStart.Core.Common
             if (json == null) return null;
             try
             {
-                using (JsonDocument doc = JsonDocument.Parse(json))
+                using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true }))
                 {
                     return Read(doc.RootElement);
                 }

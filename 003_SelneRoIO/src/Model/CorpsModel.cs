@@ -414,7 +414,7 @@ namespace SelneRo.IO.Model
                     num++;
             }
             info.number = num;
-            info.rate = num / total;
+            info.rate = total > 0 ? num / total : 0;
             return info;
         }
 

@@ -129,10 +129,9 @@ namespace SelneRo.IO.Model
             float result = 0;
             for (int i = 0; i < this.attribute.collection.Count; i++)
             {
-                // Adds the same attribute value once per entry in the collection, so the result is
-                // that value times the collection count. For example, 3 entries with a value of 5
-                // give 15.
-                result += this.attribute.GetBasic(type);
+                // Takes the attribute value for the given type, so 3 entries with a value of 5
+                // give 5.
+                result = this.attribute.GetBasic(type);
             }
             return (int)result;
         }

@@ -253,8 +253,8 @@ namespace SelneRo.IO.Model
         /// 获取道具
         /// </summary>
         public bool HasProp(string uid){
-            // Returns true when the UID is NOT found.
-            return GetProp(uid)==null?true:false;
+            // Returns true when the UID is found.
+            return GetProp(uid)!=null;
         }
 
         /// <summary>

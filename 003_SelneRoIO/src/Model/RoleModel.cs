@@ -76,7 +76,7 @@ namespace SelneRo.IO.Model
         /// </summary>
         public int GetCast(int propGrade)
         {
-            if(_master == null)
+            if(master == null)
                 return 0;
             float value = _master.GetFinalAttribute(AttributeType.master_intelligence) + 
                 _master.GetFinalAttribute(AttributeType.IQ) * 0.2f + 63 - 2* propGrade;

@@ -21,6 +21,7 @@ namespace SelneRo.IO.Model
         public SNSCommentModel()
         {
             _replyList = new List<SNSReplyInfo>();
+            replyList = _replyList;
         }
 
         public string owner = "";

@@ -129,8 +129,8 @@ namespace SelneRo.IO.Model
         /// <param name="slots">地块</param>
         public void SetBuilding(BuildAttributeModel model, SkillAttributeModel skill, List<SlotInfo> slots)
         {
-            // Copy appends the template's requirements to _relyAttribute without clearing it, so
-            // calling SetBuilding again accumulates requirements.
+            // Copy replaces the requirements in _relyAttribute with the template's, so calling
+            // SetBuilding again does not accumulate requirements.
             this.Copy(model);
             this.bornSkill = skill;
             this.unlockTiles.Clear();
@@ -264,6 +264,7 @@ namespace SelneRo.IO.Model
             this.ownTiles = this.CloneSlots(info.ownTiles.ToArray());
             this.bornTiles = this.CloneSlots(info.bornTiles.ToArray());
             this.protal = info.protal;
+            this._relyAttribute = new AttributeModel();
             this._relyAttribute.AddInfos(info.attribute.collection.ToArray());
         }
         List<SlotInfo> CloneSlots(SlotInfo[] array)

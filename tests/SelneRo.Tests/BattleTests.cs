@@ -93,6 +93,7 @@ namespace SelneRo.Tests
                 Assert.Null(game.Find<PopResultPanel>());
                 Assert.Equal(90, TestGame.Role.power.basic);
                 Assert.Equal(300, panel.blueArmy.data.HP);
+                Assert.Equal(9, panel.popGroup.spawnSlots.Count);
                 result = PlayToWin(game, panel);
                 Assert.True(result.isWin);
                 Assert.True(Node(102).isOwn);

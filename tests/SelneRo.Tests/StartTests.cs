@@ -22,6 +22,30 @@ namespace SelneRo.Tests
             }
         }
 
+        /// <summary>The account that logged in last is saved, and the next start fills the login form with it.</summary>
+        [Fact]
+        public void TheNextStartFillsTheLoginWithTheLastAccount()
+        {
+            using (TestGame game = TestGame.NewRole())
+            {
+                string uid = GameSession.Instance.account.UID;
+                UnityEngine.Object.Destroy(game.root);
+                game.Step(0.1f);
+                GameObject next = new GameObject("GameSession");
+                try
+                {
+                    next.AddComponent<GameSession>();
+                    game.Step(0.5f);
+                    Assert.Empty(game.errors);
+                    Assert.Equal(uid, game.Find<LoginPanel>().changeComp.phoneInput.text);
+                }
+                finally
+                {
+                    UnityEngine.Object.Destroy(next);
+                }
+            }
+        }
+
         /// <summary>Each config file of the data folder gives its parser's model with every item it holds.</summary>
         [Fact]
         public void EveryShippedConfigFileIsParsedWithItsItems()

@@ -11,8 +11,8 @@ using ZStart.Core.Util;
 namespace SelneRo.Tests
 {
     /// <summary>
-    /// The match-3 battle of a world node (job 7) and of a dungeon level (job 8), buying stamina
-    /// (job 11) and strengthening the corps from the result (job 12), from the world of a new role
+    /// The match-3 battle of a world node and of a dungeon level, buying stamina
+    /// and strengthening the corps from the result, from the world of a new role
     /// (50 gems, 100 power, 200 coins, a corps attack of 50, two recruits in reserve).
     /// </summary>
     public class BattleTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SelneRo.Tests
 {
-    /// <summary>The corps (job 15), the commission (job 20) and the master screen (job 23), from the world HUD.</summary>
+    /// <summary>The corps, the commission and the master screen, from the world HUD.</summary>
     public class CorpsTests
     {
 

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SelneRo.Tests
 {
-    /// <summary>Mail (job 17), rankings and visits (job 18), the home city (job 19) and invite codes (job 16).</summary>
+    /// <summary>Mail, rankings and visits, the home city and invite codes.</summary>
     public class SocityTests
     {
         /// <summary>Another player: a second device's role, made through the server's API.</summary>

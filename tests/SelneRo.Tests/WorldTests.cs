@@ -9,11 +9,11 @@ using ZStart.Core.Controller;
 
 namespace SelneRo.Tests
 {
-    /// <summary>A new role (job 4) on the world map (job 5): its tiles (job 6), income (job 9) and invasions (job 10).</summary>
+    /// <summary>A new role on the world map: its tiles, income and invasions.</summary>
     public class WorldTests
     {
 
-        /// <summary>A node won with 3 stars as the battle (job 7) wins it: the world hidden, the node attacked, the battle over.</summary>
+        /// <summary>A node won with 3 stars as the battle wins it: the world hidden, the node attacked, the battle over.</summary>
         private static void Win(TestGame game, int node)
         {
             ZUIController.HidePanel<WorldPanel>();

@@ -304,15 +304,14 @@ namespace SelneRo.Fight.Util
             float balance = AlgorithmUtil.GetBalance(attBalance , aim.GetBasic(AttributeType.Revive),aim.GetMax(AttributeType.Revive));
             int attAttack = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Attack), AttributeType.Attack);
             float attCrit = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Crit), AttributeType.Crit);
-            int attCarom = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Parry), AttributeType.Parry);
-            int attAddHURT = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Carom), AttributeType.Carom);
+            int attCarom = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.Carom), AttributeType.Carom);
             float crit = GetCritRate(attCrit,aim.GetBasic(AttributeType.Crit),aim.GetMax(AttributeType.Crit));//暴击率
             float useCrit = 100f;
             // useCrit is 100 (full attack) normally; when the roll is below crit it becomes the
-            // crit factor (Carom, a percentage, as GetDPS uses it) and state is Crit.
+            // crit factor attCarom (a percentage, as GetDPS uses it) and state is Crit.
             if (UnityEngine.Random.Range(0f,1f) < crit)
             {
-                useCrit = attAddHURT;
+                useCrit = attCarom;
                 state = AttackStateEnum.Crit;
             }
             int addFundity = AlgorithmUtil.GetSkillAdd(attSkill, attacker.GetBasic(AttributeType.AddHurt), AttributeType.AddHurt);

@@ -1,6 +1,6 @@
 // Stand-in for the game's HTTP server: a plain stand-in that lets the client's jobs run; the real
 // server is not rebuilt. This file reads the same Data/Config/*.xml files that the client parses
-// (001_SimpleSpritePacker XMLParserUtil), taking from each only what the server side needs.
+// (SelneRo/XMLParserUtil.cs), taking from each only what the server side needs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -11,7 +11,7 @@ using System.Text.Json;
 
 namespace GameServer
 {
-    /// <summary>An operation refused with an ExceptionState code (003_SelneRoIO Enum.cs).</summary>
+    /// <summary>An operation refused with an ExceptionState code (SelneRo/IO/Enum/Enum.cs).</summary>
     internal class OpError : Exception
     {
         public readonly int Code;

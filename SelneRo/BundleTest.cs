@@ -104,7 +104,7 @@ public class BundleTest : MonoBehaviour
 
             // The asset inside the bundle must be named exactly as the text field.
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName);
-            GameObject clone = Instantiate(prefab) as GameObject;
+            GameObject clone = Instantiate(prefab);
             clone.transform.parent = prefabParent;
             // The bundle is unloaded after instantiation so the same bundle can be loaded again.
             www.assetBundle.Unload(false);
@@ -148,7 +148,7 @@ public class BundleTest : MonoBehaviour
 
             // FB variants live in the hero bundle under the name plus "_FB".
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName + "_FB");
-            GameObject clone = Instantiate(prefab) as GameObject;
+            GameObject clone = Instantiate(prefab);
             clone.transform.parent = prefabParent;
             www.assetBundle.Unload(false);
             www.Dispose();
@@ -179,7 +179,7 @@ public class BundleTest : MonoBehaviour
             }
 
             GameObject prefab = www.assetBundle.LoadAsset<GameObject>(prefabName);
-            GameObject clone = Instantiate(prefab) as GameObject;
+            GameObject clone = Instantiate(prefab);
             clone.transform.parent = prefabParent;
             www.assetBundle.Unload(false);
             www.Dispose();

@@ -122,7 +122,7 @@ public class GridTool : ZBehaviourBase
                     center.x = center.x + gridSize.x * 1f * 0.5f;
                 }
 
-                GameObject obj = GameObject.Instantiate(tilePrefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(tilePrefab);
                 obj.name = "Tile-" + r + "-" + c;
                 obj.transform.parent = itemParent;
                 obj.transform.localScale = Vector3.one;

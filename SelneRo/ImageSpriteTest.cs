@@ -41,7 +41,7 @@ public class ImageSpriteTest : MonoBehaviour
         {
             for (int i = 0; i < number; i++)
             {
-                Transform instance = Instantiate(imagePrefab) as Transform;
+                Transform instance = Instantiate(imagePrefab);
                 // Passing false keeps the prefab's local layout under the UI parent.
                 instance.SetParent(transform, false);
             }
@@ -50,7 +50,7 @@ public class ImageSpriteTest : MonoBehaviour
         {
             for (int i = 0; i < number; i++)
             {
-                Transform instance = Instantiate(spritePrefab) as Transform;
+                Transform instance = Instantiate(spritePrefab);
                 instance.SetParent(transform, false);
             }
 

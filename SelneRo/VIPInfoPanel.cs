@@ -94,8 +94,8 @@ public class VIPInfoPanel : GamePanel {
 		DateUtil.CalculateTime (account.surplusTime, out hour, out second);
 		// The hours are split into days and leftover hours; e.g. 50 hours gives 2 days and 2
 		// hours. The day format is used whenever at least one full day remains.
-		int day = hour / (int)24;
-		int D = hour % (int)24;
+		int day = hour / 24;
+		int D = hour % 24;
 		string timeString = string.Empty;
 		if(day >= 1)
 			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Day", day, D);

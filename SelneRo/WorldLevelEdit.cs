@@ -60,7 +60,7 @@ public class WorldLevelEdit : MonoBehaviour
                 wn.state = WorldNodeUnit.IslandState.Close_Unknow;
 
 
-                GameObject go = Object.Instantiate (tilePrefab) as GameObject;
+                GameObject go = Object.Instantiate (tilePrefab);
                 WorldTileComponent tile = go.GetComponent<WorldTileComponent> ();
 
                 string title = LogicUtil.IntToCharactor (c) + "," + r;

@@ -72,7 +72,7 @@ public class WorldMapTest : MonoBehaviour {
                     allIslands.Add(unit);
                 }
 
-                GameObject tile = Instantiate(tilePrefab) as GameObject;
+                GameObject tile = Instantiate(tilePrefab);
                 tile.transform.SetParent(tileBox);
                 tile.transform.localScale = Vector3.one;
                 tile.transform.localPosition = GetPosition(row, column);

@@ -236,16 +236,16 @@ public class CommissionPanel : GamePanel
         AccountModel account = GameSession.Instance.account;
         RoleModel role = account.owner;
 
-        int hour, m;
-        DateUtil.CalculateTime(account.surplusTime, out hour, out m);
+        int hour, minute;
+        DateUtil.CalculateTime(account.surplusTime, out hour, out minute);
         // Hours are split into days and leftover hours, e.g. 53 hours gives 2 days and 5 hours.
         // One day or more uses the day format, so 47 hours displays as 1 day and 23 hours.
-        int h = hour / 24;
-        int h2 = hour % 24;
+        int day = hour / 24;
+        int remainHour = hour % 24;
 
         string wTime = string.Empty;
-        if (h >= 1) wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Day", h, h2);
-        else wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Hour", h2);
+        if (day >= 1) wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Day", day, remainHour);
+        else wTime = ZLanguageManager.GetPopupwin("Time.Surplus.Hour", remainHour);
 
         CommissionWeekInfo week = role.socity.commissionWeek;
         for (int i = 0; i < phaseComps.Length; i++)

@@ -90,17 +90,17 @@ public class VIPInfoPanel : GamePanel {
 
 
 		int hour = 0;
-		int second = 0;
-		DateUtil.CalculateTime (account.surplusTime, out hour, out second);
+		int minute = 0;
+		DateUtil.CalculateTime (account.surplusTime, out hour, out minute);
 		// The hours are split into days and leftover hours; e.g. 50 hours gives 2 days and 2
 		// hours. The day format is used whenever at least one full day remains.
 		int day = hour / 24;
-		int D = hour % 24;
+		int remainHour = hour % 24;
 		string timeString = string.Empty;
 		if(day >= 1)
-			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Day", day, D);
+			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Day", day, remainHour);
 			else
-			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Hour", D);
+			timeString = ZLanguageManager.GetPopupwin ("Time.Surplus.Hour", remainHour);
 
 		sonLabel.text = ZLanguageManager.GetPopupwin ("VIP.Income.Son", "+" + (nextVIP.activeSon - curVIP.activeSon));
 		grandsonLabel.text = ZLanguageManager.GetPopupwin ("VIP.Income.Grandson", "+" + (nextVIP.activeGrandson - curVIP.activeGrandson));

@@ -445,14 +445,14 @@ public class VIPPanel : GamePanel
             AccountModel account = GameSession.Instance.account;
             RoleModel owner = account.owner;
             PropBaseModel discount = owner.pack.GetPropInPack(PropType.Discount, AttributeType.Discount);
-            int day = 0;
             int hour = 0;
-            DateUtil.CalculateTime(account.surplusTime, out day, out hour);
+            int minute = 0;
+            DateUtil.CalculateTime(account.surplusTime, out hour, out minute);
 
-            // The day value is split again by 24, so 50 gives 2 and 2; under one day only the
-            // hour part is shown.
-            int showDay = day / 24;
-            int showHour = day % 24;
+            // The hours are split into days and leftover hours, so 50 gives 2 and 2; under one
+            // day only the hour part is shown.
+            int showDay = hour / 24;
+            int showHour = hour % 24;
             string remain = string.Empty;
             if (showDay >= 1)
             {

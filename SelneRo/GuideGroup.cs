@@ -306,9 +306,6 @@ public class GuideGroup : GameGroup,IPointerClickHandler
 					}
 					// This adds one PointerClick entry beside any triggers already on the
 					// target.
-					if(trigger.triggers == null){
-						trigger.triggers = new List<EventTrigger.Entry>();
-					}
 					
 					EventTrigger.Entry entry = new EventTrigger.Entry();
 					entry.callback = new EventTrigger.TriggerEvent();

@@ -15,7 +15,6 @@ public class WorldPanel : GamePanel
     protected override void Init()
     {
         // The pinch handler is added in Init and Appear, and removed in Clear.
-        LeanTouch.OnPinch -= PinchHalder;
         LeanTouch.OnPinch += PinchHalder;
         islandsGroup.effectPoint = effectPoint;
         // When coming from role creation, that panel is hidden here because this panel takes its

@@ -176,8 +176,8 @@ namespace SelneRo.Fight.Common
         public AttackSortTool[] GetRowPoints(int start)
         {
             int length = this.sortingPoints.Length;
-            // Allows start up to the array length divided by columnNumber. With 6 slots and rowNumber 3, start 0 to 2 picks
-            // {s, s+3}.
+            // Allows start up to the array length divided by columnNumber. With 6 slots and
+            // rowNumber 3, start 0 to 2 picks {s, s+3}.
             int size = length / this.columnNumber;
             if (start >= size) return null;
 

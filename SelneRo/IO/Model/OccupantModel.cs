@@ -126,14 +126,9 @@ namespace SelneRo.IO.Model
 
         public int GetSkillValue(AttributeType type)
         {
-            float result = 0;
-            for (int i = 0; i < this.attribute.collection.Count; i++)
-            {
-                // Takes the attribute value for the given type, so 3 entries with a value of 5
-                // give 5.
-                result = this.attribute.GetBasic(type);
-            }
-            return (int)result;
+            // The attribute value for the given type (0 when it has none), however many entries
+            // the collection holds.
+            return (int)this.attribute.GetBasic(type);
         }
     }
 }

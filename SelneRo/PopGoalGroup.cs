@@ -427,9 +427,8 @@ public class PopGoalGroup : GameGroup
             detail = goalList[i];
             if (detail.type == type)
             {
-                // The label is written before AddNumber, so it shows the remaining count from
-                // before this update.
                 IconLabelComponent starComp = starComps[i];
+                detail.AddNumber(num);
                 if (detail.surplus > 0)
                 {
                     starComp.UpdateLabel(detail.surplus + string.Empty);
@@ -439,7 +438,6 @@ public class PopGoalGroup : GameGroup
                     starComp.UpdateLabel(string.Empty);
                 }
                 PopGoalInfo info = popModel.GetGoalEffectInfo(type);
-                detail.AddNumber(num);
                 ZEffectBase effect = GameObjectUtil.PlayEffect(info.effect,effectBox);
                 if (effect != null)
                 {

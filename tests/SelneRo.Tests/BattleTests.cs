@@ -336,6 +336,7 @@ namespace SelneRo.Tests
                 group.UpdateGoals();
 
                 Assert.False(group.UpdateGoal(PopGoalTypeEnum.Score, 60));
+                Assert.Equal("40", group.starComps[0].label.text);
                 Assert.True(group.UpdateGoal(PopGoalTypeEnum.Score, 40));
                 group.UpdateCaromGoal(5);
                 group.UpdateCaromGoal(16);

@@ -233,7 +233,8 @@ public abstract class PopFightPanel : GamePanel
 	void ClickEnergyHandler (SkillCDComponent comp)
 	{
 		// The energy prop can be used only with a full bar and a prop already assigned by
-		// UpdateEnergy. Using it resets both and swaps the prop box out for the race box.
+		// UpdateEnergy. Using it resets both; a Discolor prop swaps the prop box out for the race
+		// box, which its use swaps back.
 		if (energy < 100||energyComp.id<1) {
 			return;
 		}
@@ -248,8 +249,10 @@ public abstract class PopFightPanel : GamePanel
 		energy = 0;
 		energyComp.id = 0;
 		energyComp.UpdateIcon (null);
-		propBox.DOLocalMoveY (-150, 0.2f);
-		raceBox.DOLocalMoveY (0, 0.2f);
+		if (type == PopItemTypeEnum.Discolor) {
+			propBox.DOLocalMoveY (-150, 0.2f);
+			raceBox.DOLocalMoveY (0, 0.2f);
+		}
 	}
 
 	/// <summary>

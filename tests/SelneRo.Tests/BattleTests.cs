@@ -211,6 +211,7 @@ namespace SelneRo.Tests
                 panel.UpdateEnergy(ZStart.Core.Enum.ActorRaceType.Yellow);
                 panel.energyComp.Handler_Click();
                 game.Step(0.5f);
+                Assert.Equal(0f, panel.propBox.localPosition.y); // the items stay, as the Hourglass needs no race
                 Assert.Equal(1, TestGame.Role.pack.GetCountInPack(4001));
                 game.Step(72f);
                 Assert.Equal("10", game.Find<PopBuyWindow>().gemCostComp.label.text);

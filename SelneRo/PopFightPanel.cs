@@ -346,11 +346,11 @@ public abstract class PopFightPanel : GamePanel
 	/// <summary>
 	/// Releasing the armed item's button disarms it; releasing another button switches to that
 	/// item. Otherwise only releases in Fighting or Award select an item, and never while
-	/// an energy prop is pending.
+	/// an energy prop is pending, so a release while a used item's board refills is ignored.
 	/// </summary>
 	void ClickItemHandler (IconButton button, bool press)
 	{
-		if (!press && phase == FightPhaseType.UseItem) {
+		if (!press && phase == FightPhaseType.UseItem && usingProp != null) {
 			if (usingProp.ID == button.id) {
 				DestroyItem ();
 				CheckSlotsState ();

@@ -93,12 +93,13 @@ public class WorldBlockGroup:GameGroup{
 
 		WorldTileComponent comp = GetTile(node.ID);
 		if(comp != null){
-			// The tile is removed when its asset differs, but comp still points to it and is
-			// updated below.
+			// A tile of another asset is removed, and one of the block's asset takes its place.
 			if(comp.asset != asset){
 				RemoveTile(node.ID);
+				comp = null;
 			}
-		}else{
+		}
+		if(comp == null){
 			comp = ZAssetController.Instance.ActivateAsset<WorldTileComponent>(asset,blockBox);
 			comp.id = (int)node.ID;
 			comp.asset = asset;

@@ -87,6 +87,24 @@ namespace SelneRo.Tests
             Assert.Equal(0, AlgorithmUtil.CalculateDamage(null, 200, 100, skill, null, 0, 0, 0, 0));
         }
 
+        /// <summary>A percent of 10 in an actor's own attributes adds 10% to what its props give.</summary>
+        [Fact]
+        public void AnActorsPercentAddsThatPercentOfItsAttribute()
+        {
+            AttributeModel life = new AttributeModel();
+            life.AddInfo(AttributeType.HP, 0, 10, 0, 0);
+            SelneRo.IO.Model.RaceInfo race = new SelneRo.IO.Model.RaceInfo();
+            race.AddLifeInfo(life);
+            SelneRo.IO.Model.ActorModel actor = new SelneRo.IO.Model.ActorModel();
+            actor.SetRaceConvert(race, new SelneRo.IO.Model.ConvertAttributeInfo());
+            actor.UpdateBasicAttributes();
+            PropBaseModel sword = new PropBaseModel { UID = "sword" };
+            sword.attribute.AddInfo(AttributeType.HP, 200);
+            actor.AddProp(sword);
+            actor.UpdatePropAttributes();
+            Assert.Equal(220, actor.GetFinalAttribute(AttributeType.HP));
+        }
+
         [Fact]
         public void AnActorGoesFromIdleToAttackAndItsTargetIsHurtThenDies()
         {

@@ -407,14 +407,14 @@ namespace SelneRo.IO.Model
         }
 
         /// <summary>
-        /// Unlike finalAttribute, the percent here is applied as a plain factor without the 0.01
-        /// scale, and the result is rounded to the nearest integer.
+        /// As in finalAttribute, the percent is a whole number (10 adds 10 percent); the result is
+        /// rounded to the nearest integer.
         /// </summary>
         public int GetFinalAttribute(AttributeType type)
         {
             //初始+技能+装备
             float value = mBaseAttribute.GetBasic(type) + mSkillAttribute.GetBasic(type) + mPropAttribute.GetBasic(type);
-            value *= (1 + mBaseAttribute.GetPercent(type));
+            value *= (1 + mBaseAttribute.GetPercent(type) * 0.01f);
             return Mathf.RoundToInt(value);
         }
 

@@ -32,7 +32,8 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 
 	public Button sureButton;
 
-	public List<CorpsMemberComponent> selectedItems;
+	/// <summary>The users ticked: a page's cells are refilled with other members as the pages turn.</summary>
+	public List<string> selectedItems;
 
 	/// <summary>
 	/// Whichever of the two pages is active is the one on screen; the other is the off-screen page
@@ -68,7 +69,7 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 		pageGroup1.UpdateLayout(mTransform.rect.height);
 		pageGroup2.UpdateLayout(mTransform.rect.height);
 
-		selectedItems = new List<CorpsMemberComponent>();
+		selectedItems = new List<string>();
 
 		pageGroup1.Appear();
 		// Page 2 starts off screen to the right (x = 800) so the first swipe can slide it in.
@@ -125,7 +126,7 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 		for (int i = 0; i < selectedItems.Count; i++) {
 
 			PositionInfo info = new PositionInfo();
-			info.user = selectedItems[i].user; //可上阵的角色
+			info.user = selectedItems[i]; //可上阵的角色
 			info.slot = 0;
 
 			infos.Add(info);
@@ -186,9 +187,9 @@ public class CorpsMembersGroup : GameGroup,IPointerDownHandler,IPointerUpHandler
 	void ToggleClickHandle(CorpsMemberComponent comp, bool ison)
 	{
 		if(ison){
-			selectedItems.Add(comp);
+			selectedItems.Add(comp.user);
 		}else{
-			selectedItems.Remove(comp);
+			selectedItems.Remove(comp.user);
 		}
 
 		UpdateInfo();

@@ -587,9 +587,8 @@ namespace SelneRo.Fight.Controller
             int count = childs.Count;
             for (int i = 0; i < count; i++)
             {
-                // Integer division: (count - i) / count is 1 for i = 0 and 0 for all others. With
-                // 3 Fighters the values are 1, 0, 0.
-                childs[i].RestAction((count - i) / count);
+                // In speed order, slowest first, each gets a smaller share: with 3 Fighters 1, 2/3, 1/3.
+                childs[i].RestAction((float)(count - i) / count);
             }
         }
 

@@ -38,8 +38,8 @@ public class DrawLineTool : MonoBehaviour
                 Vector3 from = points[i].position;
                 Vector3 to = points[i + 1].position;
 
-                GL.Begin(GL.LINES);
                 lineMat.SetPass(0);
+                GL.Begin(GL.LINES);
                 // The vertex colour copies the material colour, alpha included.
                 GL.Color(new Color(lineMat.color.r, lineMat.color.g, lineMat.color.b, lineMat.color.a));
                 GL.Vertex3(from.x, from.y, from.z);

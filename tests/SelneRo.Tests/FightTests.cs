@@ -8,6 +8,7 @@ using SelneRo.Fight.Item;
 using SelneRo.Fight.Manager;
 using SelneRo.Fight.Model;
 using SelneRo.Fight.Util;
+using SelneRo.IO.Model;
 using UnityEngine;
 using Xunit;
 using ZStart.Core.Enum;
@@ -93,10 +94,10 @@ namespace SelneRo.Tests
         {
             AttributeModel life = new AttributeModel();
             life.AddInfo(AttributeType.HP, 0, 10, 0, 0);
-            SelneRo.IO.Model.RaceInfo race = new SelneRo.IO.Model.RaceInfo();
+            RaceInfo race = new RaceInfo();
             race.AddLifeInfo(life);
-            SelneRo.IO.Model.ActorModel actor = new SelneRo.IO.Model.ActorModel();
-            actor.SetRaceConvert(race, new SelneRo.IO.Model.ConvertAttributeInfo());
+            ActorModel actor = new ActorModel();
+            actor.SetRaceConvert(race, new ConvertAttributeInfo());
             actor.UpdateBasicAttributes();
             PropBaseModel sword = new PropBaseModel { UID = "sword" };
             sword.attribute.AddInfo(AttributeType.HP, 200);
